@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+
+/// <summary>
+/// Shows or hides every direct child when the parent's visibility changes, acting only on the frame
+/// it flips rather than every frame.
+/// </summary>
+[Serializable]
+public class ActiveWhenParentRenders : MonoBehaviour
+{
+    private GameObject localParentGameObject;
+
+    private Renderer localParentRenderer;
+
+    private bool activePreviousFrame;
+
+    public void Awake()
+    {
+        ActiveWhenParentRenders activeWhenParentRenders = this;
+        localParentGameObject = transform.parent.gameObject;
+        localParentRenderer = localParentGameObject.GetComponent<Renderer>();
+        // Seeded from the parent's current state so the first LateUpdate does not toggle children
+        // that already match it.
+        activePreviousFrame = activeWhenParentRenders.ParentIsActive();
+    }
+
+    public void LateUpdate()
+    {
+        ActiveWhenParentRenders activeWhenParentRenders = this;
+        bool flag = activeWhenParentRenders.ParentIsActive();
+        // Only edges act: children switched by other code are left alone while the parent's state
+        // holds.
+        if (activePreviousFrame && !flag)
+        {
+            System.Collections.IEnumerator enumerator = transform.GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                object current = enumerator.Current;
+                if (!(current is Transform)) current = RuntimeServices.Coerce(current, typeof(Transform));
+                Transform child = (Transform)current;
+                child.gameObject.SetActive(false);
+            }
+        }
+        else if (!activePreviousFrame && flag)
+        {
+            System.Collections.IEnumerator enumerator2 = transform.GetEnumerator();
+            while (enumerator2.MoveNext())
+            {
+                object current2 = enumerator2.Current;
+                if (!(current2 is Transform)) current2 = RuntimeServices.Coerce(current2, typeof(Transform));
+                Transform transform2 = (Transform)current2;
+                transform2.gameObject.SetActive(true);
+            }
+        }
+        activePreviousFrame = flag;
+    }
+
+    public bool ParentIsActive()
+    {
+        // A missing or disabled parent renderer counts as inactive, as does an inactive parent
+        // object.
+        return localParentGameObject.activeInHierarchy && localParentRenderer && localParentRenderer.enabled;
+    }
+}

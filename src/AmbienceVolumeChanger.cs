@@ -1,0 +1,428 @@
+using System;
+using System.Collections;
+using System.Text;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+/// <summary>
+/// Blends an ambience channel's volume between a start side and an end side of the box, by where
+/// the player stands inside it.
+/// </summary>
+[RequireComponent(typeof(BoxCollider))]
+[Serializable]
+public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
+{
+	public AmbienceControllerIndex controller;
+
+	public AmbienceVolumeChangerVolumeType startSideVolumeType;
+
+	public AmbienceTrigger startTrigger;
+
+	public string startVolumeName;
+
+	public float startVolume = 96f;
+
+	public bool startIsMusic;
+
+	public AmbienceVolumeChangerVolumeType endSideVolumeType;
+
+	public AmbienceTrigger endTrigger;
+
+	public string endVolumeName;
+
+	public float endVolume;
+
+	public bool endIsMusic;
+
+	public AmbienceVolumeChangerInterpolation interpolation;
+
+	public AmbienceVolumeChangerDirection direction;
+
+	public AmbiencePriority channel;
+
+	public float panicFadeInTime;
+
+	public float panicDuration;
+
+	public float panicOnlyOnce;
+
+	[SerializeField]
+	private bool isMusic;
+
+	[SerializeField]
+	private AudioClip clip;
+
+	private bool dirtyVolume;
+
+	private Vector3 currentPosition;
+
+	[NonSerialized]
+	private BoxCollider _boxCollider;
+
+	public virtual BoxCollider boxCollider
+	{
+		get
+		{
+			if (!(bool)_boxCollider)
+			{
+				_boxCollider = GetComponent<BoxCollider>();
+			}
+			return _boxCollider;
+		}
+	}
+
+	[NonSerialized]
+	private Transform _localTransform;
+
+	public virtual Transform localTransform
+	{
+		get
+		{
+			if (!(bool)_localTransform)
+			{
+				_localTransform = transform;
+			}
+			return _localTransform;
+		}
+	}
+
+	[NonSerialized]
+	private Matrix4x4 appliedMat4x4;
+
+	[NonSerialized]
+	private Vector2[] corners;
+
+	[NonSerialized]
+	private Vector3 boxSize;
+
+	[NonSerialized]
+	private Vector3 boxPosition;
+
+	/// <summary>
+	/// The start side volume comes from the trigger when asked and one is set, from the database
+	/// when asked and the set is found, and otherwise from startVolume.
+	/// </summary>
+	public virtual float activeStartVolume
+	{
+		get
+		{
+			AmbienceVolumeChanger ambienceVolumeChanger = this;
+			return (startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromTrigger && (bool)startTrigger)
+				? startTrigger.activeVolume
+				: ((startSideVolumeType != AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase || ambienceVolumeChanger.startAmbienceSet == null)
+					? startVolume
+					: ambienceVolumeChanger.startAmbienceSet.defaultVolume);
+		}
+	}
+
+	public virtual float activeEndVolume
+	{
+		get
+		{
+			AmbienceVolumeChanger ambienceVolumeChanger = this;
+			return (endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromTrigger && (bool)endTrigger)
+				? endTrigger.activeVolume
+				: ((endSideVolumeType != AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase || ambienceVolumeChanger.endAmbienceSet == null)
+					? endVolume
+					: ambienceVolumeChanger.endAmbienceSet.defaultVolume);
+		}
+	}
+
+	/// <summary>
+	/// Null means either not looked up yet or not found, so a missing name is looked up again on
+	/// every read.
+	/// </summary>
+	private AmbienceSet _startAmbienceSet;
+
+	public virtual AmbienceSet startAmbienceSet
+	{
+		get
+		{
+			if (_startAmbienceSet == null)
+			{
+				AmbienceConfig.config.database.TryGetValue(startVolumeName, out _startAmbienceSet);
+			}
+			return _startAmbienceSet;
+		}
+	}
+
+	private AmbienceSet _endAmbienceSet;
+
+	public virtual AmbienceSet endAmbienceSet
+	{
+		get
+		{
+			if (_endAmbienceSet == null)
+			{
+				AmbienceConfig.config.database.TryGetValue(endVolumeName, out _endAmbienceSet);
+			}
+			return _endAmbienceSet;
+		}
+	}
+
+	private float lastVolumeValue;
+
+	public virtual void FindStartAmbienceSet()
+	{
+		AmbienceConfig.config.database.TryGetValue(startVolumeName, out _startAmbienceSet);
+	}
+
+	public virtual void FindEndAmbienceSet()
+	{
+		AmbienceConfig.config.database.TryGetValue(endVolumeName, out _endAmbienceSet);
+	}
+
+	public virtual void OnDrawGizmos()
+	{
+		AmbienceVolumeChanger ambienceVolumeChanger = this;
+		// The corners are only rebuilt when the transform or the box changes, so the gizmo does
+		// not recompute each editor repaint.
+		if (corners == null || appliedMat4x4 != ambienceVolumeChanger.localTransform.localToWorldMatrix || boxSize != ambienceVolumeChanger.boxCollider.size || boxPosition != ambienceVolumeChanger.boxCollider.center)
+		{
+			appliedMat4x4 = ambienceVolumeChanger.localTransform.localToWorldMatrix;
+			boxSize = ambienceVolumeChanger.boxCollider.size;
+			boxPosition = ambienceVolumeChanger.boxCollider.center;
+			corners = MathOfPlanes.GetVertsFromBox(this);
+			foreach (object[] item in Builtins.enumerate(corners))
+			{
+				object key = item[0];
+				corners[RuntimeServices.NormalizeArrayIndex(corners, RuntimeServices.UnboxInt32(key))] = transform.TransformPoint(corners[RuntimeServices.NormalizeArrayIndex(corners, RuntimeServices.UnboxInt32(key))]);
+			}
+		}
+		Vector3 position = transform.position;
+		float num = ambienceVolumeChanger.activeStartVolume;
+		float num2 = ambienceVolumeChanger.activeEndVolume;
+		// The icon shifts left for a non-zero start side and right for a non-zero end side, so it
+		// lands at the centre when both are set.
+		if (num != 0f)
+		{
+			position = new Vector3(position.x - 1.5f, position.y, position.z);
+		}
+		if (num2 != 0f)
+		{
+			position = new Vector3(position.x + 1.5f, position.y, position.z);
+		}
+		if (num != 0f && num2 != 0f)
+		{
+			Gizmos.color = Color.green;
+			Gizmos.DrawLine(base.transform.TransformPoint(ambienceVolumeChanger.boxCollider.center - 0.5f * new Vector3(ambienceVolumeChanger.boxCollider.size.x, 0f)), base.transform.TransformPoint(ambienceVolumeChanger.boxCollider.center + 0.5f * new Vector3(ambienceVolumeChanger.boxCollider.size.x, 0f)));
+		}
+		Gizmos.DrawIcon(position, "Volume.png", true);
+		Gizmos.color = Color.white;
+		Gizmos.DrawLine(corners[0], corners[1]);
+		Gizmos.DrawLine(corners[1], corners[2]);
+		Gizmos.DrawLine(corners[2], corners[3]);
+		Gizmos.DrawLine(corners[3], corners[0]);
+		// The diagonal from corner 0 to corner 2 marks the box as a volume zone.
+		Gizmos.DrawLine(corners[0], corners[2]);
+	}
+
+	public virtual void Start()
+	{
+		AmbienceVolumeChanger ambienceVolumeChanger = this;
+		StartCoroutine(ambienceVolumeChanger.VolumeChangeLoop());
+	}
+
+	public virtual void UpdateVolume()
+	{
+		AmbienceVolumeChanger ambienceVolumeChanger = this;
+		// The blend is worked out in the box's local space, so it follows the object's rotation
+		// and scale.
+		Vector3 vector = transform.InverseTransformPoint(currentPosition);
+		Func<float, float> func = SoundTool.DecibelToLinear;
+		Func<float, float> func2 = SoundTool.LinearToDecibel;
+		float num = ambienceVolumeChanger.activeStartVolume;
+		float num2 = ambienceVolumeChanger.activeEndVolume;
+		Vector3 vector2 = ambienceVolumeChanger.boxCollider.center - 0.5f * ambienceVolumeChanger.boxCollider.size;
+		Vector3 vector3 = ambienceVolumeChanger.boxCollider.center + 0.5f * ambienceVolumeChanger.boxCollider.size;
+		// The weights are clamped distances to the two faces, not fractions of the width, so they
+		// only sum to 1 when that axis size is 1. For example, with start -20, end 0, Logarithmic,
+		// a size of 1 and a player 0.25 from the left face, the value is 0*0.25 + -20*0.75 = -15.
+		// Any other setting mixes in linear gain and converts back to decibels.
+		float num3 = ((interpolation != AmbienceVolumeChangerInterpolation.Logarithmic) ? ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? func2(func(num2) * Mathf.Clamp01(vector.y - vector2.y) + func(num) * Mathf.Clamp01(vector3.y - vector.y)) : func2(func(num2) * Mathf.Clamp01(vector.x - vector2.x) + func(num) * Mathf.Clamp01(vector3.x - vector.x))) : ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? (num2 * Mathf.Clamp01(vector.y - vector2.y) + num * Mathf.Clamp01(vector3.y - vector.y)) : (num2 * Mathf.Clamp01(vector.x - vector2.x) + num * Mathf.Clamp01(vector3.x - vector.x))));
+		AmbienceVolumeCommand ambienceVolumeCommand = new AmbienceVolumeCommand();
+		ambienceVolumeCommand.controllerIndex = controller;
+		ambienceVolumeCommand.value = num3;
+		ambienceVolumeCommand.channel = channel;
+		AmbienceController.Command(ambienceVolumeCommand);
+		lastVolumeValue = num3;
+	}
+
+	/// <summary>
+	/// Trigger-stay events only mark the volume dirty, and this loop sends at most one command
+	/// every 25 ms.
+	/// </summary>
+	public virtual IEnumerator VolumeChangeLoop()
+	{
+		for (; ; )
+		{
+			if (dirtyVolume)
+			{
+				UpdateVolume();
+				dirtyVolume = false;
+			}
+			yield return new WaitForSeconds(0.025f);
+		}
+	}
+
+	public virtual void NewVolume(Component c)
+	{
+		currentPosition = c.transform.position;
+		dirtyVolume = true;
+	}
+
+	/// <summary>
+	/// With no player, OnEscape skips the position update and is free to stop a trigger.
+	/// </summary>
+	public override void OnDead()
+	{
+		OnEscape(null);
+	}
+
+	public override void OnEscape(Player player)
+	{
+		AmbienceVolumeChanger ambienceVolumeChanger = this;
+		if ((bool)player)
+		{
+			ambienceVolumeChanger.NewVolume(player);
+		}
+		// Volume is sent at once on exit, before the trigger check, so lastVolumeValue holds the
+		// exit value.
+		ambienceVolumeChanger.UpdateVolume();
+		dirtyVolume = false;
+		// A trigger is only stopped when the player leaves at a zero volume, or when there is no
+		// player, and only when just one side has a sounding trigger.
+		if (!player || lastVolumeValue == 0f)
+		{
+			if ((bool)startTrigger && startTrigger.volume != 0 && (!endTrigger || endTrigger.volume == 0) && ((bool)endTrigger || endVolume == 0f))
+			{
+				startTrigger.TrigStop(true);
+			}
+			else if ((bool)endTrigger && endTrigger.volume != 0 && (!startTrigger || startTrigger.volume == 0) && ((bool)startTrigger || startVolume == 0f))
+			{
+				endTrigger.TrigStop(true);
+			}
+		}
+	}
+
+	public virtual void OnTriggerStay(Collider other)
+	{
+		AmbienceVolumeChanger ambienceVolumeChanger = this;
+		if ((bool)other.GetComponent<Player>())
+		{
+			ambienceVolumeChanger.NewVolume(other);
+		}
+	}
+
+	/// <summary>
+	/// A start trigger wins over an end trigger. A database ambience is started only when neither
+	/// trigger applies.
+	/// </summary>
+	public override void OnEnter(Player player)
+	{
+		AmbienceVolumeChanger ambienceVolumeChanger = this;
+		if ((bool)startTrigger && startTrigger.volume != 0)
+		{
+			startTrigger.TrigStart(true);
+		}
+		else if ((bool)endTrigger && endTrigger.volume != 0)
+		{
+			endTrigger.TrigStart(true);
+		}
+		else if (ambienceVolumeChanger.activeStartVolume != 0f || ambienceVolumeChanger.activeEndVolume != 0f)
+		{
+			bool flag = startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
+			bool flag2 = endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
+			float volume = 0f;
+			bool flag3 = false;
+			if (ambienceVolumeChanger.activeStartVolume != 0f && flag)
+			{
+				volume = ambienceVolumeChanger.activeStartVolume;
+				// The GameObject is renamed to the ambience set name, and that name goes out as
+				// the command's name.
+				base.name = startVolumeName;
+				flag3 = true;
+			}
+			else if (ambienceVolumeChanger.activeEndVolume != 0f && flag2)
+			{
+				volume = ambienceVolumeChanger.activeEndVolume;
+				base.name = endVolumeName;
+				flag3 = true;
+			}
+			if (flag3)
+			{
+				AmbienceTriggerCommand ambienceTriggerCommand = new AmbienceTriggerCommand();
+				ambienceTriggerCommand.controllerIndex = controller;
+				ambienceTriggerCommand.restart = false;
+				ambienceTriggerCommand.name = base.name;
+				ambienceTriggerCommand.clip = clip;
+				ambienceTriggerCommand.volume = volume;
+				ambienceTriggerCommand.priority = channel;
+				ambienceTriggerCommand.audioPriority = isMusic ? SoundPriority.Music : SoundPriority.Ambience;
+				ambienceTriggerCommand.fadeInTime = panicFadeInTime;
+				ambienceTriggerCommand.duration = panicDuration;
+				ambienceTriggerCommand.onlyOnce = false;
+				AmbienceController.Command(ambienceTriggerCommand);
+			}
+		}
+		// Volume is set straight away on entry so it does not wait for the next loop tick.
+		ambienceVolumeChanger.NewVolume(player);
+		ambienceVolumeChanger.UpdateVolume();
+		dirtyVolume = false;
+	}
+
+	/// <summary>
+	/// The clip and the music flag are cached from the chosen set. A missing set or link throws
+	/// here and is logged in the catch.
+	/// </summary>
+	public virtual void UpdateAudioClip()
+	{
+		AmbienceVolumeChanger ambienceVolumeChanger = this;
+		try
+		{
+			bool flag2 = startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
+			bool flag3 = endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
+			if (ambienceVolumeChanger.activeStartVolume != 0f && flag2)
+			{
+				if (!ambienceVolumeChanger.startAmbienceSet.clipLink)
+				{
+					Debug.Log(new StringBuilder("Got empty cliplink for '").Append(ambienceVolumeChanger.startAmbienceSet.name).Append("'")
+						.ToString(), this);
+				}
+				else if (!ambienceVolumeChanger.startAmbienceSet.clipLink.clip)
+				{
+					Debug.Log(new StringBuilder("Got empty clip for '").Append(ambienceVolumeChanger.startAmbienceSet.name).Append("'")
+						.ToString(), this);
+				}
+				// This still runs after an empty clipLink has been logged, so it throws into the
+				// catch.
+				clip = ambienceVolumeChanger.startAmbienceSet.clipLink.clip;
+				isMusic = ambienceVolumeChanger.startAmbienceSet.classification == AmbienceClassification.Music;
+			}
+			else if (ambienceVolumeChanger.activeEndVolume != 0f && flag3)
+			{
+				if (!ambienceVolumeChanger.endAmbienceSet.clipLink)
+				{
+					Debug.Log(new StringBuilder("Got empty cliplink for '").Append(ambienceVolumeChanger.endAmbienceSet.name).Append("'")
+						.ToString(), this);
+				}
+				else if (!ambienceVolumeChanger.endAmbienceSet.clipLink.clip)
+				{
+					Debug.Log(new StringBuilder("Got empty clip for '").Append(ambienceVolumeChanger.endAmbienceSet.name).Append("'")
+						.ToString(), this);
+				}
+				clip = ambienceVolumeChanger.endAmbienceSet.clipLink.clip;
+				isMusic = ambienceVolumeChanger.endAmbienceSet.classification == AmbienceClassification.Music;
+			}
+		}
+		catch (Exception ex)
+		{
+			Debug.LogError(new StringBuilder("Could not fetch clip '").Append(startVolumeName).Append(endVolumeName).Append("' for ")
+				.Append(gameObject.name)
+				.Append("\n")
+				.Append(ex)
+				.ToString(), this);
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+
+[Serializable]
+public partial class CogRotater : MonoBehaviour
+{
+	private float oldXPos = default(float);
+
+	private Transform localTrans = default(Transform);
+
+	public CogRotater()
+	{
+	}
+
+	public void Awake()
+	{
+		localTrans = base.transform;
+		oldXPos = localTrans.position.x;
+	}
+
+	/// <summary>
+	/// Turns each cog by its rotationSpeed times the x distance moved this frame, so cogs stop when
+	/// the object stops. For example 0.2 units at speed 90 gives 18 degrees.
+	/// </summary>
+	public void Update()
+	{
+		float x = localTrans.position.x;
+		float num = x - oldXPos;
+		Cog[] array = cogs;
+		for (int i = 0; i < array.Length; i++)
+		{
+			float z = array[i].transform.eulerAngles.z + num * array[i].rotationSpeed;
+			Vector3 eulerAngles = array[i].transform.eulerAngles;
+			eulerAngles.z = z;
+			array[i].transform.eulerAngles = eulerAngles;
+		}
+		oldXPos = x;
+	}
+
+	[Serializable]
+	private class Cog
+	{
+		public Transform transform = default(Transform);
+
+		public float rotationSpeed = default(float);
+
+		public Cog()
+		{
+		}
+	}
+}

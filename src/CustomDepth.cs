@@ -1,0 +1,7 @@
+/// <summary>
+/// Implementers return the float used in place of a default depth.
+/// </summary>
+public interface CustomDepth
+{
+	float Depth();
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang;
+using UnityEngine;
+
+
+[Serializable]
+public class Debris : MonoBehaviour
+{
+	public GameObject[] partsOfThisDebris = default(GameObject[]);
+
+	public int timeToWaitBeforeFading = default(int);
+
+	private bool fadeOut = default(bool);
+
+	private float fadeSpeed = default(float);
+
+	public Debris()
+	{
+		timeToWaitBeforeFading = 7;
+	}
+
+	public void Start()
+	{
+	}
+
+	public void Awake()
+	{
+		fadeOut = false;
+		StartCoroutine(FadeOutWait());
+		fadeSpeed = 0.5f;
+	}
+
+	/// <summary>
+	/// Each frame alpha drops by fadeSpeed times deltaTime on the parts and on this object; from 1
+	/// at 0.5 per second this takes about 2 s. It is destroyed once its own alpha is 0.01 or less.
+	/// </summary>
+	public void Update()
+	{
+		if (fadeOut)
+		{
+			GameObject[] array = partsOfThisDebris;
+			for (int i = 0; i < array.Length; i++)
+			{
+				float num = array[i].renderer.material.color.a - fadeSpeed * Time.deltaTime;
+				Color color = array[i].renderer.material.color;
+				color.a = num;
+				array[i].renderer.material.color = color;
+			}
+			float num2 = base.renderer.material.color.a - fadeSpeed * Time.deltaTime;
+			Color color3 = base.renderer.material.color;
+			color3.a = num2;
+			base.renderer.material.color = color3;
+			if (!(base.renderer.material.color.a > 0.01f))
+			{
+				UnityEngine.Object.Destroy(base.gameObject);
+			}
+		}
+	}
+
+	public IEnumerator FadeOutWait()
+	{
+		// With a wait of 0 the fade never starts by itself, only through FadeOutNow.
+		if (timeToWaitBeforeFading != 0)
+		{
+			yield return new WaitForSeconds((float)timeToWaitBeforeFading);
+			fadeOut = true;
+		}
+	}
+
+	public void FadeOutNow()
+	{
+		fadeOut = true;
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// RequireCompleted is 0, the default for new fields.
+/// </summary>
+[Serializable]
+public enum GameCompletedRequirementMode
+{
+	RequireCompleted,
+	RequireNotCompleted
+}

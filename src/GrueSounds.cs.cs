@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; shares all sixteen groups and their handling.
+/// </summary>
+[System.Serializable]
+public class GrueSounds : PredatorSounds
+{
+}

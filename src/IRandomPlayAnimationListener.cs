@@ -1,0 +1,7 @@
+/// <summary>
+/// Raised after an animation has played.
+/// </summary>
+public interface IRandomPlayAnimationListener
+{
+	void OnAnimationPlayed();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Callback raised when the object is protected.
+/// </summary>
+public interface IStaffProtected
+{
+	void OnProtected();
+}

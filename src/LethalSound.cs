@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Electricity is 0, the default.
+/// </summary>
+[Serializable]
+public enum LethalSound
+{
+	Electricity,
+	Fire
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty marker component.
+/// </summary>
+[System.Serializable]
+public class PlanetSurface : MonoBehaviour
+{
+}

@@ -1,0 +1,12 @@
+using System;
+
+/// <summary>
+/// All is 0, the default.
+/// </summary>
+[Serializable]
+public enum ProximityType
+{
+	All,
+	Attraction,
+	Glow
+}

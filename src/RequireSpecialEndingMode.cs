@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// RequireSpecialEnding is 0, the default.
+/// </summary>
+[Serializable]
+public enum RequireSpecialEndingMode
+{
+	RequireSpecialEnding,
+	RequireNotSpecialEnding
+}

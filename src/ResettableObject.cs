@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no behaviour of its own.
+/// </summary>
+[System.Serializable]
+public class ResettableObject : MonoBehaviour
+{
+}

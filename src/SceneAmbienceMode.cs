@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Independent is 0, the default.
+/// </summary>
+[Serializable]
+public enum SceneAmbienceMode
+{
+	Independent,
+	AmbienceControllers
+}

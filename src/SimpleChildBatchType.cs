@@ -1,0 +1,12 @@
+using System;
+
+/// <summary>
+/// Invalid is 0, so an unset field reads as Invalid.
+/// </summary>
+[Serializable]
+public enum SimpleChildBatchType
+{
+	Invalid,
+	Main,
+	SubMesh
+}

@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Only colliders with a Player end the run. Later entries re-read the frozen time.
+/// </summary>
+[Serializable]
+public class SpeedrunStopper : MonoBehaviour
+{
+	public void OnTriggerEnter(Collider collider)
+	{
+		if ((bool)collider.GetComponent<Player>())
+		{
+			SpeedrunCounter.EndSpeedrun();
+		}
+	}
+}

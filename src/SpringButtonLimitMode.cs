@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Recharge is 0, the default.
+/// </summary>
+[Serializable]
+public enum SpringButtonLimitMode
+{
+	Recharge,
+	Trig
+}

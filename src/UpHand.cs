@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// All behaviour comes from ChargeHand.
+/// </summary>
+[Serializable]
+public class UpHand : ChargeHand {
+}
