@@ -13,4 +13,5 @@ public enum AmbienceControllerIndex
     M1,
     M2,
     M3,
+    MainMenu,
 }

@@ -7,4 +7,5 @@ public enum AmbiencePriority
     /// </summary>
     Secondary,
     Primary,
+    Low,
 }

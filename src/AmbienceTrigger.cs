@@ -106,7 +106,7 @@ public class AmbienceTrigger : MonoBehaviour
         {
             // The found set is cached; while none is found, every read repeats the lookup.
             if (_ambienceSet == null)
-                AmbienceConfig.config.database.TryGetValue(ambienceName, ref _ambienceSet);
+                AmbienceConfig.config.database.TryGetValue(ambienceName, out _ambienceSet);
             return _ambienceSet;
         }
     }
@@ -114,7 +114,7 @@ public class AmbienceTrigger : MonoBehaviour
     public void FindAmbienceSet()
     {
         // Always looks up again, replacing any cached set.
-        AmbienceConfig.config.database.TryGetValue(ambienceName, ref _ambienceSet);
+        AmbienceConfig.config.database.TryGetValue(ambienceName, out _ambienceSet);
     }
     
     public void OnDrawGizmos()

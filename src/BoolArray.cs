@@ -58,6 +58,15 @@ public class BoolArray {
 		return num;
 	}
 	
+	/// <summary>
+	/// One bool per stored bit, for helpers that take a plain array (BK.Container.NumTrue).
+	/// </summary>
+	public static implicit operator bool[](BoolArray a) {
+		bool[] flags = new bool[a._data.Length * 8];
+		for (int i = 0; i < flags.Length; i++) flags[i] = a[i];
+		return flags;
+	}
+	
 	public void Clear() {
 		_data = new byte[0];
 	}

@@ -6,6 +6,7 @@ using System;
 [Serializable]
 public enum Boss
 {
+	None = 0,
 	Fernus = 1,
 	Faradeus = 2,
 	Nicolai = 4,

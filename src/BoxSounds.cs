@@ -45,7 +45,7 @@ public class BoxSounds : ISoundGroup {
 	/// Every field is dereferenced with no null check, so an unassigned group throws here and the
 	/// groups after it are not retained.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
 		receiveSmallCharge.Retain();
 		receiveMediumCharge.Retain();
 		receiveLargeCharge.Retain();
@@ -77,7 +77,7 @@ public class BoxSounds : ISoundGroup {
 	/// <summary>
 	/// Touches the same groups as Retain, so a Retain and Release pair covers the same set.
 	/// </summary>
-	public virtual void Release() {
+	public override void Release() {
 		receiveSmallCharge.Release();
 		receiveMediumCharge.Release();
 		receiveLargeCharge.Release();
@@ -141,7 +141,7 @@ public class BoxSounds : ISoundGroup {
 	/// <summary>
 	/// Same rule as Retain: one null field stops the reset of every later group.
 	/// </summary>
-	public virtual void Reset() {
+	public override void Reset() {
 		receiveSmallCharge.Reset();
 		receiveMediumCharge.Reset();
 		receiveLargeCharge.Reset();
@@ -175,7 +175,7 @@ public class BoxSounds : ISoundGroup {
 	/// reaches it. Clips come out in field order and are not deduplicated, so a clip shared by two
 	/// groups is listed twice.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (AudioClipLinkRef __item in receiveSmallCharge.AllClipLinkRefs()) {
 			yield return (__item);
 		}

@@ -352,11 +352,11 @@ public class CameraRail : MonoBehaviour {
         } else _limitsAvailable = false;
     }
 
-    public void Initialize() {
+    public virtual void Initialize() {
         StartCoroutine( SyncUpRightExtension() );
     }
 
-    public Vector3 CalculatePoint(Vector3 target) {
+    public virtual Vector3 CalculatePoint(Vector3 target) {
         // Clamps the target into the area bounds. The camera then sits at -targetCameraDepth on z,
         // looking toward +z.
         var finalPosition = box.ClosestPointOnBounds(target);

@@ -304,7 +304,7 @@ public class ChargeSoundEmitter : MonoBehaviour, IAttractorListener {
 			g.volume = Mathf.Clamp01(magneticBuffer.Strength())*0.33f + 0.66f;
 			// Pitch halves for each 0.5 of strength: strength 0 gives 2, 0.5 gives 1, 1 gives 0.5;
 			// the clamp keeps it positive.
-			g.pitch = Mathf.Clamp((float)Math.Pow(2.0, 1-magneticBuffer.Strength()*2.0f), 0.00000001f, 9999.0f);
+			g.pitch = Mathf.Clamp((float)System.Math.Pow(2.0, 1-magneticBuffer.Strength()*2.0f), 0.00000001f, 9999.0f);
 		}
 		else {
 			g.volume = 1.0f;

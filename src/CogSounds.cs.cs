@@ -11,14 +11,14 @@ public class CogSounds : ISoundGroup
 	public SoundGroupMany medium;
 	public SoundGroupMany large;
 	
-	public virtual void Retain()
+	public override void Retain()
 	{
 		small.Retain();
 		medium.Retain();
 		large.Retain();
 	}
 	
-	public virtual void Release()
+	public override void Release()
 	{
 		small.Release();
 		medium.Release();
@@ -35,7 +35,7 @@ public class CogSounds : ISoundGroup
 		large.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		small.Reset();
 		medium.Reset();
@@ -45,7 +45,7 @@ public class CogSounds : ISoundGroup
 	/// <summary>
 	/// Yields small, then medium, then large; positions depend on this order.
 	/// </summary>
-	public virtual System.Collections.Generic.IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override System.Collections.Generic.IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (var i in small.AllClipLinkRefs())
 		{

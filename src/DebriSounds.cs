@@ -9,12 +9,12 @@ public class DebriSounds : ISoundGroup
 	/// </summary>
 	public SoundGroupMany debriExplode;
 	
-	virtual public void Retain()
+	override public void Retain()
 	{
 		debriExplode.Retain();
 	}
 
-	virtual public void Release()
+	override public void Release()
 	{
 		debriExplode.Release();
 	}
@@ -24,7 +24,7 @@ public class DebriSounds : ISoundGroup
 		debriExplode.PreloadPersistentSounds();
 	}
 
-	virtual public void Reset()
+	override public void Reset()
 	{
 		debriExplode.Reset();
 	}
@@ -32,7 +32,7 @@ public class DebriSounds : ISoundGroup
 	/// <summary>
 	/// Nothing is read from debriExplode until the result is enumerated.
 	/// </summary>
-	virtual public IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	override public IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (var acl in debriExplode.AllClipLinkRefs())
 			yield return acl;
 		yield break;

@@ -10,12 +10,12 @@ public class DebugSounds : ISoundGroup
 {
 	public SoundGroupOne test;
 
-	public virtual void Retain ()
+	public override void Retain ()
 	{
 		test.Retain ();
 	}
 
-	public virtual void Release ()
+	public override void Release ()
 	{
 		test.Release ();
 	}
@@ -25,12 +25,12 @@ public class DebugSounds : ISoundGroup
 		test.PreloadPersistentSounds ();
 	}
 
-	public virtual void Reset ()
+	public override void Reset ()
 	{
 		test.Reset ();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
 	{
 		// Yields whatever test lists, which may be nothing.
 		foreach (var r in test.AllClipLinkRefs ()) {

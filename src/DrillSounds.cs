@@ -12,13 +12,13 @@ public class DrillSounds : ISoundGroup
 	public SoundGroupMany belt;
 	public SoundGroupMany engine;
 
-	public virtual void Retain ()
+	public override void Retain ()
 	{
 		belt.Retain ();
 		engine.Retain ();
 	}
 
-	public virtual void Release ()
+	public override void Release ()
 	{
 		belt.Release ();
 		engine.Release ();
@@ -30,13 +30,13 @@ public class DrillSounds : ISoundGroup
 		engine.PreloadPersistentSounds ();
 	}
 
-	public virtual void Reset ()
+	public override void Reset ()
 	{
 		belt.Reset ();
 		engine.Reset ();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
 	{
 		// Belt clips always come before engine clips in the listing.
 		foreach (var r in belt.AllClipLinkRefs ()) {

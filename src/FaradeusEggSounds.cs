@@ -14,14 +14,14 @@ public class FaradeusEggSounds : ISoundGroup
     public SoundGroupOne explode;
     public SoundGroupOneFadeAble eggMoveCycle;
 
-    public virtual void Retain() {
+    public override void Retain() {
         open.Retain();
         trigger.Retain();
         explode.Retain();
         eggMoveCycle.Retain();
     }
 
-    public virtual void Release() {
+    public override void Release() {
         open.Release();
         trigger.Release();
         explode.Release();
@@ -35,7 +35,7 @@ public class FaradeusEggSounds : ISoundGroup
         eggMoveCycle.PreloadPersistentSounds();
     }
 
-    public virtual void Reset() {
+    public override void Reset() {
         open.Reset();
         trigger.Reset();
         explode.Reset();
@@ -46,7 +46,7 @@ public class FaradeusEggSounds : ISoundGroup
     /// Concatenates the groups' references lazily in the order open, trigger, explode,
     /// eggMoveCycle. Any reference shared by two groups appears twice.
     /// </summary>
-    public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+    public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
         foreach (AudioClipLinkRef clipref in open.AllClipLinkRefs()) yield return clipref;
         foreach (AudioClipLinkRef clipref in trigger.AllClipLinkRefs()) yield return clipref;
         foreach (AudioClipLinkRef clipref in explode.AllClipLinkRefs()) yield return clipref;

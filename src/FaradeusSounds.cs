@@ -34,7 +34,7 @@ public class FaradeusSounds : ISoundGroup
     /// Calls Retain on every sound in field order. A null field throws NullReferenceException and
     /// leaves the fields after it untouched, so a partial Retain is not rolled back.
     /// </summary>
-    public virtual void Retain ()
+    public override void Retain ()
     {
         beamSound.Retain ();
         lightningSound.Retain ();
@@ -58,7 +58,7 @@ public class FaradeusSounds : ISoundGroup
     /// Mirrors Retain over the same sixteen fields. A sound that was retained but is left out here
     /// will never be released.
     /// </summary>
-    public virtual void Release ()
+    public override void Release ()
     {
         beamSound.Release ();
         lightningSound.Release ();
@@ -105,7 +105,7 @@ public class FaradeusSounds : ISoundGroup
     /// <summary>
     /// Resets every sound in field order; a null field stops the sequence at that point.
     /// </summary>
-    public virtual void Reset ()
+    public override void Reset ()
     {
         beamSound.Reset ();
         lightningSound.Reset ();
@@ -129,7 +129,7 @@ public class FaradeusSounds : ISoundGroup
     /// Lazy iterator: nothing runs until the caller enumerates. Clips come out in field order,
     /// beamSound first and wingBeat last, and a clip shared by two sounds is yielded once for each.
     /// </summary>
-    public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+    public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
     {
         foreach (AudioClipLinkRef clipRef in beamSound.AllClipLinkRefs()) {
             yield return clipRef;

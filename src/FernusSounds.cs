@@ -37,7 +37,7 @@ public class FernusSounds : ISoundGroup
 	/// Forwards to every field in declaration order. Release and Reset cover the same fields in the
 	/// same order, so the lists must stay in step.
 	/// </summary>
-	public virtual void Retain ()
+	public override void Retain ()
 	{
 		fire.Retain ();
 		beam.Retain ();
@@ -63,7 +63,7 @@ public class FernusSounds : ISoundGroup
 	/// Undoes Retain across the same set of fields; a field left out of one list but present in the
 	/// other is retained and released unevenly.
 	/// </summary>
-	public virtual void Release ()
+	public override void Release ()
 	{
 		fire.Release ();
 		beam.Release ();
@@ -110,7 +110,7 @@ public class FernusSounds : ISoundGroup
 		mouthExplode.PreloadPersistentSounds ();
 	}
 
-	public virtual void Reset ()
+	public override void Reset ()
 	{
 		fire.Reset ();
 		beam.Reset ();
@@ -137,7 +137,7 @@ public class FernusSounds : ISoundGroup
 	/// is lazy: nothing runs until enumerated. A new sound field must be added here as well as to
 	/// the four other member lists, or its clips drop out of this listing.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
 	{
 		foreach (var child in fire.AllClipLinkRefs())
 			yield return child;

@@ -9,12 +9,12 @@ public class FlowerBoxPlatformSounds : ISoundGroup {
 	/// <summary>
 	/// Both groups must be assigned; a null break_loose throws before impact is reached.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
 		break_loose.Retain();
 		impact.Retain();
 	}
 	
-	public virtual void Release() {
+	public override void Release() {
 		break_loose.Release();
 		impact.Release();
 	}
@@ -24,7 +24,7 @@ public class FlowerBoxPlatformSounds : ISoundGroup {
 		impact.PreloadPersistentSounds();
 	}
 	
-	public virtual void Reset() {
+	public override void Reset() {
 		break_loose.Reset();
 		impact.Reset();
 	}
@@ -32,7 +32,7 @@ public class FlowerBoxPlatformSounds : ISoundGroup {
 	/// <summary>
 	/// Yields break_loose clips first, then impact clips, with no deduplication.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (AudioClipLinkRef __item in break_loose.AllClipLinkRefs()) {
 			yield return (__item);
 		}

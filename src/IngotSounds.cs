@@ -11,12 +11,12 @@ public class IngotSounds : ISoundGroup
 {
 	public SoundGroupMany impactGround;
 
-	public virtual void Retain ()
+	public override void Retain ()
 	{
 		impactGround.Retain ();
 	}
 
-	public virtual void Release ()
+	public override void Release ()
 	{
 		impactGround.Release ();
 	}
@@ -26,12 +26,12 @@ public class IngotSounds : ISoundGroup
 		impactGround.PreloadPersistentSounds ();
 	}
 
-	public virtual void Reset ()
+	public override void Reset ()
 	{
 		impactGround.Reset ();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
 	{
 		// Yields lazily; nothing is listed until the caller enumerates.
 		foreach (var r in impactGround.AllClipLinkRefs ()) {

@@ -63,13 +63,13 @@ public class IronlouseAnimationController : MonsterAnimationController, IAttract
         if (currentState != null) animations.Play(name, currentState.time);
     }
 
-    public override void OnChargeChange(Charge _old, Charge _new)
+    public void OnChargeChange(Charge _old, Charge _new)
     {
         IronlouseAnimationController ironlouseAnimationController = this;
         ironlouseAnimationController.UpdateCurrentAnimation();
     }
 
-    public override void OnChargeReset(Charge a)
+    public void OnChargeReset(Charge a)
     {
         IronlouseAnimationController ironlouseAnimationController = this;
         ironlouseAnimationController.UpdateCurrentAnimation();
@@ -78,7 +78,7 @@ public class IronlouseAnimationController : MonsterAnimationController, IAttract
     /// <summary>
     /// Chargeability changes have no visual variant, so this is left empty.
     /// </summary>
-    public override void OnChargeableChange(bool a)
+    public void OnChargeableChange(bool a)
     {
     }
 }

@@ -24,7 +24,7 @@ public class IronlouseSounds: ISoundGroup
 	/// Calls each group in field order. If a field is null, the call throws at that group, and the
 	/// groups before it have already been retained.
 	/// </summary>
-	public virtual void Retain ()
+	public override void Retain ()
 	{
 		receiveCharge.Retain ();
 		maintainCharge.Retain ();
@@ -43,7 +43,7 @@ public class IronlouseSounds: ISoundGroup
 	/// Walks the same groups in the same order as Retain, so each Retain has a matching Release
 	/// here.
 	/// </summary>
-	public virtual void Release ()
+	public override void Release ()
 	{
 		receiveCharge.Release ();
 		maintainCharge.Release ();
@@ -79,7 +79,7 @@ public class IronlouseSounds: ISoundGroup
 	/// <summary>
 	/// Resets every group, including the turn group that VoltWalkerSounds does not have.
 	/// </summary>
-	public virtual void Reset ()
+	public override void Reset ()
 	{
 		receiveCharge.Reset ();
 		maintainCharge.Reset ();
@@ -98,7 +98,7 @@ public class IronlouseSounds: ISoundGroup
 	/// This is a lazy iterator. No group is touched until the result is enumerated, and it is
 	/// walked again each time it is enumerated.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
 	{
 		// The using block disposes the inner enumerator even when the caller stops early, for
 		// example with break or First().

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 using Boo.Lang;
 using Boo.Lang.Compiler;
 using Boo.Lang.Compiler.Ast;

@@ -50,7 +50,7 @@ public class KingSounds : ISoundGroup
     /// a matching Release would then be unbalanced. Each Retain is expected to be paired with one
     /// Release.
     /// </summary>
-    public virtual void Retain()
+    public override void Retain()
     {
         crownBeamBlast.Retain();
         crownBeamSwipe.Retain();
@@ -84,7 +84,7 @@ public class KingSounds : ISoundGroup
     /// here stays loaded after release, and one added only here is released without having been
     /// retained.
     /// </summary>
-    public virtual void Release()
+    public override void Release()
     {
         crownBeamBlast.Release();
         crownBeamSwipe.Release();
@@ -151,7 +151,7 @@ public class KingSounds : ISoundGroup
     /// Resets the same set of groups as the methods above. As with them, the first unassigned field
     /// throws and the groups after it are not reset.
     /// </summary>
-    public virtual void Reset()
+    public override void Reset()
     {
         crownBeamBlast.Reset();
         crownBeamSwipe.Reset();
@@ -186,7 +186,7 @@ public class KingSounds : ISoundGroup
     /// been yielded. Refs are not de-duplicated, so a clip shared by two groups appears once for
     /// each.
     /// </summary>
-    public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+    public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
     {
         foreach (AudioClipLinkRef audioClipLinkRef in this.crownBeamBlast.AllClipLinkRefs())
         {

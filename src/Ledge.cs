@@ -52,7 +52,7 @@ public class Ledge : Cornerbound
 		}
 	}
 
-	public override void OnDrawGizmos()
+	public void OnDrawGizmos()
 	{
 		// Only a change to local position, scale or rotation marks the cache dirty; a moved parent
 		// does not.

@@ -11,6 +11,7 @@ public class LoadingAnimation : MonoBehaviour
 	float startTime;
 	Material material;
 	bool backwards = false;
+	public bool finished;
 	Transform localTransform;
 	
 	public void Start ()
@@ -44,6 +45,7 @@ public class LoadingAnimation : MonoBehaviour
 	public void Update ()
 	{
 	    float timeSinceStart;
+	    if (finished && !backwards) Stop();
 	
 	    if (backwards)
         {

@@ -23,7 +23,7 @@ public class MachineSounds : ISoundGroup
 	/// <summary>
 	/// Retain and Release cover the same fields, so each Retain should be matched by one Release.
 	/// </summary>
-	public virtual void Retain ()
+	public override void Retain ()
 	{
 		tick.Retain ();
 		raisePlateau.Retain ();
@@ -34,7 +34,7 @@ public class MachineSounds : ISoundGroup
 		turnBackward.Retain ();
 	}
 
-	public virtual void Release ()
+	public override void Release ()
 	{
 		tick.Release ();
 		raisePlateau.Release ();
@@ -56,7 +56,7 @@ public class MachineSounds : ISoundGroup
 		turnBackward.PreloadPersistentSounds ();
 	}
 
-	public virtual void Reset ()
+	public override void Reset ()
 	{
 		tick.Reset ();
 		raisePlateau.Reset ();
@@ -67,7 +67,7 @@ public class MachineSounds : ISoundGroup
 		turnBackward.Reset ();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
 	{
 		// Clips are listed in field order, tick through turnBackward, so the order here decides
 		// the order callers see.

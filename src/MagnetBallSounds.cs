@@ -11,12 +11,12 @@ public class MagnetBallSounds
 	/// </summary>
 	public SoundGroupMany impact;
 
-	public virtual void Retain()
+	public override void Retain()
 	{
 		impact.Retain();
 	}
 
-	public virtual void Release()
+	public override void Release()
 	{
 		impact.Release();
 	}
@@ -26,7 +26,7 @@ public class MagnetBallSounds
 		impact.PreloadPersistentSounds();
 	}
 	
-	public virtual void Reset()
+	public override void Reset()
 	{
 		impact.Reset();
 	}
@@ -34,7 +34,7 @@ public class MagnetBallSounds
 	/// <summary>
 	/// This is lazy, so impact is not touched until the result is enumerated.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (AudioClipLinkRef clipLink in impact.AllClipLinkRefs())
 		{

@@ -180,7 +180,7 @@ public static class MathOfMagnets
     Vector2 direction = b - a;
     // This is direction / |d|^3, so the magnitude falls as 1/d^2. Equal points give zero divided
     // by zero, which is NaN.
-    return direction / ( (float)Math.Pow(direction.magnitude, 3) );
+    return direction / ( (float)System.Math.Pow(direction.magnitude, 3) );
   }
 
   /// <summary>
@@ -191,7 +191,7 @@ public static class MathOfMagnets
   public static float StrongestAttractionStrengthNearPoint(float minimal_distance)
   {
     // 1/d^2
-    return (1 / (float)Math.Pow(minimal_distance, 2));
+    return (1 / (float)System.Math.Pow(minimal_distance, 2));
   }
 
   //------------------------

@@ -11,5 +11,9 @@ public enum MonsterNavigationHint
 	LowLeft,
 	Right,
 	LowRight,
-	InRange
+	InRange,
+	JumpLeft = Left,
+	DontJumpLeft = LowLeft,
+	JumpRight = Right,
+	DontJumpRight = LowRight
 }

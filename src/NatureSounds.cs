@@ -19,7 +19,7 @@ public class NatureSounds
 	/// <summary>
 	/// Each set gets one Retain, so each later Release must follow one earlier Retain.
 	/// </summary>
-	public virtual void Retain()
+	public override void Retain()
 	{
 		thunder.Retain();
 		lightning.Retain();
@@ -28,7 +28,7 @@ public class NatureSounds
 		thunderLowPassedPitchVary.Retain();
 	}
 
-	public virtual void Release()
+	public override void Release()
 	{
 		thunder.Release();
 		lightning.Release();
@@ -49,7 +49,7 @@ public class NatureSounds
 		thunderLowPassedPitchVary.PreloadPersistentSounds();
 	}
 	
-	public virtual void Reset()
+	public override void Reset()
 	{
 		thunder.Reset();
 		lightning.Reset();
@@ -62,7 +62,7 @@ public class NatureSounds
 	/// This is a lazy iterator: no set is touched until the caller enumerates it. Refs come out in
 	/// field order, and repeats are not removed.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (AudioClipLinkRef clipLink in thunder.AllClipLinkRefs())
 		{

@@ -8,12 +8,12 @@ public class OlegWalker : ISoundGroup
 {
 	public SoundGroupMany footsteps;
 	
-	public virtual void Retain()
+	public override void Retain()
 	{
 		footsteps.Retain();
 	}
 	
-	public virtual void Release()
+	public override void Release()
 	{
 		footsteps.Release();
 	}
@@ -23,7 +23,7 @@ public class OlegWalker : ISoundGroup
 		footsteps.PreloadPersistentSounds();
 	}
 	
-	public virtual void Reset()
+	public override void Reset()
 	{
 		footsteps.Reset();
 	}
@@ -31,7 +31,7 @@ public class OlegWalker : ISoundGroup
 	/// <summary>
 	/// Yields exactly the footsteps references, in their own order.
 	/// </summary>
-	public virtual System.Collections.Generic.IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override System.Collections.Generic.IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (var i in footsteps.AllClipLinkRefs())
 		{

@@ -19,7 +19,7 @@ public class OrbDoorSounds : ISoundGroup
 	/// <summary>
 	/// A new field left out of Retain but put in Release would unbalance that group's hold count.
 	/// </summary>
-	public virtual void Retain ()
+	public override void Retain ()
 	{
 		tick.Retain ();
 		fail_tick.Retain ();
@@ -29,7 +29,7 @@ public class OrbDoorSounds : ISoundGroup
 		fail_end.Retain ();
 	}
 
-	public virtual void Release ()
+	public override void Release ()
 	{
 		tick.Release ();
 		fail_tick.Release ();
@@ -49,7 +49,7 @@ public class OrbDoorSounds : ISoundGroup
 		fail_end.PreloadPersistentSounds ();
 	}
 
-	public virtual void Reset ()
+	public override void Reset ()
 	{
 		tick.Reset ();
 		fail_tick.Reset ();
@@ -59,7 +59,7 @@ public class OrbDoorSounds : ISoundGroup
 		fail_end.Reset ();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
 	{
 		// The listing follows the declaration order, so tick clips always come first and fail_end
 		// clips last.

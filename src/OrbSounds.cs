@@ -44,7 +44,7 @@ public class OrbSounds : ISoundGroup
 	/// Groups are retained in declaration order. If one call throws, the groups before it stay
 	/// retained and the rest are never reached.
 	/// </summary>
-	virtual public void Retain()
+	override public void Retain()
 	{
 		WakeUp.Retain();
 		beam.Retain();
@@ -76,7 +76,7 @@ public class OrbSounds : ISoundGroup
 	/// <summary>
 	/// This must list the same groups as Retain, so that every retain is matched by a release.
 	/// </summary>
-	virtual public void Release()
+	override public void Release()
 	{
 		WakeUp.Release();
 		beam.Release();
@@ -141,7 +141,7 @@ public class OrbSounds : ISoundGroup
 	/// Groups are reset in declaration order. An exception stops every group after it from being
 	/// reset.
 	/// </summary>
-	virtual public void Reset()
+	override public void Reset()
 	{
 		WakeUp.Reset();
 		beam.Reset();
@@ -175,7 +175,7 @@ public class OrbSounds : ISoundGroup
 	/// enumeration queries every group again. Clips are yielded group by group in declaration order
 	/// with no deduplication. A clip returned by two groups therefore appears twice.
 	/// </summary>
-	virtual public IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	override public IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (var acl in WakeUp.AllClipLinkRefs())
 			yield return acl;
 		foreach (var acl in beam.AllClipLinkRefs())

@@ -31,7 +31,7 @@ public class PBTriggerBossElement : KingBossElement {
 	/// <summary>
 	/// Collects listeners from this object only; a listener added after Awake is never called.
 	/// </summary>
-	public override void Awake () {
+	public void Awake () {
 		var behaviours = GetComponents<MonoBehaviour>();
 		for (var i = 0; i < behaviours.Length; i++)
 			if (behaviours[i] is IPBListener)

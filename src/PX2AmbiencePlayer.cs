@@ -20,7 +20,7 @@ public class ObjectFrequentSounds : ISoundGroup {
 	/// Each Retain here should be matched by one Release; the same seven fields appear in the same
 	/// order in every method, so a new field needs adding to all five.
 	/// </summary>
-	public virtual void Retain () {
+	public override void Retain () {
 		this.death.Retain();
 		this.fieldSmall.Retain();
 		this.fieldLarge.Retain();
@@ -33,7 +33,7 @@ public class ObjectFrequentSounds : ISoundGroup {
 	/// Releases in the same order as Retain rather than reversed; the groups do not depend on each
 	/// other here, so the order carries no meaning.
 	/// </summary>
-	public virtual void Release () {
+	public override void Release () {
 		this.death.Release();
 		this.fieldSmall.Release();
 		this.fieldLarge.Release();
@@ -58,7 +58,7 @@ public class ObjectFrequentSounds : ISoundGroup {
 	/// <summary>
 	/// Passes Reset on to every group without touching any retain count held here.
 	/// </summary>
-	public virtual void Reset () {
+	public override void Reset () {
 		this.death.Reset();
 		this.fieldSmall.Reset();
 		this.fieldLarge.Reset();
@@ -73,7 +73,7 @@ public class ObjectFrequentSounds : ISoundGroup {
 	/// Links come out in field order, death first and fireKill last, with no de-duplication if two
 	/// groups share a clip.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.death.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}
@@ -105,23 +105,23 @@ public class ObjectFrequentSounds : ISoundGroup {
 [Serializable]
 public class StatueSounds : ISoundGroup {
 	public SoundGroupOne StatueLight;
-	public virtual void Retain () {
+	public override void Retain () {
 		this.StatueLight.Retain();
 	}
-	public virtual void Release () {
+	public override void Release () {
 		this.StatueLight.Release();
 	}
 	public void PreloadPersistentSounds () {
 		this.StatueLight.PreloadPersistentSounds();
 	}
-	public virtual void Reset () {
+	public override void Reset () {
 		this.StatueLight.Reset();
 	}
 
 	/// <summary>
 	/// Yields nothing beyond StatueLight's own links; an empty group gives an empty sequence.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.StatueLight.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}
@@ -134,20 +134,20 @@ public class StatueSounds : ISoundGroup {
 [Serializable]
 public class GateSounds : ISoundGroup {
 	public SoundGroupOne CourtyardGate;
-	public virtual void Retain () {
+	public override void Retain () {
 		this.CourtyardGate.Retain();
 	}
-	public virtual void Release () {
+	public override void Release () {
 		this.CourtyardGate.Release();
 	}
 	public void PreloadPersistentSounds () {
 		this.CourtyardGate.PreloadPersistentSounds();
 	}
-	public virtual void Reset () {
+	public override void Reset () {
 		this.CourtyardGate.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.CourtyardGate.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}
@@ -160,20 +160,20 @@ public class GateSounds : ISoundGroup {
 [Serializable]
 public class CompactorSounds : ISoundGroup {
 	public SoundGroupOne compactor;
-	public virtual void Retain () {
+	public override void Retain () {
 		this.compactor.Retain();
 	}
-	public virtual void Release () {
+	public override void Release () {
 		this.compactor.Release();
 	}
 	public void PreloadPersistentSounds () {
 		this.compactor.PreloadPersistentSounds();
 	}
-	public virtual void Reset () {
+	public override void Reset () {
 		this.compactor.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.compactor.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}
@@ -186,20 +186,20 @@ public class CompactorSounds : ISoundGroup {
 [Serializable]
 public class DoorSounds : ISoundGroup {
 	public SoundGroupOne open;
-	public virtual void Retain () {
+	public override void Retain () {
 		this.open.Retain();
 	}
-	public virtual void Release () {
+	public override void Release () {
 		this.open.Release();
 	}
 	public void PreloadPersistentSounds () {
 		this.open.PreloadPersistentSounds();
 	}
-	public virtual void Reset () {
+	public override void Reset () {
 		this.open.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.open.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}
@@ -212,20 +212,20 @@ public class DoorSounds : ISoundGroup {
 [Serializable]
 public class WheelSounds : ISoundGroup {
 	public SoundGroupOne wheel;
-	public virtual void Retain () {
+	public override void Retain () {
 		this.wheel.Retain();
 	}
-	public virtual void Release () {
+	public override void Release () {
 		this.wheel.Release();
 	}
 	public void PreloadPersistentSounds () {
 		this.wheel.PreloadPersistentSounds();
 	}
-	public virtual void Reset () {
+	public override void Reset () {
 		this.wheel.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.wheel.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}
@@ -238,20 +238,20 @@ public class WheelSounds : ISoundGroup {
 [Serializable]
 public class CatSounds : ISoundGroup {
 	public SoundGroupOne catPurr;
-	public virtual void Retain () {
+	public override void Retain () {
 		this.catPurr.Retain();
 	}
-	public virtual void Release () {
+	public override void Release () {
 		this.catPurr.Release();
 	}
 	public void PreloadPersistentSounds () {
 		this.catPurr.PreloadPersistentSounds();
 	}
-	public virtual void Reset () {
+	public override void Reset () {
 		this.catPurr.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.catPurr.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}
@@ -264,20 +264,20 @@ public class CatSounds : ISoundGroup {
 [Serializable]
 public class OrbPickupSounds : ISoundGroup {
 	public SoundGroupOne orbPickup;
-	public virtual void Retain () {
+	public override void Retain () {
 		this.orbPickup.Retain();
 	}
-	public virtual void Release () {
+	public override void Release () {
 		this.orbPickup.Release();
 	}
 	public void PreloadPersistentSounds () {
 		this.orbPickup.PreloadPersistentSounds();
 	}
-	public virtual void Reset () {
+	public override void Reset () {
 		this.orbPickup.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.orbPickup.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}
@@ -290,20 +290,20 @@ public class OrbPickupSounds : ISoundGroup {
 [Serializable]
 public class SpringButtonSounds : ISoundGroup {
 	public SoundGroupOne activateButton;
-	public virtual void Retain () {
+	public override void Retain () {
 		this.activateButton.Retain();
 	}
-	public virtual void Release () {
+	public override void Release () {
 		this.activateButton.Release();
 	}
 	public void PreloadPersistentSounds () {
 		this.activateButton.PreloadPersistentSounds();
 	}
-	public virtual void Reset () {
+	public override void Reset () {
 		this.activateButton.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs () {
 		foreach (AudioClipLinkRef clipLinkRef in this.activateButton.AllClipLinkRefs()) {
 			yield return clipLinkRef;
 		}

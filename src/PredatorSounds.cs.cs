@@ -34,7 +34,7 @@ public class PredatorSounds : ISoundGroup
 	/// Forwards to every group in field order; pair each call with a later Release so the groups
 	/// end balanced.
 	/// </summary>
-	public virtual void Retain()
+	public override void Retain()
 	{
 		footsteps.Retain();
 		footstepsRainy.Retain();
@@ -57,7 +57,7 @@ public class PredatorSounds : ISoundGroup
 	/// <summary>
 	/// Mirrors Retain over the same sixteen groups; dropping a group here leaves it retained.
 	/// </summary>
-	public virtual void Release()
+	public override void Release()
 	{
 		footsteps.Release();
 		footstepsRainy.Release();
@@ -101,7 +101,7 @@ public class PredatorSounds : ISoundGroup
 		startRun.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		footsteps.Reset();
 		footstepsRainy.Reset();
@@ -125,7 +125,7 @@ public class PredatorSounds : ISoundGroup
 	/// Yields references in declaration order, group by group; callers relying on position depend
 	/// on this order staying fixed. An empty group yields nothing and the walk moves on.
 	/// </summary>
-	public virtual System.Collections.Generic.IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override System.Collections.Generic.IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (var i in footsteps.AllClipLinkRefs())
 		{

@@ -14,7 +14,7 @@ public class RobotSounds
 	public SoundGroupMany init;
 	public SoundGroupMany stop;
 
-	public virtual void Retain()
+	public override void Retain()
 	{
 		footsteps.Retain();
 		init.Retain();
@@ -24,7 +24,7 @@ public class RobotSounds
 	/// <summary>
 	/// This must undo exactly one earlier Retain for each set.
 	/// </summary>
-	public virtual void Release()
+	public override void Release()
 	{
 		footsteps.Release();
 		init.Release();
@@ -38,7 +38,7 @@ public class RobotSounds
 		stop.PreloadPersistentSounds();
 	}
 	
-	public virtual void Reset()
+	public override void Reset()
 	{
 		footsteps.Reset();
 		init.Reset();
@@ -49,7 +49,7 @@ public class RobotSounds
 	/// This is lazy, so nothing runs until it is enumerated. The order is footsteps, init, stop,
 	/// with no repeats removed.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (AudioClipLinkRef clipLink in footsteps.AllClipLinkRefs())
 		{

@@ -60,7 +60,7 @@ public class RollerAudioSourceFilter : MonoBehaviour
             {
                 // Only X and Y speed count, so motion along Z leaves the sound unchanged; velocity
                 // (3, 4) gives 5.
-                var sum = Mathf.Sqrt((float)Math.Pow(rigidbody.velocity.x, 2) + (float)Math.Pow(rigidbody.velocity.y, 2));
+                var sum = Mathf.Sqrt((float)System.Math.Pow(rigidbody.velocity.x, 2) + (float)System.Math.Pow(rigidbody.velocity.y, 2));
                 localAudio.pitch = (float)(1 / pitchFilter.Evaluate(sum));
                 localAudio.volume = (float)SoundTool.DecibelToLinear(volumeFilter.Evaluate(sum));
             }

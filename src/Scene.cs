@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 
 [Serializable]
-public class Scene : MonoBehaviour
+public partial class Scene : MonoBehaviour
 {
     #region Settings
     [NonSerialized]

@@ -97,15 +97,15 @@ public class TheaterAreaListener {
         l.OnPushButton();
     }
 
-    public override void OnSceneInit() { }
+    public void OnSceneInit() { }
     
-    public override void OnSceneEnter() {
+    public void OnSceneEnter() {
         foreach(var anim in resettableAnimations)
             anim.Play();
         SetReady();
     }
 
-    public override void OnSceneExit() {
+    public void OnSceneExit() {
         SetReady();
     }
 

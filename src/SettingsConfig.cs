@@ -267,11 +267,10 @@ public partial class SettingsConfig : ScriptableObject
 	[NonSerialized]
 	public const string formatVersion = "1.8";
 	
-	[NonSerialized]
-	static readonly string settingsConfigPath = BuildConfig.savePath + "/Settings/SettingsConfig.asset"; 
+	static string settingsConfigPath { get { return BuildConfig.savePath + "/Settings/SettingsConfig.asset"; } }
 	
 	[NonSerialized]
-	static object fileLock = new object();
+	static SemaphoreSlim fileLock = new SemaphoreSlim(1);
 	
 	// Audio settings
 	[NonSerialized]
@@ -367,11 +366,10 @@ public partial class SettingsConfig : ScriptableObject
 		// A fresh instance starts from the field initializers: volumes 100, other numbers 0, bools
 		// false, strings and key bindings null.
 		_settingsConfig = ScriptableObject.CreateInstance(typeof(SettingsConfig)) as SettingsConfig;
-		// If there is no file, those initial values are delivered as they are, without
-		// SetDefaults.
+		// If there is no file, SetDefaults fills them in.
 		if (File.Exists(settingsConfigPath)) {
 			// Held until the read callback finishes, so a save cannot rewrite the file mid-read.
-			Monitor.Enter(fileLock);
+			fileLock.Wait();
 		    var fileStream = new FileStream(settingsConfigPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 4096, true);
 		    byte[] content = new byte[fileStream.Length];
 			AsyncCallback onRead = asyncResult => {
@@ -456,7 +454,7 @@ public partial class SettingsConfig : ScriptableObject
 				}
 				fileStream.EndRead(asyncResult);
 				fileStream.Close();
-				Monitor.Exit(fileLock);
+				fileLock.Release();
 				// Defaults or the upgrade are applied after the lock is released and before the
 				// values reach the caller.
 				if(needToUpdate) {
@@ -472,6 +470,7 @@ public partial class SettingsConfig : ScriptableObject
 		    fileStream.BeginRead(content, 0, (int)fileStream.Length, onRead, null);
 		}
 		else {
+			_settingsConfig.SetDefaults();
 			DeliverLoadedValues(f);
 		}
 	}
@@ -686,14 +685,14 @@ public partial class SettingsConfig : ScriptableObject
 			var content = Encoding.ASCII.GetBytes(ReadYaml());
 			CheckIfSaveFoldersExist();
 			try {
-			    Monitor.Enter(fileLock);
+			    fileLock.Wait();
 		    	// FileMode.Create truncates an existing file, so the whole file is replaced on
 		    	// every save.
 		    	var fileStream = new FileStream(settingsConfigPath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite, content.Length, true);
 				AsyncCallback onWritten = asyncResult => {
 					fileStream.EndWrite(asyncResult);
 					fileStream.Close();
-					Monitor.Exit(fileLock);
+					fileLock.Release();
 				};
 		    	fileStream.BeginWrite(content, 0, content.Length, onWritten, null);
 			}

@@ -8,5 +8,6 @@ public enum SimpleChildBatchType
 {
 	Invalid,
 	Main,
-	SubMesh
+	SubMesh,
+	None
 }

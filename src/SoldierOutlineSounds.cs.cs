@@ -14,14 +14,14 @@ public class SoldierOutlineSounds : ISoundGroup
 	/// <summary>
 	/// Order is first, second, third, matching every other method here.
 	/// </summary>
-	public virtual void Retain()
+	public override void Retain()
 	{
 		running_first.Retain();
 		running_second.Retain();
 		running_third.Retain();
 	}
 	
-	public virtual void Release()
+	public override void Release()
 	{
 		running_first.Release();
 		running_second.Release();
@@ -35,7 +35,7 @@ public class SoldierOutlineSounds : ISoundGroup
 		running_third.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		running_first.Reset();
 		running_second.Reset();
@@ -45,7 +45,7 @@ public class SoldierOutlineSounds : ISoundGroup
 	/// <summary>
 	/// Yields first, second, third in turn; the explicit cast throws on a foreign item type.
 	/// </summary>
-	public virtual System.Collections.Generic.IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override System.Collections.Generic.IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (var i in running_first.AllClipLinkRefs())
 		{

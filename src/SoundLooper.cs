@@ -130,7 +130,7 @@ public class SoundLooper : MonoBehaviour, IPBListener
 			});
     }
 
-    public override void OnPushButton()
+    public void OnPushButton()
     {
         if (waitsForPushButton && !started)
         {

@@ -9,12 +9,12 @@ public class KingSecuritySounds : ISoundGroup
 {
 	public SoundGroupOne floorBreak;
 
-	public virtual void Retain()
+	public override void Retain()
 	{
 		floorBreak.Retain();
 	}
 
-	public virtual void Release()
+	public override void Release()
 	{
 		floorBreak.Release();
 	}
@@ -24,12 +24,12 @@ public class KingSecuritySounds : ISoundGroup
 		floorBreak.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		floorBreak.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		// Lazily yields the clip references of floorBreak; nothing runs until the caller
 		// enumerates, so a null floorBreak fails at enumeration, not at the call.
@@ -43,12 +43,12 @@ public class BreakableWallSounds : ISoundGroup
 {
 	public SoundGroupOne breakableWall;
 
-	public virtual void Retain()
+	public override void Retain()
 	{
 		breakableWall.Retain();
 	}
 
-	public virtual void Release()
+	public override void Release()
 	{
 		breakableWall.Release();
 	}
@@ -58,12 +58,12 @@ public class BreakableWallSounds : ISoundGroup
 		breakableWall.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		breakableWall.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (AudioClipLinkRef clipRef in breakableWall.AllClipLinkRefs())
 			yield return clipRef;
@@ -85,7 +85,7 @@ public class RavenSounds : ISoundGroup
 	/// Retains raven01 to raven04 in order; if one throws, the earlier ones stay retained and the
 	/// later ones are never reached.
 	/// </summary>
-	public virtual void Retain()
+	public override void Retain()
 	{
 		raven01.Retain();
 		raven02.Retain();
@@ -93,7 +93,7 @@ public class RavenSounds : ISoundGroup
 		raven04.Retain();
 	}
 
-	public virtual void Release()
+	public override void Release()
 	{
 		raven01.Release();
 		raven02.Release();
@@ -113,7 +113,7 @@ public class RavenSounds : ISoundGroup
 		raven04.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		raven01.Reset();
 		raven02.Reset();
@@ -121,7 +121,7 @@ public class RavenSounds : ISoundGroup
 		raven04.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		// Yields raven01 to raven04 in field order; callers see one flat sequence with no marker
 		// where one group ends and the next begins.
@@ -145,7 +145,7 @@ public class OlegOtherSounds : ISoundGroup
 
 	public SoundGroupOne olegBackgroundMachine;
 
-	public virtual void Retain()
+	public override void Retain()
 	{
 		olegBreak.Retain();
 		olegHelp.Retain();
@@ -155,7 +155,7 @@ public class OlegOtherSounds : ISoundGroup
 	/// <summary>
 	/// Releases the same three groups that Retain takes, one for one.
 	/// </summary>
-	public virtual void Release()
+	public override void Release()
 	{
 		olegBreak.Release();
 		olegHelp.Release();
@@ -169,7 +169,7 @@ public class OlegOtherSounds : ISoundGroup
 		olegBackgroundMachine.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		olegBreak.Reset();
 		olegHelp.Reset();
@@ -180,7 +180,7 @@ public class OlegOtherSounds : ISoundGroup
 	/// Order is olegBreak, olegHelp, olegBackgroundMachine; a reference shared by two groups is
 	/// yielded once per group, since nothing here removes duplicates.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (AudioClipLinkRef clipRef in olegBreak.AllClipLinkRefs())
 			yield return clipRef;
@@ -215,7 +215,7 @@ public class TowerDoorSounds : ISoundGroup
 	/// Each of the five methods walks the same seven fields; keep Retain and Release over the same
 	/// set so every retain has a matching release.
 	/// </summary>
-	public virtual void Retain()
+	public override void Retain()
 	{
 		engineStart.Retain();
 		engineRun.Retain();
@@ -226,7 +226,7 @@ public class TowerDoorSounds : ISoundGroup
 		dropEnd.Retain();
 	}
 
-	public virtual void Release()
+	public override void Release()
 	{
 		engineStart.Release();
 		engineRun.Release();
@@ -248,7 +248,7 @@ public class TowerDoorSounds : ISoundGroup
 		dropEnd.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		engineStart.Reset();
 		engineRun.Reset();
@@ -263,7 +263,7 @@ public class TowerDoorSounds : ISoundGroup
 	/// Concatenates the seven groups lazily in declaration order; a new field added to this class
 	/// is skipped unless it is also added here and in the four methods above.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (AudioClipLinkRef clipRef in engineStart.AllClipLinkRefs())
 			yield return clipRef;
@@ -287,12 +287,12 @@ public class TowerBarrierSounds : ISoundGroup
 {
 	public SoundGroupOne open;
 
-	public virtual void Retain()
+	public override void Retain()
 	{
 		open.Retain();
 	}
 
-	public virtual void Release()
+	public override void Release()
 	{
 		open.Release();
 	}
@@ -302,12 +302,12 @@ public class TowerBarrierSounds : ISoundGroup
 		open.PreloadPersistentSounds();
 	}
 
-	public virtual void Reset()
+	public override void Reset()
 	{
 		open.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (AudioClipLinkRef clipRef in open.AllClipLinkRefs())
 			yield return clipRef;

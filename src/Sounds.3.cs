@@ -13,7 +13,7 @@ public class BartenderSounds : ISoundGroup {
 	/// Each group is called in field order. A null field throws a NullReferenceException at its own
 	/// line, so the groups after it are never retained.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
 		announcement.Retain();
 		hmm.Retain();
 	}
@@ -22,7 +22,7 @@ public class BartenderSounds : ISoundGroup {
 	/// This releases the same groups that Retain took, in the same order. Nothing here counts
 	/// calls, so keeping Retain and Release paired is up to the caller.
 	/// </summary>
-	public virtual void Release() {
+	public override void Release() {
 		announcement.Release();
 		hmm.Release();
 	}
@@ -41,7 +41,7 @@ public class BartenderSounds : ISoundGroup {
 	/// Reset only forwards to each group. It does not release anything, so whatever Retain loaded
 	/// stays loaded afterwards.
 	/// </summary>
-	public virtual void Reset() {
+	public override void Reset() {
 		announcement.Reset();
 		hmm.Reset();
 	}
@@ -52,7 +52,7 @@ public class BartenderSounds : ISoundGroup {
 	/// field order, and a clip used by both groups is yielded twice because nothing here removes
 	/// duplicates.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (var x in announcement.AllClipLinkRefs()) yield return x;
 		foreach (var x in hmm.AllClipLinkRefs()) yield return x;
 	}
@@ -76,7 +76,7 @@ public class BlackSounds : ISoundGroup {
 	/// The calls follow field order. A throw part way through, for example from a null field,
 	/// leaves the earlier groups retained and the later ones not, and nothing here undoes that.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
 		scream.Retain();
 		equip.Retain();
         die.Retain();
@@ -92,7 +92,7 @@ public class BlackSounds : ISoundGroup {
 	/// This must list exactly the fields that Retain lists. Adding a group to one method but not
 	/// the other leaves its sounds held or released out of step.
 	/// </summary>
-	public virtual void Release() {
+	public override void Release() {
 		scream.Release();
 		equip.Release();
         die.Release();
@@ -116,7 +116,7 @@ public class BlackSounds : ISoundGroup {
         upgradeCountdown.PreloadPersistentSounds();
     }
 
-	public virtual void Reset() {
+	public override void Reset() {
 		scream.Reset();
 		equip.Reset();
         die.Reset();
@@ -132,7 +132,7 @@ public class BlackSounds : ISoundGroup {
 	/// This is a lazy iterator over nine groups in field order, so a caller that stops early never
 	/// touches the groups after the point where it stopped.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (var x in scream.AllClipLinkRefs()) yield return x;
 		foreach (var x in equip.AllClipLinkRefs()) yield return x;
 		foreach (var x in die.AllClipLinkRefs()) yield return x;
@@ -166,7 +166,7 @@ public class CultLeaderSounds : ISoundGroup {
 	/// The base groups are retained first, then the miniboss groups, which keeps the field order. A
 	/// null in any of them stops the rest of the calls.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
 		scream.Retain();
 		blueBallFire.Retain();
 		redBallFire.Retain();
@@ -178,7 +178,7 @@ public class CultLeaderSounds : ISoundGroup {
         move.Retain();
 	}
 
-	public virtual void Release() {
+	public override void Release() {
 		scream.Release();
 		blueBallFire.Release();
 		redBallFire.Release();
@@ -202,7 +202,7 @@ public class CultLeaderSounds : ISoundGroup {
         move.PreloadPersistentSounds();
     }
 
-	public virtual void Reset() {
+	public override void Reset() {
 		scream.Reset();
 		blueBallFire.Reset();
 		redBallFire.Reset();
@@ -217,7 +217,7 @@ public class CultLeaderSounds : ISoundGroup {
 	/// <summary>
 	/// The refs come out in field order, base groups first and the miniboss groups last.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (var x in scream.AllClipLinkRefs()) yield return x;
 		foreach (var x in blueBallFire.AllClipLinkRefs()) yield return x;
 		foreach (var x in redBallFire.AllClipLinkRefs()) yield return x;
@@ -233,7 +233,7 @@ public class CultLeaderSounds : ISoundGroup {
 // Sounds for Oleg (his little dreien)
 // Should be attached to the OlegHead game object.
 [Serializable]
-public class OlegSounds : ISoundGroup {
+public class OlegHeadSounds : ISoundGroup {
 	public SoundGroupMany blueBallFire;
 	public SoundGroupMany redBallFire;
 	public SoundGroupMany ball_OrbitAmbiance;
@@ -249,7 +249,7 @@ public class OlegSounds : ISoundGroup {
 	/// <summary>
 	/// These calls follow field order. A throw from one group leaves the later groups unretained.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
 		blueBallFire.Retain();
 		redBallFire.Retain();
 		ball_OrbitAmbiance.Retain();
@@ -262,7 +262,7 @@ public class OlegSounds : ISoundGroup {
         dash.Retain();
 	}
 
-	public virtual void Release() {
+	public override void Release() {
 		blueBallFire.Release();
 		redBallFire.Release();
 		ball_OrbitAmbiance.Release();
@@ -288,7 +288,7 @@ public class OlegSounds : ISoundGroup {
         dash.PreloadPersistentSounds();
     }
 
-	public virtual void Reset() {
+	public override void Reset() {
 		blueBallFire.Reset();
 		redBallFire.Reset();
 		ball_OrbitAmbiance.Reset();
@@ -305,7 +305,7 @@ public class OlegSounds : ISoundGroup {
 	/// This uses braced loops but behaves like the one-line loops in the other classes. It is still
 	/// lazy and still keeps field order.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (var x in blueBallFire.AllClipLinkRefs()) {
 			yield return x;
 		}
@@ -353,7 +353,7 @@ public class ValeraSounds : ISoundGroup {
 	/// <summary>
 	/// This retains the five groups in field order. A throw stops it at the failing field.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
         blueBallFire.Retain();
         redBallFire.Retain();
         hurt.Retain();
@@ -361,7 +361,7 @@ public class ValeraSounds : ISoundGroup {
         hitByBall.Retain();
 	}
 
-	public virtual void Release() {
+	public override void Release() {
         blueBallFire.Release();
         redBallFire.Release();
         hurt.Release();
@@ -377,7 +377,7 @@ public class ValeraSounds : ISoundGroup {
         hitByBall.PreloadPersistentSounds();
     }
 
-	public virtual void Reset() {
+	public override void Reset() {
         blueBallFire.Reset();
         redBallFire.Reset();
         hurt.Reset();
@@ -388,7 +388,7 @@ public class ValeraSounds : ISoundGroup {
 	/// <summary>
 	/// This yields the refs of the five groups lazily, in field order.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
         foreach (var x in blueBallFire.AllClipLinkRefs()) yield return x;
         foreach (var x in redBallFire.AllClipLinkRefs()) yield return x;
         foreach (var x in hurt.AllClipLinkRefs()) yield return x;
@@ -412,7 +412,7 @@ public class DefenseGridSounds : ISoundGroup {
 	/// <summary>
 	/// This retains the seven groups in field order. A null field stops it at that line.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
 		magicBallToss.Retain();
 		doorClose.Retain();
 		doorOpen.Retain();
@@ -422,7 +422,7 @@ public class DefenseGridSounds : ISoundGroup {
 		lightTransition.Retain();
 	}
 
-	public virtual void Release() {
+	public override void Release() {
 		magicBallToss.Release();
 		doorClose.Release();
 		doorOpen.Release();
@@ -442,7 +442,7 @@ public class DefenseGridSounds : ISoundGroup {
         lightTransition.PreloadPersistentSounds();
     }
 
-	public virtual void Reset() {
+	public override void Reset() {
 		magicBallToss.Reset();
 		doorClose.Reset();
 		doorOpen.Reset();
@@ -452,7 +452,7 @@ public class DefenseGridSounds : ISoundGroup {
 		lightTransition.Reset();
 	}
 
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (var x in magicBallToss.AllClipLinkRefs()) yield return x;
 		foreach (var x in doorClose.AllClipLinkRefs()) yield return x;
 		foreach (var x in doorOpen.AllClipLinkRefs()) yield return x;
@@ -472,13 +472,13 @@ public class PotatoSounds : ISoundGroup {
 	public SoundGroupOne beginCharge;
     public SoundGroupOne spawn;
     public SoundGroupOne die;
-    public SoudGroupTried pasta;
+    public SoundGroupTriPolarized pasta;
 
 
 	/// <summary>
 	/// The blank lines only group the calls. Every field is still called once, in field order.
 	/// </summary>
-	public virtual void Retain() {
+	public override void Retain() {
 		attack.Retain();
 		handItemUse.Retain();
 		beginCharge.Retain();
@@ -489,7 +489,7 @@ public class PotatoSounds : ISoundGroup {
 		pasta.Retain();
 	}
 
-	public virtual void Release() {
+	public override void Release() {
 		attack.Release();
 		handItemUse.Release();
 		beginCharge.Release();
@@ -511,7 +511,7 @@ public class PotatoSounds : ISoundGroup {
         pasta.PreloadPersistentSounds();
     }
 
-	public virtual void Reset() {
+	public override void Reset() {
 		attack.Reset();
 		handItemUse.Reset();
 		beginCharge.Reset();
@@ -525,7 +525,7 @@ public class PotatoSounds : ISoundGroup {
 	/// <summary>
 	/// pasta's refs come last because it is the last field.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
 		foreach (var x in attack.AllClipLinkRefs()) yield return x;
 		foreach (var x in handItemUse.AllClipLinkRefs()) yield return x;
 		foreach (var x in beginCharge.AllClipLinkRefs()) yield return x;
@@ -559,7 +559,7 @@ public class PorresSounds : ISoundGroup {
     /// This retains the fourteen groups in field order. A throw part way through leaves the later
     /// groups unretained.
     /// </summary>
-    public virtual void Retain() {
+    public override void Retain() {
         hurt.Retain();
         hello.Retain();
         yes.Retain();
@@ -581,7 +581,7 @@ public class PorresSounds : ISoundGroup {
     /// <summary>
     /// This mirrors Retain group for group. Keep the two lists identical.
     /// </summary>
-    public virtual void Release() {
+    public override void Release() {
         hurt.Release();
         hello.Release();
         yes.Release();
@@ -620,7 +620,7 @@ public class PorresSounds : ISoundGroup {
 
     }
 
-    public virtual void Reset() {
+    public override void Reset() {
         hurt.Reset();
         hello.Reset();
         yes.Reset();
@@ -641,7 +641,7 @@ public class PorresSounds : ISoundGroup {
 	/// <summary>
 	/// The refs come out lazily in field order, starting with hurt and ending with roll.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
         foreach (var x in hurt.AllClipLinkRefs()) yield return x;
         foreach (var x in hello.AllClipLinkRefs()) yield return x;
         foreach (var x in yes.AllClipLinkRefs()) yield return x;
@@ -685,7 +685,7 @@ public class PotatoHeroSounds : ISoundGroup {
     /// <summary>
     /// The hero's groups are retained first, then the Kriff groups, in field order.
     /// </summary>
-    public virtual void Retain() {
+    public override void Retain() {
         roll.Retain();
 		handItemUse.Retain();
         beginCharge.Retain();
@@ -706,7 +706,7 @@ public class PotatoHeroSounds : ISoundGroup {
 	/// <summary>
 	/// This releases the same fourteen groups that Retain took, in the same order.
 	/// </summary>
-	public virtual void Release() {
+	public override void Release() {
         roll.Release();
         handItemUse.Release();
         beginCharge.Release();
@@ -742,7 +742,7 @@ public class PotatoHeroSounds : ISoundGroup {
         kriffGetTogetherNow.PreloadPersistentSounds();
     }
 
-	public virtual void Reset() {
+	public override void Reset() {
         roll.Reset();
         handItemUse.Reset();
         beginCharge.Reset();
@@ -764,7 +764,7 @@ public class PotatoHeroSounds : ISoundGroup {
 	/// The hero's refs come first, then the Kriff refs. A clip used by more than one group is
 	/// yielded once for each group.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
         foreach (var x in roll.AllClipLinkRefs()) yield return x;
         foreach (var x in handItemUse.AllClipLinkRefs()) yield return x;
         foreach (var x in beginCharge.AllClipLinkRefs()) yield return x;
@@ -799,7 +799,7 @@ public class OlegSpectreSounds : ISoundGroup {
     /// <summary>
     /// This retains the five groups in field order. A null field stops it at that line.
     /// </summary>
-    public virtual void Retain() {
+    public override void Retain() {
         blueBallFire.Retain();
         redBallFire.Retain();
         hurt.Retain();
@@ -807,7 +807,7 @@ public class OlegSpectreSounds : ISoundGroup {
         hitByBall.Retain();
     }
 
-    public virtual void Release() {
+    public override void Release() {
         blueBallFire.Release();
         redBallFire.Release();
         hurt.Release();
@@ -823,7 +823,7 @@ public class OlegSpectreSounds : ISoundGroup {
         hitByBall.PreloadPersistentSounds();
     }
 
-    public virtual void Reset() {
+    public override void Reset() {
         blueBallFire.Reset();
         redBallFire.Reset();
         hurt.Reset();
@@ -834,7 +834,7 @@ public class OlegSpectreSounds : ISoundGroup {
     /// <summary>
     /// This is a braced form of the same lazy, field-ordered iteration the other classes use.
     /// </summary>
-    public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+    public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
         foreach (var x in blueBallFire.AllClipLinkRefs()) {
             yield return x;
         }
@@ -884,7 +884,7 @@ public class IsotopeSounds : ISoundGroup {
     /// This retains the voice groups, then the FX groups, then the magnet groups. A throw stops it
     /// at the failing field.
     /// </summary>
-    public virtual void Retain() {
+    public override void Retain() {
         voice_Grunt.Retain();
         voice_Pain.Retain();
         voice_Energy.Retain();
@@ -912,7 +912,7 @@ public class IsotopeSounds : ISoundGroup {
     /// Each Release line matches a Retain line one for one. A group added to a block has to go into
     /// the same block in every method.
     /// </summary>
-    public virtual void Release() {
+    public override void Release() {
         voice_Grunt.Release();
         voice_Pain.Release();
         voice_Energy.Release();
@@ -960,7 +960,7 @@ public class IsotopeSounds : ISoundGroup {
         FX_Magnetostacticon_Loop.PreloadPersistentSounds();
     }
 
-    public virtual void Reset() {
+    public override void Reset() {
         voice_Grunt.Reset();
         voice_Pain.Reset();
         voice_Energy.Reset();
@@ -988,7 +988,7 @@ public class IsotopeSounds : ISoundGroup {
     /// This is lazy and follows the blocks in order, so the voice refs are yielded before any FX
     /// refs.
     /// </summary>
-    public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+    public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
         foreach (var x in voice_Grunt.AllClipLinkRefs()) yield return x;
         foreach (var x in voice_Pain.AllClipLinkRefs()) yield return x;
         foreach (var x in voice_Energy.AllClipLinkRefs()) yield return x;
@@ -1028,7 +1028,7 @@ public class KunlunSounds : ISoundGroup {
     /// This retains the eight groups in field order. A throw part way leaves the later groups
     /// unretained.
     /// </summary>
-    public virtual void Retain() {
+    public override void Retain() {
         scream.Retain();
         blueBallFire.Retain();
         redBallFire.Retain();
@@ -1039,7 +1039,7 @@ public class KunlunSounds : ISoundGroup {
         hurt.Retain();
     }
 
-    public virtual void Release() {
+    public override void Release() {
         scream.Release();
         blueBallFire.Release();
         redBallFire.Release();
@@ -1061,7 +1061,7 @@ public class KunlunSounds : ISoundGroup {
         hurt.PreloadPersistentSounds();
     }
 
-    public virtual void Reset() {
+    public override void Reset() {
         scream.Reset();
         blueBallFire.Reset();
         redBallFire.Reset();
@@ -1075,7 +1075,7 @@ public class KunlunSounds : ISoundGroup {
     /// <summary>
     /// This yields the eight groups' refs lazily, in field order, without removing duplicates.
     /// </summary>
-    public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+    public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
         foreach (var x in scream.AllClipLinkRefs()) yield return x;
         foreach (var x in blueBallFire.AllClipLinkRefs()) yield return x;
         foreach (var x in redBallFire.AllClipLinkRefs()) yield return x;
@@ -1107,7 +1107,7 @@ public class NikolaiSounds : ISoundGroup {
     /// <summary>
     /// This retains the fourteen groups in field order. A null field stops it at that line.
     /// </summary>
-    public virtual void Retain() {
+    public override void Retain() {
         blueBallFire.Retain();
         redBallFire.Retain();
         killfieldOn.Retain();
@@ -1127,7 +1127,7 @@ public class NikolaiSounds : ISoundGroup {
     /// <summary>
     /// This must list the same fields as Retain. Here it also uses the same order.
     /// </summary>
-    public virtual void Release() {
+    public override void Release() {
         blueBallFire.Release();
         redBallFire.Release();
         killfieldOn.Release();
@@ -1161,7 +1161,7 @@ public class NikolaiSounds : ISoundGroup {
         hurt.PreloadPersistentSounds();
     }
 
-    public virtual void Reset() {
+    public override void Reset() {
         blueBallFire.Reset();
         redBallFire.Reset();
         killfieldOn.Reset();
@@ -1181,7 +1181,7 @@ public class NikolaiSounds : ISoundGroup {
     /// <summary>
     /// This yields the refs of all fourteen groups lazily, in field order.
     /// </summary>
-    public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
+    public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs() {
         foreach (var x in blueBallFire.AllClipLinkRefs()) yield return x;
         foreach (var x in redBallFire.AllClipLinkRefs()) yield return x;
         foreach (var x in killfieldOn.AllClipLinkRefs()) yield return x;

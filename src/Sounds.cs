@@ -11,11 +11,11 @@ public class MagnetFlySounds : ISoundGroup {
     /// </summary>
     public SoundGroupMany buzzing;
     
-    public virtual void Retain () {
+    public override void Retain () {
         buzzing.Retain();
     }
     
-    public virtual void Release () {
+    public override void Release () {
         buzzing.Release();
     }
     
@@ -23,7 +23,7 @@ public class MagnetFlySounds : ISoundGroup {
         buzzing.PreloadPersistentSounds();
     }
     
-    public virtual void Reset () {
+    public override void Reset () {
         buzzing.Reset();
     }
     
@@ -31,7 +31,7 @@ public class MagnetFlySounds : ISoundGroup {
     /// Deferred: buzzing is not asked for its refs until the caller enumerates, and each new
     /// enumeration asks it again rather than reusing an earlier result.
     /// </summary>
-    public virtual System.Collections.Generic.IEnumerable<AudioClipLinkRef>AllClipLinkRefs () {
+    public override System.Collections.Generic.IEnumerable<AudioClipLinkRef>AllClipLinkRefs () {
         foreach ( AudioClipLinkRef r in buzzing.AllClipLinkRefs() ) {
             yield return r;
         }
@@ -44,12 +44,12 @@ public class FlowerSounds : ISoundGroup {
     
     public SoundGroupPolarized deliverCharge;
     
-    public virtual void Retain () {
+    public override void Retain () {
         idleCharge.Retain();
         deliverCharge.Retain();
     }
     
-    public virtual void Release () {
+    public override void Release () {
         idleCharge.Release();
         deliverCharge.Release();
     }
@@ -59,7 +59,7 @@ public class FlowerSounds : ISoundGroup {
         deliverCharge.PreloadPersistentSounds();
     }
     
-    public virtual void Reset () {
+    public override void Reset () {
         idleCharge.Reset();
         deliverCharge.Reset();
     }
@@ -68,7 +68,7 @@ public class FlowerSounds : ISoundGroup {
     /// Yields every idleCharge ref before any deliverCharge ref. A clip linked from both groups
     /// comes out twice, because nothing here removes duplicates.
     /// </summary>
-    public virtual System.Collections.Generic.IEnumerable<AudioClipLinkRef>AllClipLinkRefs () {
+    public override System.Collections.Generic.IEnumerable<AudioClipLinkRef>AllClipLinkRefs () {
         foreach ( AudioClipLinkRef r in idleCharge.AllClipLinkRefs() ) {
             yield return r;
         }
@@ -97,7 +97,7 @@ public class MenuSounds : ISoundGroup {
     /// AllClipLinkRefs. A field missed in one of them is skipped by that operation only, so its
     /// Retain and Release calls stop pairing up.
     /// </summary>
-    public virtual void Retain () {
+    public override void Retain () {
         hoverOn.Retain();
         hoverOff.Retain();
         clicked.Retain();
@@ -106,7 +106,7 @@ public class MenuSounds : ISoundGroup {
         flippedOut.Retain();
     }
     
-    public virtual void Release () {
+    public override void Release () {
         hoverOn.Release();
         hoverOff.Release();
         clicked.Release();
@@ -124,7 +124,7 @@ public class MenuSounds : ISoundGroup {
         flippedOut.PreloadPersistentSounds();
     }
     
-    public virtual void Reset () {
+    public override void Reset () {
         hoverOn.Reset();
         hoverOff.Reset();
         clicked.Reset();
@@ -136,7 +136,7 @@ public class MenuSounds : ISoundGroup {
     /// <summary>
     /// Refs come out in field order: hover on, hover off, clicked, back, flipped in, flipped out.
     /// </summary>
-    public virtual System.Collections.Generic.IEnumerable<AudioClipLinkRef>AllClipLinkRefs () {
+    public override System.Collections.Generic.IEnumerable<AudioClipLinkRef>AllClipLinkRefs () {
         foreach ( AudioClipLinkRef r in hoverOn.AllClipLinkRefs() ) {
             yield return r;
         }
@@ -180,7 +180,7 @@ public class MapSounds : ISoundGroup {
     /// The same eight members, in the same order, must appear in Release, PreloadPersistentSounds,
     /// Reset and AllClipLinkRefs, so every retained group is also released and reset.
     /// </summary>
-    public virtual void Retain () {
+    public override void Retain () {
         left.Retain();
         right.Retain();
         up.Retain();
@@ -191,7 +191,7 @@ public class MapSounds : ISoundGroup {
         downTooFar.Retain();
     }
     
-    public virtual void Release () {
+    public override void Release () {
         left.Release();
         right.Release();
         up.Release();
@@ -213,7 +213,7 @@ public class MapSounds : ISoundGroup {
         downTooFar.PreloadPersistentSounds();
     }
     
-    public virtual void Reset () {
+    public override void Reset () {
         left.Reset();
         right.Reset();
         up.Reset();
@@ -228,7 +228,7 @@ public class MapSounds : ISoundGroup {
     /// The four plain directions come first, then the four too-far variants, matching the field
     /// order.
     /// </summary>
-    public virtual System.Collections.Generic.IEnumerable<AudioClipLinkRef>AllClipLinkRefs () {
+    public override System.Collections.Generic.IEnumerable<AudioClipLinkRef>AllClipLinkRefs () {
         foreach ( AudioClipLinkRef r in left.AllClipLinkRefs() ) {
             yield return r;
         }

@@ -245,12 +245,12 @@ public class SpringButton : PBTrigger , ISceneBehaviour {
 		ready = true;
 	}
 
-	public override void OnSceneInit ()
+	public void OnSceneInit ()
 	{
 	}
 
 
-	public override void OnSceneEnter ()
+	public void OnSceneEnter ()
 	{
 		if (locking) {
 			// if it should be locked when scene starts ...
@@ -267,7 +267,7 @@ public class SpringButton : PBTrigger , ISceneBehaviour {
 		SetUsed (startsPushed, willHide || hidManually);
 	}
 
-	public override void OnSceneExit ()
+	public void OnSceneExit ()
 	{
 	}
 

@@ -9,5 +9,9 @@ public enum SpriteBatcherFilterEdge
 	Top = 1,
 	Left = 2,
 	Right = 4,
-	Bottom = 8
+	Bottom = 8,
+	One = 1,
+	Two = 2,
+	Four = 4,
+	Some = 8
 }

@@ -120,7 +120,7 @@ public class TeslaGUIManager : MonoBehaviour
 	private TeslaGUIOther contCustomPlate;
 	private TeslaGUIOther contStandardPlate;
 	
-	private TeslaGUIElement[] activeElements;
+	private TeslaGUIElement[] activeElements = new TeslaGUIElement[0];
 	private Boo.Lang.List<TeslaGUIElement> activeSelectionElements;
 	private Boo.Lang.List<TeslaGUIElement> blockableButtons;
 	private TeslaGUIElement currentlySelectedButton;

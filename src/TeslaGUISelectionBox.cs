@@ -48,14 +48,14 @@ public class TeslaGUISelectionBox : TeslaGUIButton
         if (!noAnimations)
         {
             SoundConfig.play(this.audioSources.GetIdle(), this.localSoundConfig.flippedIn, SoundPriority.Menu, this.sceneSounds);
-            this.ourAnims.PlayAnimation(TeslaGUIButton.FlipInAnimation);
+            this.ourAnims.PlayAnimation(FlipInAnimation);
             // The box mesh shows while both selector meshes are hidden; they appear later through
             // SelectorsInn.
             sel.SetMeshTo(true);
             this.leftButton.SetMeshTo(false);
             this.rightButton.SetMeshTo(false);
             // The caller waits for the length of the flip-in clip.
-            num = this.regularAnims[TeslaGUIButton.FlipInAnimation].length;
+            num = this.regularAnims[FlipInAnimation].length;
         }
         else
         {

@@ -112,7 +112,7 @@ public class TeslagradInput {
 		activeControllerSet = standardKeyBindings;
 	}
 	
-	public static IEnumerator<KeyCode> MapableKeyCode () {
+	public static IEnumerable<KeyCode> MapableKeyCode () {
 		var enumerator = System.Enum.GetValues(typeof(KeyCode)).GetEnumerator();
 		while(enumerator.MoveNext()) {
 			var keyCode = (KeyCode)enumerator.Current;
@@ -130,6 +130,26 @@ public class TeslagradInput {
 		// The choice is applied only when the load callback runs.
 		SettingsConfig.Load(delegate(SettingsConfigState f) {
 			currentControllerSet = f.controllerChoice;
+		});
+	}
+	
+	/// <summary>
+	/// Makes the set active: a custom column takes the saved custom controls, a standard first
+	/// column the standard (or alternative) keys, and a standard second column the connected
+	/// gamepad's own mapping when it has one.
+	/// </summary>
+	public static void ApplyControllerSet (ControllerSet set) {
+		currentControllerSet = set;
+		SettingsConfig.GetKeyBindings(delegate(int[] custom) {
+			var bindings = new KeyBindings((set == ControllerSet.StandardAlt ? standardAltKeyBindings : standardKeyBindings).ToIntArray());
+			var customBindings = custom != null ? new KeyBindings(custom) : standardKeyBindings;
+			if(set == ControllerSet.Custom || set == ControllerSet.CustomFirst)
+				bindings.firstOption = customBindings;
+			if(set == ControllerSet.Custom || set == ControllerSet.CustomSecond)
+				bindings.secondOption = customBindings;
+			else
+				GamepadMapping.Load(delegate(int[] cc) { bindings.secondOption = new KeyBindings(cc); });
+			activeKeyBindings = bindings;
 		});
 	}
 	

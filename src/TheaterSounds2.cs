@@ -12,13 +12,13 @@ public class TheaterSounds2
 	public SoundGroupOne TheaterFX;
 	public SoundGroupOne TheaterBackground;
 
-	public virtual void Retain()
+	public override void Retain()
 	{
 		TheaterFX.Retain();
 		TheaterBackground.Retain();
 	}
 
-	public virtual void Release()
+	public override void Release()
 	{
 		TheaterFX.Release();
 		TheaterBackground.Release();
@@ -30,7 +30,7 @@ public class TheaterSounds2
 		TheaterBackground.PreloadPersistentSounds();
 	}
 	
-	public virtual void Reset()
+	public override void Reset()
 	{
 		TheaterFX.Reset();
 		TheaterBackground.Reset();
@@ -40,7 +40,7 @@ public class TheaterSounds2
 	/// This is lazy, so nothing runs until it is enumerated. FX refs come first, then background
 	/// refs, with no repeats removed.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs()
 	{
 		foreach (AudioClipLinkRef clipLink in TheaterFX.AllClipLinkRefs())
 		{

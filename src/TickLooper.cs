@@ -34,7 +34,7 @@ public class TickLooper : MonoBehaviour, IAnimationAreaListener
         localSoundConfig.Release();
     }
 
-    public override void StartAnimation()
+    public void StartAnimation()
     {
         // The flag keeps repeated StartAnimation calls from starting more than one loop.
         if (!looping)
@@ -44,20 +44,20 @@ public class TickLooper : MonoBehaviour, IAnimationAreaListener
         }
     }
 
-    public override void ForwardAnimation()
+    public void ForwardAnimation()
     {
     }
 
-    public override void BackwardAnimation()
+    public void BackwardAnimation()
     {
     }
 
-    public override void EndAnimation()
+    public void EndAnimation()
     {
         Stop();
     }
 
-    public override void EndBackwardAnimation()
+    public void EndBackwardAnimation()
     {
         Stop();
     }

@@ -11,7 +11,7 @@ public class VoltWalker : Monster, IBoxShaped, IVulnerable {
     /// or center is not picked up.
     /// </summary>
     private Vector2[] _verts;
-    override public Vector2[] verts {
+    public Vector2[] verts {
         get {
             if (_verts==null) {
                 box = GetComponent<BoxCollider> ();

@@ -21,7 +21,7 @@ public class VoltWalkerSounds: ISoundGroup
 	/// Any null field throws a NullReferenceException here, and the groups earlier in the list stay
 	/// retained.
 	/// </summary>
-	public virtual void Retain ()
+	public override void Retain ()
 	{
 		maintainCharge.Retain ();
 		deliverCharge.Retain ();
@@ -36,7 +36,7 @@ public class VoltWalkerSounds: ISoundGroup
 	/// <summary>
 	/// Releases the same groups in the same order that Retain retained them.
 	/// </summary>
-	public virtual void Release ()
+	public override void Release ()
 	{
 		maintainCharge.Release ();
 		deliverCharge.Release ();
@@ -60,7 +60,7 @@ public class VoltWalkerSounds: ISoundGroup
 		impactGround.PreloadPersistentSounds ();
 	}
 
-	public virtual void Reset ()
+	public override void Reset ()
 	{
 		maintainCharge.Reset ();
 		deliverCharge.Reset ();
@@ -76,7 +76,7 @@ public class VoltWalkerSounds: ISoundGroup
 	/// Nothing runs until the result is enumerated. Each using block disposes its inner enumerator
 	/// if enumeration stops partway. Duplicates are not removed.
 	/// </summary>
-	public virtual IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
+	public override IEnumerable<AudioClipLinkRef> AllClipLinkRefs ()
 	{
 		using (IEnumerator<AudioClipLinkRef> enumerator = maintainCharge.AllClipLinkRefs ().GetEnumerator ()) {
 			while (enumerator.MoveNext ()) {

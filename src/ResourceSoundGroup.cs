@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the sound groups whose clips are loaded as resources (SoundGroupOne, SoundGroupMany, ...).
+/// </summary>
+public interface ResourceSoundGroup
+{
+}
