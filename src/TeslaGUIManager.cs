@@ -2089,7 +2089,7 @@ public class TeslaGUIManager : MonoBehaviour
 
 	public void PopulateBindButtons(bool firstColumn, bool secondColumn)
 	{
-		System.Collections.Generic.IEnumerable<TeslaGUIButton> iterateableButtons = from TeslaGUIButton button in controlElements
+		System.Collections.Generic.IEnumerable<TeslaGUIButton> iterateableButtons = from button in controlElements.OfType<TeslaGUIButton>()
 								where button.isFirstControllerOption && firstColumn || button.isSecondControllerOption && secondColumn
 								select button;
 
