@@ -1,0 +1,189 @@
+// The host's part of the first scene, "100 Menu Cutscene": what that scene would hold (the camera, the
+// Intro with its menu prefab, the menu background, the IntroMenuTrigger with its opening level), the
+// assets the game loads by path, and the level loader for Application.LoadLevel*.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class HostScene
+{
+	public const string Name = "100 Menu Cutscene";
+
+	// The menu prefab: its root, selector light and elements by name.
+	public class Menu
+	{
+		public GameObject root;
+		public Transform selectorLight;
+		public Dictionary<string, TeslaGUIElement> e = new Dictionary<string, TeslaGUIElement>();
+	}
+
+	// From a fresh engine state: provides the assets, sets the level loader (reporting each load to
+	// print) and loads the first scene.
+	public static void Start(Action<string> print)
+	{
+		Time.fixedDeltaTime = 1f / 150;            // the physics step the Player is tuned for (see Player.Awake)
+		Engine.frameDelta = Time.fixedDeltaTime;   // one physics step per frame: a key held for a frame reaches physics
+		AddAssets();
+		Application.levelLoader = (name, additive) => {
+			print("level loaded: " + name + (additive ? " (additive)" : ""));
+			Load(name, additive);
+		};
+		Application.LoadLevel(Name);
+	}
+
+	// The assets the game loads by path (Resources): the prefabs GameConfig names and the intro movie.
+	public static void AddAssets()
+	{
+		Resources.Add("Prefabs/Player", HostLevel.BuildPlayerPrefab());
+		Resources.Add("Prefabs/FadeScreen", Quad("FadeScreen").AddComponent<Fade>());
+		Resources.Add("Prefabs/DeathScreen", Quad("DeathScreen").AddComponent<CameraScreen>());
+		Resources.Add("Prefabs/LoadingSpinner", Quad("LoadingSpinner"));
+		var movie = new MovieTexture { name = "Intro" };
+		movie.audioClip.samples = 30 * movie.audioClip.frequency;   // a 30 s movie
+		Resources.Add("Video/Intro", new Material { name = "Intro", mainTexture = movie });
+	}
+
+	// Application.LoadLevel*: the menu scene, or a plain level for a scene that SceneIndexRegister names.
+	public static void Load(string name, bool additive)
+	{
+		if (name == Name) BuildMenuScene();
+		else if (Array.IndexOf(SceneIndexRegister.AllScenes(), name) >= 0) HostLevel.BuildLevel(name);
+	}
+
+	public static void BuildMenuScene()
+	{
+		var cam = new GameObject("Main Camera", typeof(Camera), typeof(Animation), typeof(Blur), typeof(CameraController));
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 2, -20);
+		cam.GetComponent<Blur>().enabled = false;
+		var mic = new GameObject("Mic", typeof(AudioListener), typeof(MicController));
+		mic.transform.parent = cam.transform;
+
+		var menu = BuildMenu();
+		var intro = new GameObject("Intro", typeof(AudioSource)).AddComponent<Intro>();
+		intro.audioSource = intro.GetComponent<AudioSource>();
+		intro.planeRenderer = Child(intro.gameObject, "MoviePlane", Vector3.zero, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		intro.menuPrefab = menu.root;
+
+		new GameObject("110Background", typeof(MeshRenderer));
+		var trigger = new GameObject("IntroMenuTrigger").AddComponent<IntroMenuTrigger>();
+		trigger.scene = HostLevel.BuildLevel(SceneIndexRegister.GetInternalName(0)).gameObject;
+	}
+
+	// The menu (a prefab: the Intro's menu and the pause menu): the TeslaGUIManager and its buttons in
+	// their MenuSets, the selector light, the cover, and the MenuPrefabLoader prefab it makes.
+	public static Menu BuildMenu()
+	{
+		var m = new Menu { root = new GameObject("Menu") };
+		m.root.SetActive(false);
+		var managerObject = Child(m.root, "Manager", Vector3.zero, typeof(AudioSourcePool));
+		var manager = managerObject.AddComponent<TeslaGUIManager>();
+		m.selectorLight = Child(m.root, "SelectorLight", Vector3.zero).transform;
+		manager.menuSceneParent = m.root;
+		manager.selectorLight = m.selectorLight;
+		manager.depthAnchorObject = m.root.transform;
+		manager.cover = Child(m.root, "Cover", new Vector3(0, 0, -5), typeof(MeshRenderer)).AddComponent<Fade>();
+		manager.cover.startAsZeroAlpha = true;
+		manager.mainMenuPlayerAnimationsConfig = PlayerAnimationsConfig.config;
+		manager.openAutomatically = true;
+		var loader = Engine.Prefab("MenuPrefabLoader", typeof(MenuPrefabLoader)).GetComponent<MenuPrefabLoader>();
+		loader.menuPrefab = m.root;
+		loader.overviewScenes = new int[0];
+		loader.cameras = new Camera[0];
+		manager.menuPrefabLoaderPrefab = loader;
+
+		Action<string, MenuSet, int, int, ButtonFunction, T.TRef?> button = (name, set, x, y, f, text) =>
+			m.e[name] = Element<TeslaGUIButton>(m, name, set, x, y, f, text);
+		Action<string, MenuSet, int, ButtonFunction, T.TRef?> box = (name, set, y, f, text) => {
+			var b = Element<TeslaGUISelectionBox>(m, name, set, 0, y, f, text);
+			b.leftButton = Element<TeslaGUIButton>(m, name + "Left", set, 20, y, ButtonFunction.SelectionArrow, null);
+			b.rightButton = Element<TeslaGUIButton>(m, name + "Right", set, 21, y, ButtonFunction.SelectionArrow, null);
+			m.e[name] = b;
+		};
+		button("NewGame", MenuSet.MainSet, 0, 0, ButtonFunction.NewGame, T.TRef.NewGame);
+		button("LoadGame", MenuSet.MainSet, 0, 1, ButtonFunction.LoadGame, T.TRef.LoadGame);
+		button("Options", MenuSet.MainSet, 0, 2, ButtonFunction.Options, T.TRef.Options);
+		button("Exit", MenuSet.MainSet, 0, 3, ButtonFunction.Exit, T.TRef.Exit);
+		button("Resume", MenuSet.InGameSet, 0, 0, ButtonFunction.Resume, T.TRef.Resume);
+		button("MainMenu", MenuSet.InGameSet, 0, 1, ButtonFunction.GoToMainMenu, T.TRef.MainMenu);
+		for (int i = 1; i <= 3; i++) {   // slot 0 is no slot (SavedGame keeps it in memory only)
+			button("Slot" + i, MenuSet.SlotSet, 0, i - 1, ButtonFunction.SlotButton, null);
+			((TeslaGUIButton)m.e["Slot" + i]).slotNumber = i;
+		}
+		button("OverWrite", MenuSet.OverWrite, 0, 0, ButtonFunction.OverWrite, T.TRef.Overwrite);
+		button("OverWriteNo", MenuSet.OverWrite, 0, 1, ButtonFunction.Back, T.TRef.No);
+		button("Audio", MenuSet.OptionSet, 0, 0, ButtonFunction.AudioMenu, T.TRef.Audio);
+		button("Graphics", MenuSet.OptionSet, 0, 1, ButtonFunction.GraphicsMenu, T.TRef.Graphics);
+		button("Controls", MenuSet.OptionSet, 0, 2, ButtonFunction.ControlsMenu, T.TRef.Controls);
+		box("Language", MenuSet.OptionSet, 3, ButtonFunction.CustomLanguage, null);
+		box("Volume", MenuSet.AudioSet, 0, ButtonFunction.TotalVolume, null);
+		box("Resolution", MenuSet.GraphicSet, 0, ButtonFunction.ChangeResolution, null);
+		button("FullScreen", MenuSet.GraphicSet, 0, 1, ButtonFunction.ToggleFullScreen, null);
+		button("Light", MenuSet.GraphicSet, 0, 2, ButtonFunction.ChangeLightQuality, null);
+		button("VSync", MenuSet.GraphicSet, 0, 3, ButtonFunction.ToggleVSync, null);
+		button("Apply", MenuSet.GraphicSet, 0, 4, ButtonFunction.ApplyGraphicsSettings, T.TRef.Apply);
+		button("Jump", MenuSet.ControlSet, 1, 15, ButtonFunction.ChangeKeyBinding, null);
+		var jump = (TeslaGUIButton)m.e["Jump"];
+		jump.inputFunc = InputType.Jump;
+		jump.isFirstControllerOption = true;
+		button("Reset", MenuSet.ControlSet, 1, 16, ButtonFunction.ResetControllerSet, null);
+		((TeslaGUIButton)m.e["Reset"]).resetFirstControllerOption = true;
+		var plate = Element<TeslaGUIOther>(m, "KeyBindPlate", MenuSet.ControlSet, 5, 5, 0, null);
+		plate.specialType = SpecialElement.KeyBindContainer;
+		plate.isSelectable = false;
+
+		Engine.Prefab(m.root);
+		m.root.SetActive(true);
+		return m;
+	}
+
+	// The menu element that TeslaGUIManager has selected, and the text it shows.
+	static readonly FieldInfo selected = typeof(TeslaGUIManager).GetField("currentlySelectedButton", BindingFlags.Instance | BindingFlags.NonPublic);
+	public static TeslaGUIElement Selected
+	{
+		get { return TeslaGUIManager.manager ? (TeslaGUIElement)selected.GetValue(TeslaGUIManager.manager) : null; }
+	}
+	public static string Text(TeslaGUIElement e)
+	{
+		var b = e as TeslaGUIButton;
+		return b && b.textContainer ? b.textContainer.text : "";
+	}
+
+	static GameObject Quad(string name)
+	{
+		return Engine.Prefab(name, typeof(MeshRenderer));
+	}
+
+	static GameObject Child(GameObject parent, string name, Vector3 at, params Type[] components)
+	{
+		var c = new GameObject(name);
+		c.transform.parent = parent.transform;
+		c.transform.localPosition = at;
+		foreach (var t in components) c.AddComponent(t);
+		return c;
+	}
+
+	static E Element<E>(Menu m, string name, MenuSet set, int x, int y, ButtonFunction f, T.TRef? text) where E : TeslaGUIElement
+	{
+		var go = Child(m.root, name, new Vector3(10 + x * 3, -y * 2, 0), typeof(MeshRenderer));
+		var mesh = go.AddComponent<TextMesh>();
+		var e = go.AddComponent<E>();
+		e.belongsToSet = set;
+		e.xIndex = x;
+		e.yIndex = y;
+		e.noAnimations = true;
+		e.objectWithMainMesh = go;
+		var b = e as TeslaGUIButton;
+		if (b) {
+			b.function = f;
+			b.textContainer = mesh;
+		}
+		if (text.HasValue) {
+			var t = go.AddComponent<Translator>();
+			t.text = text.Value;
+			t.mesh = mesh;
+		}
+		return e;
+	}
+}

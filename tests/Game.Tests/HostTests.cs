@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The start (issue 8): the host's first scene, driven by key lines the way the host program drives it.
+public class HostTests
+{
+	readonly List<string> output = new List<string>();
+	readonly HostSession host;
+
+	public HostTests()
+	{
+		Engine.Reset();
+		Engine.log = output.Add;
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("host").FullName;
+		Intro.used = false;
+		Scene.allScenes.Clear();
+		host = new HostSession(output.Add);
+	}
+
+	// From the intro: skip it, New Game, the first slot (empty), and the Player's arrival.
+	void NewGame()
+	{
+		host.Play("wait 1", "Space", "Return", "Return", "wait 3");
+	}
+
+	static void AtCheckpoint()
+	{
+		Assert.Equal(0, Player.player.transform.position.x, 2);
+		Assert.Equal(0.75f, Player.player.transform.position.y, 2);   // feet on the floor, in the checkpoint box
+		Assert.Equal("101Entrance", Player.player.checkpoint.GetSceneName());
+	}
+
+	[Fact]
+	public void TheIntroGivesWayToTheMainMenuOnAKey()
+	{
+		host.Play("wait 1");
+		Assert.True(Intro.used);                              // the movie is playing
+		Assert.Null(HostScene.Selected);
+		host.Play("Space");
+		Assert.False(GameObject.Find("Intro"));
+		Assert.Equal("NewGame", HostScene.Selected.name);
+		Assert.Contains("menu: NewGame \"New Game\"", output);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void NewGameInAnEmptySlotReachesTheLevelWithTheSlotSaved()
+	{
+		NewGame();
+		Assert.Contains("menu: Slot1 \"Empty\"", output);
+		AtCheckpoint();
+		Assert.True(MenuPrefabLoader.loader.inGame);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SavedGames/SavedGame1.asset")));
+		SavedGameState saved = null;
+		SavedGame.LoadPassively(1, s => saved = s);
+		host.Run(0.1f);
+		Assert.True(saved.existsOnDisk);
+		Assert.Equal(0, saved.sceneIndex);                   // 101Entrance, checkpoint 0
+		Assert.Equal(0, saved.checkpointIndex);
+	}
+
+	[Fact]
+	public void LoadGameOfThatSlotPutsThePlayerBackAtItsCheckpoint()
+	{
+		NewGame();
+		host.Play("D 1");
+		Assert.True(Player.player.transform.position.x > 1);           // walked away
+		host.Play("Escape", "DownArrow", "Return", "wait 2");          // pause, Main Menu
+		host.Play("DownArrow", "Return", "Return", "wait 4");         // Load Game, Slot1
+		Assert.Contains("menu: Slot1 \"Entrance\"", output);
+		Assert.Contains("level loaded: 101Entrance (additive)", output);
+		Assert.False(GameObject.Find("/110Background"));
+		AtCheckpoint();
+	}
+
+	[Fact]
+	public void ThePlayerWalksAndJumpsOnTheFloorByKey()
+	{
+		NewGame();
+		host.Play("D 1");
+		var p = Player.player.transform.position;
+		Assert.True(p.x > 3, "walked right to " + p);
+		Assert.Equal(0.75f, p.y, 2);
+		host.Play("A 0.5");
+		Assert.True(Player.player.transform.position.x < p.x - 1);
+		// Space starts the jump from the floor: the launch animation plays. (The lift-off itself comes
+		// from that clip's "launch" event, AnimationHandler.launch; see the report of issue 8.)
+		Input.SetKey(KeyCode.Space, true);
+		host.Run(0.1f);
+		Input.SetKey(KeyCode.Space, false);
+		var sprite = Player.player.GetComponentInChildren<AnimationHandler>().GetComponent<exSpriteAnimation>();
+		Assert.Equal("air_launch_none", sprite.GetCurrentAnimation().name);
+	}
+
+	[Fact]
+	public void EscapeOpensThePauseMenuAndItReturnsToTheMainMenu()
+	{
+		NewGame();
+		host.Play("Escape");
+		Assert.True(MenuPrefabLoader.loader.menuActive);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal("Resume", HostScene.Selected.name);
+		host.Play("DownArrow", "Return", "wait 2");                   // Main Menu
+		Assert.Equal(HostScene.Name, Application.loadedLevelName);
+		Assert.False(Player.player);
+		Assert.Equal("NewGame", HostScene.Selected.name);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void LoadGameOnAnEmptySlotLoadsNoLevel()
+	{
+		host.Play("wait 1", "Space", "DownArrow", "Return");          // Load Game
+		Assert.Equal("Slot1", HostScene.Selected.name);
+		host.Play("Return", "wait 3");
+		// The slot holds no save, so nothing is loaded from it: the game starts anew there instead.
+		Assert.DoesNotContain(output, l => l.EndsWith("(additive)"));
+		AtCheckpoint();
+	}
+}
