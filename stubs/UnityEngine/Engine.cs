@@ -35,6 +35,7 @@ namespace UnityEngine
 			frameDelta = 1f / 60f;
 			Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Screen.Reset(); QualitySettings.Reset(); RenderSettings.Reset();
 			Physics.Reset(); Resources.Reset(); Application.Reset();
+			Random.seed = 0; AudioListener.volume = 1f; AudioListener.pause = false;
 		}
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
