@@ -43,6 +43,7 @@ namespace UnityEngine
 		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
+			if (isKinematic) return;
 			m_sleeping = false;
 			switch (mode)
 			{

@@ -19,6 +19,17 @@ public class exSpriteAnimClip : ScriptableObject
 
 	public List<FrameInfo> frameInfos = new List<FrameInfo>();
 
+	// An animation event: when playback passes `time` seconds into the clip, methodName is sent to the object.
+	[Serializable]
+	public class EventInfo
+	{
+		public float time;
+
+		public string methodName;
+	}
+
+	public List<EventInfo> eventInfos = new List<EventInfo>();
+
 	public WrapMode wrapMode = WrapMode.Once;
 
 	// Playback rate of the clip; a playing state's own speed multiplies it.

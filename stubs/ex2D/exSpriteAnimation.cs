@@ -1,6 +1,6 @@
 // Stand-in for ex2D's exSpriteAnimation (the ex2D sprite plug-in): plays exSpriteAnimClips on the exSprite of
-// its object. Clips, frames and timing are real; nothing is drawn. A name with no clip is missing art: it gets a
-// blank placeholder clip (one blank frame of one second) so that its length and frames can still be read.
+// its object. Clips, frames, timing and events are real; nothing is drawn. A name with no clip is missing art: it
+// gets a blank placeholder clip (one blank frame of one second) so that its length and frames can still be read.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -175,7 +175,10 @@ public class exSpriteAnimation : MonoBehaviour
 		if (current == null || paused) return;
 		exSpriteAnimState state = current;
 		float rate = state.speed * state.clip.speed;
+		float before = state.time;
 		state.time += Time.deltaTime * rate;
+		TriggerEvents(state, before, state.time);
+		if (current != state) return;
 		bool once = state.wrapMode != WrapMode.Loop && state.wrapMode != WrapMode.PingPong && state.wrapMode != WrapMode.ClampForever;
 		if (once && (rate >= 0f ? state.time >= state.length : state.time <= 0f))
 		{
@@ -185,6 +188,18 @@ public class exSpriteAnimation : MonoBehaviour
 			return;
 		}
 		ShowFrame(state.FrameAt(state.clip.WrapSeconds(state.time, state.wrapMode)));
+	}
+
+	// Sends the clip's events whose time playback passed going forward from `from` to `to` (every lap of a looping clip).
+	void TriggerEvents(exSpriteAnimState state, float from, float to)
+	{
+		float length = state.clip.length;
+		if (to <= from || length <= 0f) return;
+		foreach (exSpriteAnimClip.EventInfo e in state.clip.eventInfos.ToArray())
+		{
+			float t = state.wrapMode == WrapMode.Loop ? e.time + Mathf.Ceil((from - e.time) / length) * length : e.time;
+			if (t >= from && t < to) SendMessage(e.methodName, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	// Shows the frame on the object's exSprite; the sprite it had before any animation is kept for SetDefaultSprite.

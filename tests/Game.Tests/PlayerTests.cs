@@ -4,23 +4,18 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
-// The player's abilities, with the Player prefab and the level as the host builds them, driven by the keys of
-// TeslagradInput's bindings (issue 9).
-public class PlayerTests
+// The player's abilities (issue 9): the Player prefab and the level as the host builds them, driven by the keys
+// of TeslagradInput's bindings, through the game's own classes.
+public class PlayerTests : IDisposable
 {
-	readonly List<string> log = new List<string>();
 	readonly Scene level;
-	readonly ITestOutputHelper output;
 
-	public PlayerTests(ITestOutputHelper output)
+	public PlayerTests()
 	{
-		this.output = output;
 		Engine.Reset();
-		Time.fixedDeltaTime = 1f / 150;   // the step the Player is tuned for (climbDrag 45 = 6750 and maxClimbForce 190 = 28500 times it)
+		Time.fixedDeltaTime = 1f / 150;   // the step the Player is tuned for: climbDrag 45 = 6750 and maxClimbForce 190 = 28500 times it
 		Engine.frameDelta = Time.fixedDeltaTime;
-		Engine.log = log.Add;
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("player").FullName;
 		Scene.allScenes.Clear();
 		Player.player = null;
@@ -29,96 +24,379 @@ public class PlayerTests
 		register.scenes = new[] { new SceneIndexEntry("100 Menu Cutscene", "Menu"), new SceneIndexEntry("101Start", "Start") };
 		Resources.Add("Standard/SceneIndexRegister", register);
 		HostScene.AddAssets();
+		Resources.Add("Prefabs/ChargeImpact", Engine.Prefab("ChargeImpact", typeof(MeshRenderer), typeof(exSprite), typeof(exSpriteAnimation), typeof(ChargeImpact)));
+		Resources.Add("Prefabs/Popup", PopupPrefab());
+		// The Player prefab's own values that the host's builder leaves at their defaults: a neutral, circular
+		// attractor that magnets act on, and the hands on the hands' layer (8, which the blink's and the staff's
+		// rays pass), the punching ones closed until a punch opens them.
+		var prefab = GameConfig.config.player;
+		var attractor = prefab.GetComponent<Attractor>();
+		attractor.charge = Charge.Neutral;
+		attractor.strength = 1;
+		attractor.fieldShape = FieldShape.Circular;
+		foreach (var hand in prefab.GetComponentsInChildren<ChargeHand>()) hand.collider.enabled = false;
+		foreach (var hand in prefab.GetComponentsInChildren<Collider>().Where(c => c.GetComponent<ChargeHand>() || c.GetComponent<GrabHand>())) hand.gameObject.layer = 8;
 		SavedGame.NewGame(1);
 		level = HostLevel.BuildLevel("101Start");
 	}
 
+	public void Dispose() { TeslagradInput.activeKeyBindings = new KeyBindings(TeslagradInput.standardKeyBindings.ToIntArray()); }
+
 	// ---- what the level holds ----
 
-	static GameObject Obj(string name, Vector3 at, Transform parent, params Type[] components)
+	T Box<T>(string name, Vector3 at, Vector3 size, bool trigger = false, int layer = 0) where T : Component
 	{
 		var o = new GameObject(name);
 		o.SetActive(false);
-		o.transform.parent = parent;
+		o.layer = layer;
+		o.transform.parent = level.transform;
 		o.transform.position = at;
-		foreach (var t in components) o.AddComponent(t);
-		return o;
-	}
-	T Box<T>(string name, Vector3 at, Vector3 size, bool trigger = false) where T : Component
-	{
-		var o = Obj(name, at, level.transform, typeof(BoxCollider));
-		o.GetComponent<BoxCollider>().size = size;
-		o.GetComponent<BoxCollider>().isTrigger = trigger;
+		var box = o.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = trigger;
 		return o.GetComponent<T>() ?? o.AddComponent<T>();
 	}
 	static T Live<T>(T c) where T : Component { c.gameObject.SetActive(true); return c; }
 
-	// The Player as JumpIntoGameMode makes it at the level's checkpoint (feet on the floor at x), past its
-	// one second of blocked input.
-	Player Spawn(float x = 0)
+	// A static magnet of that size, with the proximity area in which it acts (woken first, as the level has it).
+	Attractor Magnet(Vector3 at, Vector3 size, Charge charge, float strength)
 	{
-		var p = (Player)UnityEngine.Object.Instantiate(level.checkpoints[0].target, new Vector3(x, 0.75f, 0), Quaternion.identity);
-		Player.SetAnimations(PlayerAnimationsConfig.config.noEquipmentAnimations, new List<exSpriteAnimClip>());
-		p.RestartIdleAnimation();
-		Engine.Seconds(1.1f);
-		return p;
+		var body = Box<Transform>("Magnet", at, Vector3.one);
+		body.localScale = size;
+		var reach = Box<AttractorProximity>("Proximity", at, new Vector3(1.2f, 4, 10), true);
+		reach.transform.parent = body;
+		reach.transform.localScale = Vector3.one;
+		Live(reach);
+		Live(body);
+		body.gameObject.SetActive(false);
+		var a = body.gameObject.AddComponent<Attractor>();
+		a.charge = charge;
+		a.chargeable = true;
+		a.strength = strength;
+		a.proximity = reach;
+		return Live(a);
 	}
 
-	static void Hold(KeyCode key, float seconds)
-	{
-		Input.SetKey(key, true);
-		Engine.Seconds(seconds);
-		Input.SetKey(key, false);
-		Engine.Frame();
-	}
-
-	void Show(string what, Player p)
-	{
-		if (!p) { output.WriteLine(what + " gone dying " + p.IsDying() + " " + p.localTransform.position); foreach (var l in log.Distinct()) output.WriteLine(l.Length > 300 ? l.Substring(0, 300) : l); return; }
-		output.WriteLine(what + " " + p.transform.position.ToString("F2") + " v " + p.rigidbody.velocity.ToString("F2") + " grounded " + p.Grounded() + " kin " + p.rigidbody.isKinematic);
-	}
-
-	// A clip of the player's art: one frame of that many seconds whose sprite is a player-sized rectangle centred
-	// at `center` from the player's origin (the atlas element's trimmed rectangle in a 10x10 image, scale 1).
-	static exSpriteAnimClip Clip(string name, float seconds, Vector2 center)
+	// A clip of the player's art: one frame of that many seconds showing a player-sized sprite centred at `center`
+	// from the player's origin, with animation events (method name at a time).
+	static exSpriteAnimClip Clip(string name, float seconds, Vector2 center, params (string, float)[] events)
 	{
 		var atlas = ScriptableObject.CreateInstance<exAtlas>();
 		atlas.elements = new[] { new exAtlas.Element { originalWidth = 10, originalHeight = 10, trimRect = new Rect(center.x + 4.75f, 4.25f - center.y, 0.5f, 1.5f) } };
 		var clip = ScriptableObject.CreateInstance<exSpriteAnimClip>();
 		clip.name = name;
 		clip.frameInfos.Add(new exSpriteAnimClip.FrameInfo { atlas = atlas, index = 0, length = seconds });
+		foreach (var e in events) clip.eventInfos.Add(new exSpriteAnimClip.EventInfo { methodName = e.Item1, time = e.Item2 });
 		return clip;
 	}
 
-	[Fact]
-	public void Explore()
+	// The tutorial popup prefab: a Popup with its faded elements.
+	static Popup PopupPrefab()
 	{
-		var pa = level.checkpoints[0].target.GetComponent<Attractor>();
-		pa.strength = 1; pa.fieldShape = FieldShape.Circular; pa.charge = Charge.Neutral;
-		var ceiling = Box<BoxCollider>("Ceiling", new Vector3(3.3f, 2.5f, 0), new Vector3(1, 1, 10));
-		ceiling.transform.localScale = new Vector3(10, 1, 1);
-		var prox = Box<AttractorProximity>("Reach", new Vector3(3.3f, 2, 0), new Vector3(1.2f, 5, 10), true);
-		prox.transform.parent = ceiling.transform;
-		Live(prox); Live(ceiling); ceiling.gameObject.SetActive(false);
-		var magnet = ceiling.gameObject.AddComponent<Attractor>();
-		magnet.charge = Charge.Negative; magnet.strength = 3; magnet.fieldShape = FieldShape.Square; magnet.proximity = prox;
-		Live(magnet);
-		var p = Spawn();
-		p.haveSuit = true;
-		Show("spawned", p);
-		Hold(KeyCode.DownArrow, 0.05f);
-		Input.SetKey(KeyCode.RightArrow, true);
-		var fsum = typeof(Attractor).GetField("centeredForcesSum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		for (int i = 0; i < 40; i++) { Engine.Frame(); Show("f " + fsum.GetValue(p.GetComponent<Attractor>()), p); }
-		output.WriteLine("V " + MathOfMagnets.AttractionOfBody(magnet.transform.position, p.transform.position, magnet.size) + " " + magnet.size + " " + MathOfMagnets.StrongestAttractionStrengthNearBody(magnet.size, pa.size) + " " + p.GetComponent<Attractor>().size);
-		Physics.gravity = Vector3.zero; p.gravity = Vector3.zero; magnet.strength = 0.0001f;
-		for (int i = 0; i < 10; i++) { Engine.Frame(); Show("g ", p); }
-		for (int i = 0; i < 10; i++) { Engine.Seconds(0.1f); Show("-> " + p.GetComponent<Attractor>().charge + p.GetComponent<Attractor>().enabled, p); }
-		Input.SetKey(KeyCode.D, true);
-		for (int i = 0; i < 10; i++) { Engine.Seconds(0.1f); Show("D-> " + p.GetComponent<Attractor>().charge + p.GetComponent<Attractor>().enabled + p.transform.GetComponentInChildren<AnimationHandler>().GetComponent<exSpriteAnimation>().GetCurrentAnimation()?.name, p); }
-		Input.SetKey(KeyCode.RightArrow, false);
-		Input.SetKey(KeyCode.D, false);
-		for (int i = 0; i < 5; i++) { Engine.Seconds(0.1f); Show("off " + p.GetComponent<Attractor>().charge + p.GetComponent<Attractor>().enabled, p); }
-		foreach (var l in log.Distinct()) output.WriteLine(l.Length > 300 ? l.Substring(0, 300) : l);
+		var o = Engine.Prefab("Popup", typeof(Popup));
+		var popup = o.GetComponent<Popup>();
+		foreach (var f in typeof(Popup).GetFields().Where(f => f.FieldType == typeof(PopupElement)))
+		{
+			var e = new GameObject(f.Name, typeof(MeshRenderer)).AddComponent<PopupElement>();
+			e.startAsZeroAlpha = true;
+			e.transform.parent = o.transform;
+			f.SetValue(popup, e);
+		}
+		return popup;
+	}
+	static float Alpha(PopupElement e) { return e.renderer.material.color.a; }
+
+	// The Player as JumpIntoGameMode makes it at a checkpoint (feet on the floor at x), with its gear and the
+	// clips of its art, past its first second of blocked input.
+	Player Spawn(float x, Action<Player> gear = null, params exSpriteAnimClip[] clips)
+	{
+		var p = (Player)UnityEngine.Object.Instantiate(GameConfig.config.player, new Vector3(x, 0.75f, 0), Quaternion.identity);
+		if (gear != null) gear(p);
+		Player.SetAnimations(clips.ToList(), new List<exSpriteAnimClip>());
+		p.RestartIdleAnimation();
+		Engine.Seconds(1.1f);
+		return p;
+	}
+
+	static void Key(KeyCode key, bool held) { Input.SetKey(key, held); }
+	static void Press(KeyCode key, float seconds = 0.05f)
+	{
+		Input.SetKey(key, true);
+		Engine.Seconds(seconds);
+		Input.SetKey(key, false);
+		Engine.Seconds(0.05f);
+	}
+	static void At(Vector3 expected, Component c)
+	{
+		Assert.True((c.transform.position - expected).magnitude < 0.02f, "at " + c.transform.position.ToString("F3") + ", not " + expected);
+	}
+	static string Playing(Player p) { return p.GetComponentInChildren<AnimationHandler>().GetComponent<exSpriteAnimation>().GetCurrentAnimation().name; }
+	static SavedGameState Saved()
+	{
+		SavedGameState state = null;
+		SavedGame.LoadPassively(1, s => state = s);
+		for (int i = 0; state == null && i < 100; i++) { Engine.Frame(); System.Threading.Thread.Sleep(1); }
+		return state;
+	}
+
+	// ---- climbing ----
+
+	[Fact]
+	public void ClimbsAWallAndOverItsLedgeButNotUpWhereAForbiddenAreaSaysNo()
+	{
+		// The climb clip ends with the player standing above the ledge; the warp out of it puts the body there.
+		var p = Spawn(0, null, Clip("ledgegrab_climb_none", 0.5f, new Vector2(0.35f, 0.8f)));
+		Live(Box<Climbable>("Wall", new Vector3(3, 3, 0), new Vector3(2, 6, 10)));
+		var ledge = Live(Box<Ledge>("Ledge", new Vector3(2, 6, 0), new Vector3(0.4f, 0.4f, 10), true));
+		Live(Box<Climbable>("OtherWall", new Vector3(-3, 3, 0), new Vector3(2, 6, 10)));
+		Live(Box<ClimbUpForbiddenArea>("NoClimbing", new Vector3(-2.5f, 3, 0), new Vector3(2, 8, 10), true));
+
+		Key(KeyCode.A, true);
+		Key(KeyCode.W, true);
+		Engine.Seconds(1.5f);
+		Assert.True(p.climbUpForbidden);
+		At(new Vector3(-1.75f, 0.75f, 0), p);   // at the wall, not up it
+		Key(KeyCode.A, false);
+
+		Key(KeyCode.D, true);
+		bool hung = false;
+		for (int i = 0; i < 1500 && !(hung && !p.rigidbody.isKinematic); i++)
+		{
+			Engine.Frame();
+			hung |= p.rigidbody.isKinematic && p.transform.position == ledge.transform.position;
+		}
+		Key(KeyCode.D, false);
+		Key(KeyCode.W, false);
+		Engine.Seconds(0.5f);
+		Assert.True(hung);
+		Assert.False(p.climbUpForbidden);
+		Assert.True(p.Grounded());
+		At(new Vector3(2.35f, 6.75f, 0), p);   // on top of the wall
+	}
+
+	// ---- suit ----
+
+	[Fact]
+	public void SuitChargesThePlayerByToggleOrByHoldAsTheControlsChooseAndHoldsItToAMagneticCeiling()
+	{
+		var p = Spawn(0, q => q.haveSuit = true);
+		var suit = p.GetComponent<Attractor>();
+		var buttons = PlayerInputController.controller;
+
+		Press(KeyCode.DownArrow);                        // standard controls: the suit toggles, → and ← charge it
+		Assert.True(buttons.suitToggledOn);
+		Key(KeyCode.RightArrow, true);
+		Engine.Seconds(0.2f);
+		Assert.True(suit.enabled);
+		Assert.Equal(Charge.Positive, suit.charge);
+		Key(KeyCode.LeftArrow, true);
+		Key(KeyCode.RightArrow, false);
+		Engine.Seconds(0.2f);
+		Assert.Equal(Charge.Negative, suit.charge);
+		Key(KeyCode.LeftArrow, false);
+		Engine.Seconds(0.2f);
+		Assert.False(suit.enabled);
+		Assert.Equal(Charge.Neutral, suit.charge);
+		Press(KeyCode.DownArrow);
+		Assert.False(buttons.suitToggledOn);
+
+		// The controls menu's choice without the toggle: the suit charges while PgDn / PgUp are held.
+		TeslagradInput.UseSuitToggle(TeslagradInput.activeKeyBindings, true, false);
+		Press(KeyCode.DownArrow);
+		Assert.False(buttons.suitToggledOn);
+		Key(KeyCode.PageUp, true);
+		Engine.Seconds(0.2f);
+		Assert.True(suit.enabled);
+		Assert.Equal(Charge.Negative, suit.charge);
+		Key(KeyCode.PageUp, false);
+		Engine.Seconds(0.2f);
+		Assert.False(suit.enabled);
+
+		// Charged under a magnet of the other charge, the player is pulled up and walks along it.
+		Magnet(new Vector3(10, 2.5f, 0), new Vector3(10, 1, 1), Charge.Negative, 3);
+		Key(KeyCode.D, true);
+		while (p.transform.position.x < 6) Engine.Frame();
+		Key(KeyCode.D, false);
+		Key(KeyCode.PageDown, true);
+		Engine.Seconds(1.2f);                            // pulled up; the hang_land clip plays out
+		Assert.Equal(1.25f, p.transform.position.y, 2);   // against the magnet's underside
+		float x = p.transform.position.x;
+		Key(KeyCode.D, true);
+		Engine.Seconds(0.3f);
+		Assert.StartsWith("hang_walk", Playing(p));
+		Assert.Equal(1.25f, p.transform.position.y, 2);
+		Assert.True(p.transform.position.x > x + 1);
+		Key(KeyCode.D, false);
+		Key(KeyCode.PageDown, false);
+		Engine.Seconds(1);
+		Assert.True(p.Grounded());
+	}
+
+	// ---- glove and pickups ----
+
+	Pickup Gear(PickupThings what, Vector3 at, params exSpriteAnimClip[] clips)
+	{
+		var pickup = Box<Pickup>(what + "Pickup", at, Vector3.one, true);
+		pickup.pickup = what;
+		pickup.objectToDestroy = pickup.gameObject;
+		pickup.characterAnimationClipsToUse.AddRange(clips);
+		return Live(pickup);
+	}
+
+	[Fact]
+	public void GlovePunchChargesWhatItHitsOnceTheGloveIsPickedUpAndNothingBefore()
+	{
+		var p = Spawn(0);
+		var box = Magnet(new Vector3(1, 0.75f, 0), new Vector3(1.2f, 1.5f, 1), Charge.Neutral, 1);   // in the forward hand's reach
+		Press(KeyCode.RightArrow, 0.5f);
+		Assert.Equal(Charge.Neutral, box.charge);
+
+		// The glove's clips as the art has them: the punch sends its event, the grab clip removes the pickup.
+		var glove = Gear(PickupThings.Glove, new Vector3(0, 1, 0),
+			Clip("punch_forward_left", 0.3f, Vector2.zero, ("punchForward", 0.1f)),
+			Clip("glovegrab_left", 0.5f, Vector2.zero, ("removePickupObject", 0.3f)));
+		Engine.Seconds(0.6f);
+		Assert.True(p.haveGlove);
+		Assert.False(glove);
+		Press(KeyCode.RightArrow, 0.5f);
+		Assert.Equal(Charge.Positive, box.charge);
+		Press(KeyCode.LeftArrow, 0.5f);
+		Assert.Equal(Charge.Negative, box.charge);
+	}
+
+	[Fact]
+	public void GearPickupGivesTheGearSavesItAndShowsItsPopupUntilItsKeyIsPressed()
+	{
+		var p = Spawn(0);
+		var boots = Gear(PickupThings.Blink, new Vector3(3, 1, 0), Clip("bootsgrab_boots_left", 0.5f, Vector2.zero, ("removePickupObject", 0.3f)));
+		Assert.False(Saved().blink);
+		Key(KeyCode.D, true);
+		for (int i = 0; i < 300 && !p.haveBlink; i++) Engine.Frame();
+		Key(KeyCode.D, false);
+		Engine.Seconds(1);
+		Assert.True(p.haveBlink);
+		Assert.False(boots);
+		Assert.Contains("_boots_", Playing(p));
+		Assert.True(Saved().blink);
+		var popup = UnityEngine.Object.FindObjectOfType<Popup>();
+		Assert.True(Alpha(popup.blinkPopup) > 0.3f && Alpha(popup.blinkKeysPopup) > 0.3f);
+		Engine.Seconds(4);
+		Assert.True(Alpha(popup.blinkPopup) >= 1);        // stays until the blink key is pressed
+		Press(KeyCode.UpArrow);
+		Engine.Seconds(2.5f);
+		Assert.True(Alpha(popup.blinkPopup) < 0.01f && Alpha(popup.blinkKeysPopup) < 0.01f);
+		Assert.Equal(0, Alpha(popup.glovePopup));         // the others never showed
+	}
+
+	// ---- blink ----
+
+	[Fact]
+	public void BlinkGoesThroughAThinGratingButStopsShortOfASolidWall()
+	{
+		var p = Spawn(0, q => q.haveBlink = true);
+		Live(Box<BoxCollider>("Grating", new Vector3(2, 2, 0), new Vector3(0.1f, 4, 10), false, 9));   // not on the blink's layers 0 and 12
+		Live(Box<BoxCollider>("Rock", new Vector3(10, 3, 0), new Vector3(4, 6, 10)));                 // x 8..12
+		Press(KeyCode.UpArrow);
+		Engine.Seconds(0.3f);
+		At(new Vector3(5.724f, 0.75f, 0), p);
+		Press(KeyCode.UpArrow);                                                                          // within the 1 s cooldown
+		At(new Vector3(5.724f, 0.75f, 0), p);
+		Engine.Seconds(0.7f);
+		Press(KeyCode.UpArrow);
+		Engine.Seconds(0.3f);
+		At(new Vector3(7.724f, 0.75f, 0), p);                                                            // 0.276 before the hit
+	}
+
+	// ---- staff ----
+
+	DebrisBarrier Barrier(Vector3 at, Barrier which)
+	{
+		// Its own trigger (on layer 2, which the beam's rays pass) feels the beam's hand; the beam hits the staff collider.
+		var b = Box<DebrisBarrier>("DebrisBarrier", at, new Vector3(1, 2, 10), true, 2);
+		b.barrier = which;
+		b.rumbleAnim = b.gameObject.AddComponent<Animation>();
+		b.gameObject.AddComponent<AudioSourcePool>();
+		b.staffCollider = new GameObject("StaffCollider", typeof(BoxCollider));
+		b.backgroundPiece = new GameObject("Background", typeof(MeshRenderer));
+		b.loopingHurtParticles = new GameObject("Dust").AddComponent<ParticleSystem>();
+		b.debrisPieces = new[] { new GameObject("Piece").AddComponent<Rigidbody>() };
+		b.debrisPieces[0].isKinematic = true;
+		foreach (var part in new Component[] { b.staffCollider.transform, b.backgroundPiece.transform, b.loopingHurtParticles, b.debrisPieces[0] })
+		{
+			part.transform.parent = b.transform;
+			part.transform.localPosition = Vector3.zero;
+		}
+		b.staffCollider.GetComponent<BoxCollider>().size = new Vector3(1, 2, 10);
+		return Live(b);
+	}
+
+	[Fact]
+	public void StaffBeamBreaksTheBarrierItIsAimedAtAndBouncesOffAMirror()
+	{
+		var p = Spawn(0, q => q.haveStaff = true);
+		var near = Barrier(new Vector3(3, 1, 0), global::Barrier.Orb);
+		var mirror = Box<Mirror>("Mirror", new Vector3(6, 1, 0), new Vector3(1, 2, 10));
+		mirror.staffOriginPoint = new GameObject("StaffOrigin").transform;
+		mirror.staffOriginPoint.parent = mirror.transform;
+		mirror.staffOriginPoint.rotation = Quaternion.Euler(0, 0, -90);   // relays the beam upward
+		Live(mirror);
+		var high = Barrier(new Vector3(5.5f, 5, 0), global::Barrier.Father);
+
+		Key(KeyCode.RightArrow, true);
+		Engine.Seconds(1.5f);
+		Assert.True(near.health <= 0);
+		Assert.False(near.staffCollider.activeSelf);
+		Assert.True(high.health > 0);
+		Assert.Equal(global::Barrier.Orb, Saved().openBarriers);
+		Engine.Seconds(1.5f);
+		Assert.True(high.health <= 0);
+		Assert.Equal(global::Barrier.Orb | global::Barrier.Father, Saved().openBarriers);
+		Key(KeyCode.RightArrow, false);
+		Engine.Seconds(0.5f);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<StaffBeam>());   // the beam and its relay end with the button
+		At(new Vector3(0, 0.75f, 0), p);
+	}
+
+	// ---- death and respawn ----
+
+	[Fact]
+	public void DiesByALethalObjectOrAKillZoneAndComesBackAtTheLastCheckpointWithTheGearFromTheSave()
+	{
+		var second = Box<Checkpoint>("Checkpoint", new Vector3(8, 1, 0), new Vector3(2, 2, 10), true);
+		second.target = GameConfig.config.player;
+		level.checkpoints = level.checkpoints.Concat(new[] { second }).ToArray();
+		Live(second);
+		var spikes = Box<KillCollider>("Spikes", new Vector3(-3, 0.5f, 0), Vector3.one);
+		spikes.triggingTypes.Add("Player");
+		Live(spikes);
+		var abyss = Box<KillZone>("Abyss", new Vector3(12, 1, 0), new Vector3(2, 2, 10), true);
+		abyss.triggingTypes.Add("Player");
+		Live(abyss);
+		Gear(PickupThings.Glove, new Vector3(4, 1, 0));
+
+		var p = Spawn(0);
+		Assert.Equal(level.checkpoints[0], p.checkpoint);
+		Key(KeyCode.A, true);
+		for (int i = 0; i < 300 && !p.IsDying(); i++) Engine.Frame();
+		Key(KeyCode.A, false);
+		Assert.True(p.IsDying());
+		Engine.Seconds(3);
+		var again = Player.player;
+		Assert.False(p);
+		At(new Vector3(0, 0.75f, 0), again);
+		Assert.False(again.haveGlove);
+
+		Engine.Seconds(1);
+		Key(KeyCode.D, true);                      // through the glove and the second checkpoint into the abyss
+		for (int i = 0; i < 1500 && !again.IsDying(); i++) Engine.Frame();
+		Key(KeyCode.D, false);
+		Assert.True(again.IsDying() && again.haveGlove);
+		Assert.Equal((1, 1, true), (Saved().sceneIndex, Saved().checkpointIndex, Saved().glove));
+		Engine.Seconds(3);
+		var last = Player.player;
+		Assert.False(again);
+		At(new Vector3(8, 0.75f, 0), last);
+		Assert.True(last.haveGlove);
+		Assert.False(last.IsDying());
 	}
 }
