@@ -29,7 +29,11 @@ public static class HostLevel
 		var reach = proximity.AddComponent<BoxCollider>();
 		reach.size = new Vector3(4, 4, 1);
 		reach.isTrigger = true;
-		o.GetComponent<Attractor>().proximity = proximity.AddComponent<AttractorProximity>();
+		var suit = o.GetComponent<Attractor>();   // neutral and circular until the suit charges it
+		suit.charge = Charge.Neutral;
+		suit.strength = 1;
+		suit.fieldShape = FieldShape.Circular;
+		suit.proximity = proximity.AddComponent<AttractorProximity>();
 		var player = o.AddComponent<Player>();
 		player.wooshCurve = AnimationCurve.Linear(4, 0, 20, 1);
 		player.wooshCurveNoHood = AnimationCurve.Linear(4, 0, 20, 1);
@@ -64,12 +68,16 @@ public static class HostLevel
 		return c;
 	}
 
+	// A hand on the hands' layer (8, which the blink's and the staff's rays pass); a punching hand's
+	// collider stays closed until a punch opens it.
 	static void Hand(GameObject parent, string name, Type hand, Vector3 at, Vector3 size)
 	{
 		var c = Child(parent, name, at);
+		c.layer = 8;
 		var box = c.AddComponent<BoxCollider>();
 		box.size = size;
 		box.isTrigger = true;
+		box.enabled = hand == typeof(GrabHand);
 		c.AddComponent(hand);
 	}
 

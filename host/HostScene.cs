@@ -3,6 +3,7 @@
 // assets the game loads by path, and the level loader for Application.LoadLevel*.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -22,8 +23,6 @@ public static class HostScene
 	// print) and loads the first scene.
 	public static void Start(Action<string> print)
 	{
-		Time.fixedDeltaTime = 1f / 150;            // the physics step the Player is tuned for (see Player.Awake)
-		Engine.frameDelta = Time.fixedDeltaTime;   // one physics step per frame: a key held for a frame reaches physics
 		AddAssets();
 		Application.levelLoader = (name, additive) => {
 			print("level loaded: " + name + (additive ? " (additive)" : ""));
@@ -32,16 +31,77 @@ public static class HostScene
 		Application.LoadLevel(Name);
 	}
 
-	// The assets the game loads by path (Resources): the prefabs GameConfig names and the intro movie.
+	// The project's physics step, and the assets the game loads by path (Resources): the prefabs GameConfig
+	// names, the Player's clips and the intro movie.
 	public static void AddAssets()
 	{
+		Time.fixedDeltaTime = 1f / 150;            // the physics step the Player is tuned for (see Player.Awake)
+		Engine.frameDelta = Time.fixedDeltaTime;   // one physics step per frame: a key held for a frame reaches physics
 		Resources.Add("Prefabs/Player", HostLevel.BuildPlayerPrefab());
 		Resources.Add("Prefabs/FadeScreen", Quad("FadeScreen").AddComponent<Fade>());
 		Resources.Add("Prefabs/DeathScreen", Quad("DeathScreen").AddComponent<CameraScreen>());
 		Resources.Add("Prefabs/LoadingSpinner", Quad("LoadingSpinner"));
+		Resources.Add("Prefabs/ChargeImpact", Engine.Prefab("ChargeImpact", typeof(MeshRenderer), typeof(exSprite), typeof(exSpriteAnimation), typeof(ChargeImpact)));
+		Resources.Add("Prefabs/Popup", Popup<Popup>());
+		Resources.Add("Prefabs/OrbPopup", Popup<OrbPopup>());
+		Resources.Add("Prefabs/PositiveRadioWave", Quad("PositiveRadioWave"));
+		Resources.Add("Prefabs/NegativeRadioWave", Quad("NegativeRadioWave"));
+		Resources.Add("Prefabs/SoldierParticles", Engine.Prefab("SoldierParticles"));
+		Resources.Add("Standard/PlayerAnimationsConfig", PlayerClips());
 		var movie = new MovieTexture { name = "Intro" };
 		movie.audioClip.samples = 30 * movie.audioClip.frequency;   // a 30 s movie
 		Resources.Add("Video/Intro", new Material { name = "Intro", mainTexture = movie });
+	}
+
+	// A popup prefab (Popup, OrbPopup) with its faded elements.
+	static T Popup<T>() where T : Component
+	{
+		var popup = Engine.Prefab(typeof(T).Name, typeof(T)).GetComponent<T>();
+		foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(PopupElement)))
+		{
+			var e = Engine.Prefab(f.Name, typeof(MeshRenderer), typeof(PopupElement)).GetComponent<PopupElement>();
+			e.startAsZeroAlpha = true;
+			e.transform.parent = popup.transform;
+			f.SetValue(popup, e);
+		}
+		return popup;
+	}
+
+	// The Player's clips as PlayerAnimationsConfig holds them for each stage of gear, named as Player.Animation
+	// names them: those that send the animation events AnimationHandler passes on to the Player (the rest is
+	// missing art), and the ledge climb, which ends with the player standing above the ledge.
+	static PlayerAnimationsConfig PlayerClips()
+	{
+		var config = ScriptableObject.CreateInstance<PlayerAnimationsConfig>();
+		var stages = new[] { config.noEquipmentAnimations, config.gloveEquippedAnimations, config.bootsEquippedAnimations, config.suitEquippedAnimations, config.staffEquippedAnimations };
+		var gear = new[] { "_none", "", "_boots", "_hood", "_staff" };
+		for (int i = 0; i < stages.Length; i++)
+			foreach (var side in i == 0 ? new[] { "" } : new[] { "_left", "_right" })
+			{
+				var s = gear[i] + side;
+				stages[i].Add(Clip("air_launch" + s, 0.1f, Vector2.zero, "launch", 0.05f));
+				stages[i].Add(Clip("climb_launch" + s, 0.2f, Vector2.zero, "wallLaunch", 0.1f));
+				stages[i].Add(Clip("ledgegrab_climb" + s, 0.5f, new Vector2(0.35f, 0.8f)));
+				foreach (var way in new[] { "Up", "Forward", "Down" })
+					foreach (var punch in new[] { "punch_", "air_punch_" })
+						stages[i].Add(Clip(punch + way.ToLower() + s, 0.3f, Vector2.zero, "punch" + way, 0.1f));
+				foreach (var item in new[] { "glove", "boots", "hood", "staff", "crown" })
+					stages[i].Add(Clip(item + "grab" + s, 0.5f, Vector2.zero, "removePickupObject", 0.3f));
+			}
+		return config;
+	}
+
+	// A clip of the Player's art: one frame of that many seconds (no picture) of a player-sized sprite centred at
+	// `center` from the player's origin, sending its event (a method name) at a time.
+	static exSpriteAnimClip Clip(string name, float seconds, Vector2 center, string method = null, float time = 0)
+	{
+		var atlas = ScriptableObject.CreateInstance<exAtlas>();
+		atlas.elements = new[] { new exAtlas.Element { originalWidth = 10, originalHeight = 10, trimRect = new Rect(center.x + 4.75f, 4.25f - center.y, 0.5f, 1.5f) } };
+		var clip = ScriptableObject.CreateInstance<exSpriteAnimClip>();
+		clip.name = name;
+		clip.frameInfos.Add(new exSpriteAnimClip.FrameInfo { atlas = atlas, index = 0, length = seconds });
+		if (method != null) clip.eventInfos.Add(new exSpriteAnimClip.EventInfo { methodName = method, time = time });
+		return clip;
 	}
 
 	// Application.LoadLevel*: the menu scene, or a plain level for a scene that SceneIndexRegister names.
@@ -67,6 +127,7 @@ public static class HostScene
 		intro.menuPrefab = menu.root;
 
 		new GameObject("110Background", typeof(MeshRenderer));
+		Player.SetAnimations(PlayerAnimationsConfig.config.noEquipmentAnimations, new List<exSpriteAnimClip>());   // a new game's clips: no gear yet
 		var trigger = new GameObject("IntroMenuTrigger").AddComponent<IntroMenuTrigger>();
 		trigger.scene = HostLevel.BuildLevel(SceneIndexRegister.GetInternalName(0)).gameObject;
 	}

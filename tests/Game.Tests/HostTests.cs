@@ -85,13 +85,11 @@ public class HostTests
 		Assert.Equal(0.75f, p.y, 2);
 		host.Play("A 0.5");
 		Assert.True(Player.player.transform.position.x < p.x - 1);
-		// Space starts the jump from the floor: the launch animation plays. (The lift-off itself comes
-		// from that clip's "launch" event, AnimationHandler.launch; see the report of issue 8.)
-		Input.SetKey(KeyCode.Space, true);
-		host.Run(0.1f);
-		Input.SetKey(KeyCode.Space, false);
-		var sprite = Player.player.GetComponentInChildren<AnimationHandler>().GetComponent<exSpriteAnimation>();
-		Assert.Equal("air_launch_none", sprite.GetCurrentAnimation().name);
+		// Space: the launch clip's event lifts the Player off the floor, and it lands again.
+		host.Play("Space 0.1");
+		Assert.True(Player.player.transform.position.y > 1, "jumped to " + Player.player.transform.position);
+		host.Play("wait 1");
+		Assert.Equal(0.75f, Player.player.transform.position.y, 2);
 	}
 
 	[Fact]

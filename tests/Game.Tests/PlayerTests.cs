@@ -14,8 +14,6 @@ public class PlayerTests : IDisposable
 	public PlayerTests()
 	{
 		Engine.Reset();
-		Time.fixedDeltaTime = 1f / 150;   // the step the Player is tuned for: climbDrag 45 = 6750 and maxClimbForce 190 = 28500 times it
-		Engine.frameDelta = Time.fixedDeltaTime;
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("player").FullName;
 		Scene.allScenes.Clear();
 		Player.player = null;
@@ -24,18 +22,6 @@ public class PlayerTests : IDisposable
 		register.scenes = new[] { new SceneIndexEntry("100 Menu Cutscene", "Menu"), new SceneIndexEntry("101Start", "Start") };
 		Resources.Add("Standard/SceneIndexRegister", register);
 		HostScene.AddAssets();
-		Resources.Add("Prefabs/ChargeImpact", Engine.Prefab("ChargeImpact", typeof(MeshRenderer), typeof(exSprite), typeof(exSpriteAnimation), typeof(ChargeImpact)));
-		Resources.Add("Prefabs/Popup", PopupPrefab());
-		// The Player prefab's own values that the host's builder leaves at their defaults: a neutral, circular
-		// attractor that magnets act on, and the hands on the hands' layer (8, which the blink's and the staff's
-		// rays pass), the punching ones closed until a punch opens them.
-		var prefab = GameConfig.config.player;
-		var attractor = prefab.GetComponent<Attractor>();
-		attractor.charge = Charge.Neutral;
-		attractor.strength = 1;
-		attractor.fieldShape = FieldShape.Circular;
-		foreach (var hand in prefab.GetComponentsInChildren<ChargeHand>()) hand.collider.enabled = false;
-		foreach (var hand in prefab.GetComponentsInChildren<Collider>().Where(c => c.GetComponent<ChargeHand>() || c.GetComponent<GrabHand>())) hand.gameObject.layer = 8;
 		SavedGame.NewGame(1);
 		level = HostLevel.BuildLevel("101Start");
 	}
@@ -77,42 +63,16 @@ public class PlayerTests : IDisposable
 		return Live(a);
 	}
 
-	// A clip of the player's art: one frame of that many seconds showing a player-sized sprite centred at `center`
-	// from the player's origin, with animation events (method name at a time).
-	static exSpriteAnimClip Clip(string name, float seconds, Vector2 center, params (string, float)[] events)
-	{
-		var atlas = ScriptableObject.CreateInstance<exAtlas>();
-		atlas.elements = new[] { new exAtlas.Element { originalWidth = 10, originalHeight = 10, trimRect = new Rect(center.x + 4.75f, 4.25f - center.y, 0.5f, 1.5f) } };
-		var clip = ScriptableObject.CreateInstance<exSpriteAnimClip>();
-		clip.name = name;
-		clip.frameInfos.Add(new exSpriteAnimClip.FrameInfo { atlas = atlas, index = 0, length = seconds });
-		foreach (var e in events) clip.eventInfos.Add(new exSpriteAnimClip.EventInfo { methodName = e.Item1, time = e.Item2 });
-		return clip;
-	}
-
-	// The tutorial popup prefab: a Popup with its faded elements.
-	static Popup PopupPrefab()
-	{
-		var o = Engine.Prefab("Popup", typeof(Popup));
-		var popup = o.GetComponent<Popup>();
-		foreach (var f in typeof(Popup).GetFields().Where(f => f.FieldType == typeof(PopupElement)))
-		{
-			var e = new GameObject(f.Name, typeof(MeshRenderer)).AddComponent<PopupElement>();
-			e.startAsZeroAlpha = true;
-			e.transform.parent = o.transform;
-			f.SetValue(popup, e);
-		}
-		return popup;
-	}
 	static float Alpha(PopupElement e) { return e.renderer.material.color.a; }
 
 	// The Player as JumpIntoGameMode makes it at a checkpoint (feet on the floor at x), with its gear and the
-	// clips of its art, past its first second of blocked input.
-	Player Spawn(float x, Action<Player> gear = null, params exSpriteAnimClip[] clips)
+	// clips for that gear, past its first second of blocked input.
+	Player Spawn(float x, Action<Player> gear = null)
 	{
 		var p = (Player)UnityEngine.Object.Instantiate(GameConfig.config.player, new Vector3(x, 0.75f, 0), Quaternion.identity);
 		if (gear != null) gear(p);
-		Player.SetAnimations(clips.ToList(), new List<exSpriteAnimClip>());
+		var c = PlayerAnimationsConfig.config;
+		Player.SetAnimations(p.haveStaff ? c.staffEquippedAnimations : p.haveSuit ? c.suitEquippedAnimations : p.haveBlink ? c.bootsEquippedAnimations : c.noEquipmentAnimations, new List<exSpriteAnimClip>());
 		p.RestartIdleAnimation();
 		Engine.Seconds(1.1f);
 		return p;
@@ -144,8 +104,8 @@ public class PlayerTests : IDisposable
 	[Fact]
 	public void ClimbsAWallAndOverItsLedgeButNotUpWhereAForbiddenAreaSaysNo()
 	{
-		// The climb clip ends with the player standing above the ledge; the warp out of it puts the body there.
-		var p = Spawn(0, null, Clip("ledgegrab_climb_none", 0.5f, new Vector2(0.35f, 0.8f)));
+		// The host's climb clip ends with the player standing above the ledge; the warp out of it puts the body there.
+		var p = Spawn(0);
 		Live(Box<Climbable>("Wall", new Vector3(3, 3, 0), new Vector3(2, 6, 10)));
 		var ledge = Live(Box<Ledge>("Ledge", new Vector3(2, 6, 0), new Vector3(0.4f, 0.4f, 10), true));
 		Live(Box<Climbable>("OtherWall", new Vector3(-3, 3, 0), new Vector3(2, 6, 10)));
@@ -234,12 +194,13 @@ public class PlayerTests : IDisposable
 
 	// ---- glove and pickups ----
 
-	Pickup Gear(PickupThings what, Vector3 at, params exSpriteAnimClip[] clips)
+	// A pickup with the clips of its gear, as the level's refresh (Scene.UpdatePickups) leaves it.
+	Pickup Gear(PickupThings what, Vector3 at)
 	{
 		var pickup = Box<Pickup>(what + "Pickup", at, Vector3.one, true);
 		pickup.pickup = what;
 		pickup.objectToDestroy = pickup.gameObject;
-		pickup.characterAnimationClipsToUse.AddRange(clips);
+		pickup.UpdateExAnimClips();
 		return Live(pickup);
 	}
 
@@ -251,10 +212,8 @@ public class PlayerTests : IDisposable
 		Press(KeyCode.RightArrow, 0.5f);
 		Assert.Equal(Charge.Neutral, box.charge);
 
-		// The glove's clips as the art has them: the punch sends its event, the grab clip removes the pickup.
-		var glove = Gear(PickupThings.Glove, new Vector3(0, 1, 0),
-			Clip("punch_forward_left", 0.3f, Vector2.zero, ("punchForward", 0.1f)),
-			Clip("glovegrab_left", 0.5f, Vector2.zero, ("removePickupObject", 0.3f)));
+		// With the glove's clips the punch sends its event, and the grab clip removes the pickup.
+		var glove = Gear(PickupThings.Glove, new Vector3(0, 1, 0));
 		Engine.Seconds(0.6f);
 		Assert.True(p.haveGlove);
 		Assert.False(glove);
@@ -268,7 +227,7 @@ public class PlayerTests : IDisposable
 	public void GearPickupGivesTheGearSavesItAndShowsItsPopupUntilItsKeyIsPressed()
 	{
 		var p = Spawn(0);
-		var boots = Gear(PickupThings.Blink, new Vector3(3, 1, 0), Clip("bootsgrab_boots_left", 0.5f, Vector2.zero, ("removePickupObject", 0.3f)));
+		var boots = Gear(PickupThings.Blink, new Vector3(3, 1, 0));
 		Assert.False(Saved().blink);
 		Key(KeyCode.D, true);
 		for (int i = 0; i < 300 && !p.haveBlink; i++) Engine.Frame();
