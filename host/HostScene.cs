@@ -31,12 +31,13 @@ public static class HostScene
 		Application.LoadLevel(Name);
 	}
 
-	// The project's physics step, and the assets the game loads by path (Resources): the prefabs GameConfig
+	// The project's physics step and script execution order, and the assets the game loads by path (Resources): the prefabs GameConfig
 	// names, the Player's clips and the intro movie.
 	public static void AddAssets()
 	{
 		Time.fixedDeltaTime = 1f / 150;            // the physics step the Player is tuned for (see Player.Awake)
 		Engine.frameDelta = Time.fixedDeltaTime;   // one physics step per frame: a key held for a frame reaches physics
+		Engine.executionOrder[typeof(AttractorProximity)] = -1;   // its register exists before an Attractor's Awake copies it
 		Resources.Add("Prefabs/Player", HostLevel.BuildPlayerPrefab());
 		Resources.Add("Prefabs/FadeScreen", Quad("FadeScreen").AddComponent<Fade>());
 		Resources.Add("Prefabs/DeathScreen", Quad("DeathScreen").AddComponent<CameraScreen>());

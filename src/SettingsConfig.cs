@@ -373,12 +373,14 @@ public partial class SettingsConfig : ScriptableObject
 		    var fileStream = new FileStream(settingsConfigPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 4096, true);
 		    byte[] content = new byte[fileStream.Length];
 			AsyncCallback onRead = asyncResult => {
-		        var yaml = new YamlStream();
-				yaml.Load(new StringReader(Encoding.ASCII.GetString(content)));
-				var mapping = (YamlMappingNode)yaml.Documents[0].RootNode;
 				bool shouldUpdate = true;
 				bool needToUpdate = true;
 				string _formatVersion = null;
+				// Whatever the read meets, the stream is closed and the lock released.
+				try {
+		        var yaml = new YamlStream();
+				yaml.Load(new StringReader(Encoding.ASCII.GetString(content)));
+				var mapping = (YamlMappingNode)yaml.Documents[0].RootNode;
 				// Both flags are reset for each top-level entry, so the last entry decides between
 				// defaults and upgrade.
 				foreach (var entry in mapping.Children) {
@@ -453,8 +455,11 @@ public partial class SettingsConfig : ScriptableObject
 					}
 				}
 				fileStream.EndRead(asyncResult);
+				}
+				finally {
 				fileStream.Close();
 				fileLock.Release();
+				}
 				// Defaults or the upgrade are applied after the lock is released and before the
 				// values reach the caller.
 				if(needToUpdate) {

@@ -542,8 +542,8 @@ public class TeslaGUIManager : MonoBehaviour
 	{
 		HideButtonSet(activeButtonSet, false);
 		
-		PopulateAudioButtons();
 		ShowButtonSet(MenuSet.AudioSet);
+		PopulateAudioButtons();
 	}
 	
 	public void Exit(TeslaGUIButton button)

@@ -67,8 +67,8 @@ namespace Boo.Lang
 		}
 
 		// Walks several sequences side by side; each item is an object[] with one element from each,
-		// and the walk stops at the end of the shortest.
-		public class ZipEnumerator : IEnumerator, IEnumerable
+		// and the walk stops at the end of the shortest. Disposing it disposes the enumerators it walks.
+		public class ZipEnumerator : IEnumerator, IEnumerable, IDisposable
 		{
 			readonly IEnumerator[] enumerators;
 
@@ -106,6 +106,11 @@ namespace Boo.Lang
 			public IEnumerator GetEnumerator()
 			{
 				return this;
+			}
+
+			public void Dispose()
+			{
+				foreach (IEnumerator e in enumerators) (e as IDisposable)?.Dispose();
 			}
 		}
 	}

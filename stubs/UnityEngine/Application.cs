@@ -99,11 +99,9 @@ namespace UnityEngine
 			try { levelLoader(name, additive); }
 			catch (Exception e) { Debug.LogException(e); }
 			finally { Engine.deferActivation = false; }
+			Engine.Refresh(Engine.objects.ToArray());
 			foreach (var go in Engine.objects.ToArray())
-			{
-				Engine.Refresh(go);
 				if (go.live) foreach (var c in go.m_components.ToArray()) Engine.Activate(c);
-			}
 		}
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }

@@ -13,6 +13,9 @@ namespace UnityEngine
 	{
 		public static float frameDelta = 1f / 60f;
 		public static Action<string> log;
+		// The project's script execution order: among the objects that come alive together, a class of a lower
+		// number has its Awake, OnEnable and Start first (a class not named: 0).
+		public static Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Object> assets = new List<Object>();
@@ -25,6 +28,13 @@ namespace UnityEngine
 
 		internal class Invocation { public MonoBehaviour owner; public string method; public float time, rate; }
 
+		// As Unity's player does, an exception that another thread (a file callback, a worker) leaves unhandled is
+		// logged and the program goes on.
+		static Engine()
+		{
+			System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e => { Debug.LogException(e); return true; });
+		}
+
 		// Fresh engine state: every object gone without messages, clocks at 0, input and settings at defaults.
 		public static void Reset()
 		{
@@ -33,6 +43,7 @@ namespace UnityEngine
 			objects.Clear(); assets.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear(); destroyQueue.Clear();
 			buildingPrefab = inFrame = deferActivation = false;
 			frameDelta = 1f / 60f;
+			executionOrder.Clear();
 			Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Screen.Reset(); QualitySettings.Reset(); RenderSettings.Reset();
 			Physics.Reset(); Resources.Reset(); Application.Reset();
 			Random.seed = 0; AudioListener.volume = 1f; AudioListener.pause = false;
@@ -135,20 +146,34 @@ namespace UnityEngine
 		}
 
 		// ---- activation ----
-		internal static void Refresh(GameObject go)
+		internal static void Refresh(params GameObject[] gos)
 		{
 			if (deferActivation) return;
+			var woken = new List<Component>();
+			foreach (var go in gos) Refresh(go, woken);
+			foreach (var c in woken.OrderBy(Order).ToArray())
+				if (c.m_gameObject.live) Activate(c);
+		}
+		// Deactivates what went out of the hierarchy; gathers the components of what came alive.
+		static void Refresh(GameObject go, List<Component> woken)
+		{
 			bool now = go.live;
 			if (now != go.m_wasLive)
 			{
 				go.m_wasLive = now;
-				foreach (var c in go.m_components.ToArray())
+				if (now) woken.AddRange(go.m_components);
+				else foreach (var c in go.m_components.ToArray())
 				{
-					if (go.live != now) break;
-					if (now) Activate(c); else Deactivate(c);
+					if (go.live) break;
+					Deactivate(c);
 				}
 			}
-			foreach (var ch in go.m_transform.m_children.ToArray()) Refresh(ch.m_gameObject);
+			foreach (var ch in go.m_transform.m_children.ToArray()) Refresh(ch.m_gameObject, woken);
+		}
+		static int Order(Component c)
+		{
+			int order;
+			return executionOrder.TryGetValue(c.GetType(), out order) ? order : 0;
 		}
 		internal static void Activate(Component c)
 		{

@@ -27,7 +27,7 @@ namespace UnityEngine
 		internal Vector3 m_accel, m_angAccel;
 		internal Vector3? m_movePosition;
 		internal Quaternion? m_moveRotation;
-		internal bool m_sleeping;
+		internal bool m_sleeping, m_moved;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -98,6 +98,9 @@ namespace UnityEngine
 		internal void Integrate(float dt, Vector3 gravity)
 		{
 			var t = transform;
+			// A kinematic body moved by MovePosition reports that move's velocity for the step (and none once it stops).
+			if (isKinematic && (m_movePosition.HasValue || m_moved)) velocity = m_movePosition.HasValue ? (m_movePosition.Value - t.position) / dt : Vector3.zero;
+			m_moved = m_movePosition.HasValue;
 			if (m_movePosition.HasValue) { t.position = m_movePosition.Value; m_movePosition = null; }
 			if (m_moveRotation.HasValue) { t.rotation = m_moveRotation.Value; m_moveRotation = null; }
 			if (isKinematic || m_sleeping) { m_accel = m_angAccel = Vector3.zero; return; }

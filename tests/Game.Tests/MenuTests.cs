@@ -197,6 +197,7 @@ public class MenuTests
 	{
 		OpenOptions();
 		Press(KeyCode.Return);            // Audio
+		Assert.Equal("Master:100", Text("Volume"));   // shown on entry
 		Press(KeyCode.Return);            // into the volume box
 		Press(KeyCode.LeftArrow);
 		Press(KeyCode.LeftArrow);

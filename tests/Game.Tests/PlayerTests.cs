@@ -142,6 +142,8 @@ public class PlayerTests : IDisposable
 		var p = Spawn(0, q => q.haveSuit = true);
 		var suit = p.GetComponent<Attractor>();
 		var buttons = PlayerInputController.controller;
+		var log = new List<string>();
+		Engine.log = log.Add;
 
 		Press(KeyCode.DownArrow);                        // standard controls: the suit toggles, → and ← charge it
 		Assert.True(buttons.suitToggledOn);
@@ -190,6 +192,7 @@ public class PlayerTests : IDisposable
 		Key(KeyCode.PageDown, false);
 		Engine.Seconds(1);
 		Assert.True(p.Grounded());
+		Assert.DoesNotContain(log, l => l.StartsWith("Exception") || l.StartsWith("Error"));   // the Player's own field loop ran
 	}
 
 	// ---- glove and pickups ----

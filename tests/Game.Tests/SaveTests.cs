@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +133,22 @@ public class SaveTests
 		Assert.Equal((60, 100, ControllerSet.StandardAlt), (s.volume, s.fxVolume, s.controllerChoice));
 		Assert.Equal((1, "Unknown"), (s.maxTimeMultiplier, s.customLanguage));
 		Until(() => File.ReadAllText(file).Contains("formatVersion: 1.8"));
+	}
+
+	[Fact]
+	public void ADamagedSettingsFileIsLoggedAndTheNextChangeIsStillSaved()
+	{
+		string file = Path.Combine(dir, "Settings", "SettingsConfig.asset");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, "volume: {{ 60 [[");
+
+		var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+		Engine.log = log.Enqueue;
+		try { SettingsConfig.Load(s => { }); }
+		catch (Exception e) { Debug.LogException(e); }   // a read that ends at once throws to the caller, which the engine logs
+		Until(() => log.Any(l => l.Contains("SemanticErrorException")));
+		Assert.True(System.Threading.Tasks.Task.Run(() => SettingsConfig.SaveVolume(40)).Wait(5000), "the change hangs");
+		Until(() => File.ReadAllText(file).Contains("volume: 40"));
 	}
 
 	[Theory]

@@ -209,6 +209,19 @@ public class WorldTests
 		Assert.Equal(360f - turned, slave.transform.eulerAngles.z, 1);   // same teeth, the other way
 	}
 
+	[Fact]
+	public void ARunningBeltCarriesThePlayerStandingOnIt()
+	{
+		var belt = Obj("Belt", new Vector3(0, -0.5f, 0), null).AddComponent<Autowalk>();
+		belt.transform.localScale = new Vector3(60, 1, 1);
+		belt.EnsureBeltPieces();                           // the kinematic pieces, as the scene holds them
+		Live(belt);
+		var p = (Player)UnityEngine.Object.Instantiate(GameConfig.config.player, new Vector3(0, 0.75f, 0), Quaternion.identity);
+		Engine.Seconds(1f);                                // standing idle
+		Assert.True(p.transform.position.x > 0.5f, "at " + p.transform.position);
+		Assert.Equal(0.75f, p.transform.position.y, 1);
+	}
+
 	// ---- weather and lighting ----
 
 	[Fact]

@@ -38,6 +38,20 @@ public class MacroTests
 		Assert.Equal("one_snd jump", new Sound_class_bodyMacro.One_soundsMacro().Expand(oneSounds).ToString());
 		Assert.True(nodes.MoveNext());
 		Assert.Equal("public def Retain():\n\tjump.Retain()", nodes.Current.ToString());
+
+		// sound_groups: the fields as they are, then members that act on each of them.
+		MacroStatement groups = Macro("sound_groups");
+		foreach (var (name, type) in new[] { ("menu", "MenuSounds"), ("player", "PlayerSounds") })
+			groups.Body.Add(new TypeMemberStatement(new Field(LexicalInfo.Empty) { Name = name, Type = new SimpleTypeReference(LexicalInfo.Empty) { Name = type } }));
+		Assert.Equal(new[] {
+			"menu as MenuSounds", "player as PlayerSounds",
+			"public def PreloadPersistentSounds():\n\tmenu.PreloadPersistentSounds()\n\tplayer.PreloadPersistentSounds()",
+			"public def ResetSoundGroups():\n\tmenu.Reset()\n\tplayer.Reset()",
+			"public def AllClipLinkRefs() as IEnumerable[of AudioClipLinkRef]:\n\tfor r as AudioClipLinkRef in menu.AllClipLinkRefs():\n\t\tyield r"
+				+ "\n\tfor r as AudioClipLinkRef in player.AllClipLinkRefs():\n\t\tyield r",
+			"private NamedGroups as Boo.Lang.Hash",
+			"def InitializeNamedGroups():\n\tNamedGroups = {'MenuSounds': menu, 'PlayerSounds': player}" },
+			new Sound_groupsMacro().ExpandGenerator(groups).Select(n => n.ToString()));
 	}
 
 	[Fact]
