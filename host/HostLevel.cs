@@ -59,6 +59,34 @@ public static class HostLevel
 		return scene;
 	}
 
+	// The credits, "999EndCredits" (loaded in place of the game, no level or Player in it): EndGame, which
+	// waits for a key, and the credits' texts.
+	public static void BuildCredits()
+	{
+		new GameObject("EndGame", typeof(EndGame));
+		foreach (T.EndCreditsTranslation.ECRef text in Enum.GetValues(typeof(T.EndCreditsTranslation.ECRef)))
+		{
+			var t = new GameObject(text.ToString(), typeof(MeshRenderer), typeof(TextMesh)).AddComponent<TranslatorEndCredits>();
+			t.text = text;
+			t.mesh = t.GetComponent<TextMesh>();
+		}
+	}
+
+	// The demo's end, "EndDemo" (loaded in place of the game): EndDemo with its texts, image, movie and light.
+	public static void BuildEndDemo()
+	{
+		var end = new GameObject("EndDemo").AddComponent<EndDemo>();
+		Func<string, Fade> fade = name => Child(end.gameObject, name, Vector3.zero, typeof(MeshRenderer), typeof(Fade)).GetComponent<Fade>();
+		end.text1 = fade("Text1");
+		end.text2 = fade("Text2");
+		end.text3 = fade("Text3");
+		end.text4 = fade("Text4");
+		end.image = fade("Image");
+		end.Movie = fade("Movie");
+		end.sceneLight = Child(end.gameObject, "SceneLight", Vector3.zero);
+		end.sceneLight.SetActive(false);
+	}
+
 	static GameObject Child(GameObject parent, string name, Vector3 at, params Type[] components)
 	{
 		var c = new GameObject(name);

@@ -104,11 +104,13 @@ public static class HostScene
 		return clip;
 	}
 
-	// Application.LoadLevel*: the menu scene, or a plain level for a scene that SceneIndexRegister names.
+	// Application.LoadLevel*: the menu scene, the credits, the demo's end, or a plain level for any other name.
 	public static void Load(string name, bool additive)
 	{
 		if (name == Name) BuildMenuScene();
-		else if (Array.IndexOf(SceneIndexRegister.AllScenes(), name) >= 0) HostLevel.BuildLevel(name);
+		else if (name == "999EndCredits") HostLevel.BuildCredits();
+		else if (name == "EndDemo") HostLevel.BuildEndDemo();
+		else HostLevel.BuildLevel(name);
 	}
 
 	public static void BuildMenuScene()
@@ -119,6 +121,11 @@ public static class HostScene
 		cam.GetComponent<Blur>().enabled = false;
 		var mic = new GameObject("Mic", typeof(AudioListener), typeof(MicController));
 		mic.transform.parent = cam.transform;
+		// The persistent sound bank: a blank clip for each persistent clip link of SoundConfig.
+		var links = SoundConfig.config.AllClipLinkRefs().Where(l => l.persistentInMemory).GroupBy(l => l.clipLinkPathId).Select(g => g.First()).ToArray();
+		var bank = new GameObject("PersistentSoundBank").AddComponent<PersistentSoundBank>();
+		bank.clipIDs = links.Select(l => l.clipLinkPathId).ToArray();
+		bank.clips = links.Select(l => Resources.Load<AudioClip>(l.clipLinkPath)).ToArray();
 
 		var menu = BuildMenu();
 		var intro = new GameObject("Intro", typeof(AudioSource)).AddComponent<Intro>();

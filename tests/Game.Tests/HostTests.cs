@@ -117,4 +117,36 @@ public class HostTests
 		Assert.DoesNotContain(output, l => l.EndsWith("(additive)"));
 		AtCheckpoint();
 	}
+
+	[Fact]
+	public void MovingInTheMenuAndJumpingPlayTheirSounds()
+	{
+		host.Play("wait 1", "Space", "DownArrow");
+		Assert.Contains(TeslaGUIManager.manager.GetComponent<AudioSourcePool>().pool, s => s && s.isPlaying && s.clip);
+		host.Play("UpArrow", "Return", "Return", "wait 3");
+		var sources = Player.player.GetComponent<AudioSourcePool>();
+		Assert.DoesNotContain(sources.pool, s => s && s.isPlaying);
+		host.Play("Space 0.1");
+		Assert.Contains(sources.pool, s => s && s.isPlaying && s.clip);
+	}
+
+	[Fact]
+	public void TheCreditsAndTheDemosEndReturnToTheMenu()
+	{
+		NewGame();
+		Application.LoadLevel("999EndCredits");                       // the ordinary ending's last step
+		host.Play("wait 1");
+		Assert.Equal("The End", GameObject.Find("TheEnd").GetComponent<TextMesh>().text);
+		host.Play("Space", "wait 2");                                  // any key
+		SavedGameState saved = null;
+		SavedGame.LoadPassively(1, s => saved = s);
+		host.Run(0.1f);
+		Assert.True(saved.gameComplete);
+		Assert.Equal("NewGame", HostScene.Selected.name);
+		Application.LoadLevel("EndDemo");                              // a demo build's end
+		host.Play("Escape", "wait 30");
+		Assert.Equal("EndDemo", Application.loadedLevelName);         // the screens run to their end first
+		host.Play("wait 10");
+		Assert.Equal("NewGame", HostScene.Selected.name);
+	}
 }
