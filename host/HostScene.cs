@@ -133,7 +133,8 @@ public static class HostScene
 	}
 
 	// The menu (a prefab: the Intro's menu and the pause menu): the TeslaGUIManager and its buttons in
-	// their MenuSets, the selector light, the cover, and the MenuPrefabLoader prefab it makes.
+	// their MenuSets, the selector light, the cover, the camera the mouse is read through (the menu's own, so
+	// that it serves the pause menu too), and the MenuPrefabLoader prefab it makes, with the tower map.
 	public static Menu BuildMenu()
 	{
 		var m = new Menu { root = new GameObject("Menu") };
@@ -147,15 +148,22 @@ public static class HostScene
 		manager.cover = Child(m.root, "Cover", new Vector3(0, 0, -5), typeof(MeshRenderer)).AddComponent<Fade>();
 		manager.cover.startAsZeroAlpha = true;
 		manager.mainMenuPlayerAnimationsConfig = PlayerAnimationsConfig.config;
+		manager.menuCamera = Child(m.root, "MenuCamera", new Vector3(0, 2, -20), typeof(Camera)).GetComponent<Camera>();
+		manager.gloveIconPrefab = Quad("GloveIcon");
+		manager.blinkIconPrefab = Quad("BlinkIcon");
+		manager.suitIconPrefab = Quad("SuitIcon");
+		manager.staffIconPrefab = Quad("StaffIcon");
+		manager.crownIconPrefab = Quad("CrownIcon");
 		manager.openAutomatically = true;
 		var loader = Engine.Prefab("MenuPrefabLoader", typeof(MenuPrefabLoader)).GetComponent<MenuPrefabLoader>();
 		loader.menuPrefab = m.root;
+		loader.mapPrefab = Engine.Prefab("Map", typeof(TeslaTowerMap));
 		loader.overviewScenes = new int[0];
 		loader.cameras = new Camera[0];
 		manager.menuPrefabLoaderPrefab = loader;
 
-		Action<string, MenuSet, int, int, ButtonFunction, T.TRef?> button = (name, set, x, y, f, text) =>
-			m.e[name] = Element<TeslaGUIButton>(m, name, set, x, y, f, text);
+		Func<string, MenuSet, int, int, ButtonFunction, T.TRef?, TeslaGUIButton> button = (name, set, x, y, f, text) =>
+			(TeslaGUIButton)(m.e[name] = Element<TeslaGUIButton>(m, name, set, x, y, f, text));
 		Action<string, MenuSet, int, ButtonFunction, T.TRef?> box = (name, set, y, f, text) => {
 			var b = Element<TeslaGUISelectionBox>(m, name, set, 0, y, f, text);
 			b.leftButton = Element<TeslaGUIButton>(m, name + "Left", set, 20, y, ButtonFunction.SelectionArrow, null);
@@ -169,9 +177,13 @@ public static class HostScene
 		button("Resume", MenuSet.InGameSet, 0, 0, ButtonFunction.Resume, T.TRef.Resume);
 		button("MainMenu", MenuSet.InGameSet, 0, 1, ButtonFunction.GoToMainMenu, T.TRef.MainMenu);
 		for (int i = 1; i <= 3; i++) {   // slot 0 is no slot (SavedGame keeps it in memory only)
-			button("Slot" + i, MenuSet.SlotSet, 0, i - 1, ButtonFunction.SlotButton, null);
-			((TeslaGUIButton)m.e["Slot" + i]).slotNumber = i;
+			var slot = button("Slot" + i, MenuSet.SlotSet, 0, i - 1, ButtonFunction.SlotButton, null);
+			slot.slotNumber = i;
+			var gear = new[] { "Glove", "Blink", "Suit", "Staff", "Crown" };
+			for (int k = 0; k < gear.Length; k++) Child(slot.gameObject, gear[k] + "IconAnchor", new Vector3(2 + k, 0, 0));
 		}
+		for (int i = 1; i <= 3; i++)   // the time multipliers a new game can take (the settings unlock up to 3)
+			button("Time" + i, MenuSet.TimeChooseSet, 0, i - 1, ButtonFunction.NewGameWithTimeMultiplier, null).timeMultiplier = i;
 		button("OverWrite", MenuSet.OverWrite, 0, 0, ButtonFunction.OverWrite, T.TRef.Overwrite);
 		button("OverWriteNo", MenuSet.OverWrite, 0, 1, ButtonFunction.Back, T.TRef.No);
 		button("Audio", MenuSet.OptionSet, 0, 0, ButtonFunction.AudioMenu, T.TRef.Audio);
@@ -179,17 +191,35 @@ public static class HostScene
 		button("Controls", MenuSet.OptionSet, 0, 2, ButtonFunction.ControlsMenu, T.TRef.Controls);
 		box("Language", MenuSet.OptionSet, 3, ButtonFunction.CustomLanguage, null);
 		box("Volume", MenuSet.AudioSet, 0, ButtonFunction.TotalVolume, null);
+		box("FxVolume", MenuSet.AudioSet, 1, ButtonFunction.FxVolume, null);
+		box("AmbienceVolume", MenuSet.AudioSet, 2, ButtonFunction.AmbienceVolume, null);
+		box("MusicVolume", MenuSet.AudioSet, 3, ButtonFunction.MusicVolume, null);
 		box("Resolution", MenuSet.GraphicSet, 0, ButtonFunction.ChangeResolution, null);
 		button("FullScreen", MenuSet.GraphicSet, 0, 1, ButtonFunction.ToggleFullScreen, null);
 		button("Light", MenuSet.GraphicSet, 0, 2, ButtonFunction.ChangeLightQuality, null);
 		button("VSync", MenuSet.GraphicSet, 0, 3, ButtonFunction.ToggleVSync, null);
 		button("Apply", MenuSet.GraphicSet, 0, 4, ButtonFunction.ApplyGraphicsSettings, T.TRef.Apply);
-		button("Jump", MenuSet.ControlSet, 1, 15, ButtonFunction.ChangeKeyBinding, null);
-		var jump = (TeslaGUIButton)m.e["Jump"];
-		jump.inputFunc = InputType.Jump;
-		jump.isFirstControllerOption = true;
-		button("Reset", MenuSet.ControlSet, 1, 16, ButtonFunction.ResetControllerSet, null);
-		((TeslaGUIButton)m.e["Reset"]).resetFirstControllerOption = true;
+		for (int c = 0; c < 2; c++) {   // the two columns of key bindings: the first option, and the second (Alt, slots 14 on)
+			for (int i = 0; i < 14; i++) {
+				var input = (InputType)(i + 14 * c);
+				var key = button(input.ToString(), MenuSet.ControlSet, 1 + c, 15 + i, ButtonFunction.ChangeKeyBinding, null);
+				key.inputFunc = input;
+				key.isFirstControllerOption = c == 0;
+				key.isSecondControllerOption = c == 1;
+				if (i == 6) key.suitToggleMode = TeslaGUIElement.SuitToggleMode.OnlyWhenSuitToggling;       // Suit: the toggle key
+				if (i >= 12) key.suitToggleMode = TeslaGUIElement.SuitToggleMode.OnlyWhenNotSuitToggling;   // SuitPositive/Negative: the hold keys
+			}
+			var alt = c == 0 ? "" : "Alt";
+			var toggle = button("SuitToggle" + alt, MenuSet.ControlSet, 1 + c, 29, ButtonFunction.ChangeToggleCloakMode, null);
+			toggle.inputFunc = (InputType)(6 + 14 * c);   // it shows the Suit key: None while the hold keys are used
+			toggle.isFirstControllerOption = c == 0;
+			toggle.isSecondControllerOption = c == 1;
+			toggle.objectsForSuitTogglingMode = new[] { Child(toggle.gameObject, "HoldKeys", Vector3.zero) };
+			var reset = button("Reset" + alt, MenuSet.ControlSet, 1 + c, 30, ButtonFunction.ResetControllerSet, null);
+			reset.resetFirstControllerOption = c == 0;
+			reset.resetSecondControllerOption = c == 1;
+			reset.objectsForResettable = new[] { Child(reset.gameObject, "Resettable", Vector3.zero) };
+		}
 		var plate = Element<TeslaGUIOther>(m, "KeyBindPlate", MenuSet.ControlSet, 5, 5, 0, null);
 		plate.specialType = SpecialElement.KeyBindContainer;
 		plate.isSelectable = false;

@@ -117,4 +117,96 @@ public class HostTests
 		Assert.DoesNotContain(output, l => l.EndsWith("(additive)"));
 		AtCheckpoint();
 	}
+
+	static TeslaGUIButton Button(string name)
+	{
+		return GameObject.Find(name).GetComponent<TeslaGUIButton>();
+	}
+
+	static SettingsConfigState Settings()
+	{
+		SettingsConfigState state = null;
+		SettingsConfig.Load(s => state = s);
+		return state;
+	}
+
+	[Fact]
+	public void TheMouseSelectsTheButtonItHoversAndAClickPressesIt()
+	{
+		host.Play("wait 1", "Space");
+		Input.mousePosition = TeslaGUIManager.manager.menuCamera.WorldToScreenPoint(GameObject.Find("Options").transform.position);
+		host.Run(0.1f);
+		Assert.Equal("Options", HostScene.Selected.name);
+		host.Play("Mouse0");
+		Assert.Equal("Audio", HostScene.Selected.name);
+	}
+
+	[Fact]
+	public void TheAudioMenuSetsTheFxAmbienceAndMusicVolumes()
+	{
+		host.Play("wait 1", "Space", "DownArrow", "DownArrow", "Return", "Return");   // Options, Audio
+		foreach (var box in new[] { "FxVolume", "AmbienceVolume", "MusicVolume" })
+		{
+			host.Play("DownArrow", "Return", "LeftArrow", "Return");
+			Assert.Equal(box, HostScene.Selected.name);
+		}
+		var s = Settings();
+		Assert.Equal((100, 95, 95, 95), (s.volume, s.fxVolume, s.ambienceVolume, s.musicVolume));
+	}
+
+	[Fact]
+	public void TheControlsRebindTheSecondColumnToggleTheSuitKeyAndReset()
+	{
+		host.Play("wait 1", "Space", "DownArrow", "DownArrow", "Return", "DownArrow", "DownArrow", "Return");   // Options, Controls
+		Assert.Equal("MoveLeft", HostScene.Selected.name);
+		host.Play("RightArrow", "Return", "J 0.1");
+		Assert.Equal("J", HostScene.Text(Button("MoveLeftAlt")));
+		Assert.Equal(ControllerSet.CustomSecond, TeslagradInput.currentControllerSet);
+		Assert.True(Button("ResetAlt").objectsForResettable[0].activeSelf);
+		for (int i = 0; i < 14; i++) host.Play("DownArrow");           // past SuitAlt (blocked: no toggle key in that column)
+		Assert.Equal("ResetAlt", HostScene.Selected.name);
+		host.Play("Return");
+		Assert.Equal("None", HostScene.Text(Button("MoveLeftAlt")));
+		Assert.Equal(ControllerSet.Standard, TeslagradInput.currentControllerSet);
+		// The first column's suit toggle: the hold keys (PageDown, PageUp) replace the toggle key, and its Reset brings it back.
+		host.Play("LeftArrow", "UpArrow", "Return");
+		Assert.Equal("SuitToggle", HostScene.Selected.name);
+		Assert.Equal(("None", "PageDown"), (HostScene.Text(Button("Suit")), HostScene.Text(Button("SuitPositive"))));
+		Assert.True(Button("Suit").isBlocked);
+		Assert.True(Button("SuitToggle").objectsForSuitTogglingMode[0].activeSelf);
+		Assert.False(Button("SuitPositive").isBlocked);
+		Assert.Equal(ControllerSet.CustomFirst, TeslagradInput.currentControllerSet);
+		host.Play("DownArrow", "Return");                               // Reset
+		Assert.Equal("DownArrow", HostScene.Text(Button("Suit")));
+		Assert.False(Button("Suit").isBlocked);
+		Assert.Equal(ControllerSet.Standard, Settings().controllerChoice);
+	}
+
+	[Fact]
+	public void ANewGameOffersTheTimeMultiplierTheSettingsHaveUnlocked()
+	{
+		host.Play("wait 1", "Space");
+		SettingsConfig.IncreaseMaxMultiplier();
+		host.Play("Return", "Return");                                  // New Game, Slot1
+		Assert.Equal("Time1", HostScene.Selected.name);
+		host.Play("DownArrow", "Return", "wait 3");
+		AtCheckpoint();
+		SavedGameState saved = null;
+		SavedGame.LoadPassively(1, s => saved = s);
+		host.Run(0.1f);
+		Assert.Equal(2, saved.timeMultiplier);
+		Assert.Equal(2, Time.timeScale);
+	}
+
+	[Fact]
+	public void TheSlotShowsTheIconsOfTheGearItsGameHas()
+	{
+		NewGame();
+		Player.player.haveGlove = Player.player.haveSuit = true;
+		SavedGame.SaveGear(Player.player);
+		SavedGame.SaveEndGame();
+		host.Play("Escape", "DownArrow", "Return", "wait 2");           // pause, Main Menu
+		foreach (var gear in new[] { "Glove", "Blink", "Suit", "Staff", "Crown" })
+			Assert.Equal(gear != "Blink" && gear != "Staff", GameObject.Find("Slot1/" + gear + "IconAnchor").transform.childCount == 1);
+	}
 }
