@@ -114,6 +114,18 @@ public static class HostScene
 		else HostLevel.BuildLevel(name);
 	}
 
+	// The persistent sound bank: a blank clip for each persistent clip link of SoundConfig.
+	public static void BuildSoundBank()
+	{
+		var links = SoundConfig.config.AllClipLinkRefs().Where(l => l.persistentInMemory).GroupBy(l => l.clipLinkPathId).Select(g => g.First()).ToArray();
+		var go = new GameObject("PersistentSoundBank");
+		go.SetActive(false);   // it wakes with its clips, as a scene's object does
+		var bank = go.AddComponent<PersistentSoundBank>();
+		bank.clipIDs = links.Select(l => l.clipLinkPathId).ToArray();
+		bank.clips = links.Select(l => Resources.Load<AudioClip>(l.clipLinkPath)).ToArray();
+		go.SetActive(true);
+	}
+
 	public static void BuildMenuScene()
 	{
 		var cam = new GameObject("Main Camera", typeof(Camera), typeof(Animation), typeof(Blur), typeof(CameraController));
@@ -122,11 +134,7 @@ public static class HostScene
 		cam.GetComponent<Blur>().enabled = false;
 		var mic = new GameObject("Mic", typeof(AudioListener), typeof(MicController));
 		mic.transform.parent = cam.transform;
-		// The persistent sound bank: a blank clip for each persistent clip link of SoundConfig.
-		var links = SoundConfig.config.AllClipLinkRefs().Where(l => l.persistentInMemory).GroupBy(l => l.clipLinkPathId).Select(g => g.First()).ToArray();
-		var bank = new GameObject("PersistentSoundBank").AddComponent<PersistentSoundBank>();
-		bank.clipIDs = links.Select(l => l.clipLinkPathId).ToArray();
-		bank.clips = links.Select(l => Resources.Load<AudioClip>(l.clipLinkPath)).ToArray();
+		BuildSoundBank();
 
 		var menu = BuildMenu();
 		var intro = new GameObject("Intro", typeof(AudioSource)).AddComponent<Intro>();

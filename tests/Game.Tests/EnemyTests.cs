@@ -569,7 +569,10 @@ public class EnemyTests
 	[Fact]
 	public void OrbStartsOnItsTriggerLosesItsShieldThenThreeLivesToTheStaffFallsAndSavesItsDefeat()
 	{
+		var log = new System.Collections.Generic.List<string>();
+		Engine.log = log.Add;
 		SavedGame.NewGame(1);
+		HostScene.BuildSoundBank();   // the first scene's
 		MainCamera();
 		new GameObject("Menu", typeof(MenuPrefabLoader));
 		foreach (var t in new[] { typeof(OrbBlackout), typeof(OrbSparkController), typeof(OrbFloorController) })
@@ -621,6 +624,7 @@ public class EnemyTests
 		Engine.Seconds(3);
 		Assert.False(level);
 		Assert.True((Saved().defeatedBosses & Boss.GuerickesOrb) != 0);
+		Assert.DoesNotContain(log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
 	}
 
 	[Fact]
