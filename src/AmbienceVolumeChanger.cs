@@ -236,11 +236,11 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 		float num2 = ambienceVolumeChanger.activeEndVolume;
 		Vector3 vector2 = ambienceVolumeChanger.boxCollider.center - 0.5f * ambienceVolumeChanger.boxCollider.size;
 		Vector3 vector3 = ambienceVolumeChanger.boxCollider.center + 0.5f * ambienceVolumeChanger.boxCollider.size;
-		// The weights are clamped distances to the two faces, not fractions of the width, so they
-		// only sum to 1 when that axis size is 1. For example, with start -20, end 0, Logarithmic,
+		// The weights are clamped fractions of the width along the blend axis, so they sum to 1
+		// inside the box. For example, with start -20, end 0, Logarithmic,
 		// a size of 1 and a player 0.25 from the left face, the value is 0*0.25 + -20*0.75 = -15.
 		// Any other setting mixes in linear gain and converts back to decibels.
-		float num3 = ((interpolation != AmbienceVolumeChangerInterpolation.Logarithmic) ? ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? func2(func(num2) * Mathf.Clamp01(vector.y - vector2.y) + func(num) * Mathf.Clamp01(vector3.y - vector.y)) : func2(func(num2) * Mathf.Clamp01(vector.x - vector2.x) + func(num) * Mathf.Clamp01(vector3.x - vector.x))) : ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? (num2 * Mathf.Clamp01(vector.y - vector2.y) + num * Mathf.Clamp01(vector3.y - vector.y)) : (num2 * Mathf.Clamp01(vector.x - vector2.x) + num * Mathf.Clamp01(vector3.x - vector.x))));
+		float num3 = ((interpolation != AmbienceVolumeChangerInterpolation.Logarithmic) ? ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? func2(func(num2) * Mathf.InverseLerp(vector2.y, vector3.y, vector.y) + func(num) * Mathf.InverseLerp(vector3.y, vector2.y, vector.y)) : func2(func(num2) * Mathf.InverseLerp(vector2.x, vector3.x, vector.x) + func(num) * Mathf.InverseLerp(vector3.x, vector2.x, vector.x))) : ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? (num2 * Mathf.InverseLerp(vector2.y, vector3.y, vector.y) + num * Mathf.InverseLerp(vector3.y, vector2.y, vector.y)) : (num2 * Mathf.InverseLerp(vector2.x, vector3.x, vector.x) + num * Mathf.InverseLerp(vector3.x, vector2.x, vector.x))));
 		AmbienceVolumeCommand ambienceVolumeCommand = new AmbienceVolumeCommand();
 		ambienceVolumeCommand.controllerIndex = controller;
 		ambienceVolumeCommand.value = num3;

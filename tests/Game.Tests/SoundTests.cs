@@ -111,6 +111,8 @@ public class SoundTests
 		changer.interpolation = AmbienceVolumeChangerInterpolation.Logarithmic;
 		changer.startVolume = 40;
 		changer.endVolume = 80;
+		changer.GetComponent<BoxCollider>().size = new Vector3(2, 2, 2);              // still 4 wide: the blend is a fraction of the width
+		changer.transform.localScale = new Vector3(2, 2, 2);
 		var stopBoth = Zone<AmbienceStopper>(50);
 		stopBoth.cancelFadeOutTime = 0.5f;
 		var player = MakePlayer();
