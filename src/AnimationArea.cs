@@ -32,8 +32,10 @@ public class AnimationArea : BasicPlayerArea
 	/// </summary>
 	public override void OnFirstPlayerEnter ()
 	{
-		if (ended && !endStopped)
+		if (ended && !endStopped) {
+			++animationAreaCoroutines;
 			return;
+		}
 		// Bumping the counter cancels any pending WaitAnd or WhenReady callback started earlier,
 		// so only the latest direction reports its end.
 		++animationAreaCoroutines;
