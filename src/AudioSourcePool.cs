@@ -205,6 +205,8 @@ public partial class AudioSourcePool : MonoBehaviour {
 			return;
 		if (exampleAudioSourceData != null) {
 			s.rolloffMode = (AudioRolloffMode)exampleAudioSourceData.rolloffMode;
+			if (controlPanLevels && !micTransform)
+				micTransform = MicController.mic.transform;
 			s.panLevel = controlPanLevels ? panLevel.Evaluate(micDistance) : exampleAudioSourceData.panLevel;
 			s.spread = exampleAudioSourceData.spread;
 			s.dopplerLevel = exampleAudioSourceData.dopplerLevel;
