@@ -370,7 +370,7 @@ public class CameraRail : MonoBehaviour {
     /// the two, and starts the periodic resync.
     /// </summary>
     public IEnumerator  Start() {
-        while(!CameraController.controller)
+        while(!CameraController.controller || !CameraController.controller.initialized)
             yield return null;
 
         _calculateExtensions();
