@@ -8,7 +8,7 @@ using System.Collections.Generic;
     /// <summary>
     /// Plays the lightning clip one second after start.
     /// </summary>
-    public IEnumerable<WaitForSeconds> Start() {
+    public System.Collections.IEnumerator Start() {
         yield return new WaitForSeconds(1);
         animation.Play("lightning");
     }

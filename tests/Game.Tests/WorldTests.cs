@@ -257,9 +257,12 @@ public class WorldTests
 		manager.regularLightning = new[] { bolt("Bolt") };
 		manager.forkedLightning = new[] { bolt("Fork") };
 		manager.minTimeBetweenLightning = manager.maxTimeBetweenLightning = 2;
+		var city = Obj("City", new Vector3(0, 30, 0), null, typeof(Animation), typeof(CityLightning));
 		sky.SetActive(true);
+		city.SetActive(true);
 		Engine.Seconds(1.5f);
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<Lightning>());
+		Assert.True(city.animation.IsPlaying("lightning"));             // the city's flash, a second after it starts
 		Engine.Seconds(0.7f);                              // the flash: a branching bolt from the sky
 		var flash = UnityEngine.Object.FindObjectsOfType<Lightning>();
 		Assert.InRange(flash.Length, manager.maxNumberOfBlocks, 100);
