@@ -337,6 +337,7 @@ public partial class ContactAwareBody : SceneBehaviour {
 		objectsInContactAt[Beneath].Clear();
 		objectsInContactAt[BeneathLeft].Clear();
 		objectsInContactAt[BeneathRight].Clear();
+		surroundingsChanged = true;
 		CleanGroundGraces();
 	}
 	
@@ -375,7 +376,7 @@ public partial class ContactAwareBody : SceneBehaviour {
 		}
 		
 		foreach(GameObject o in toRemove) {
-			objectsInContactAt[number].Remove(o);
+			if(objectsInContactAt[number].Remove(o)) surroundingsChanged = true;
 		}
 
 		toRemove.Clear();
