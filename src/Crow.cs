@@ -132,6 +132,7 @@ public class Crow : MonoBehaviour
 
     public void StopBossFight()
     {
+        StopAllCoroutines();
         bossFightHasStarted = false;
         animation.Stop();
         blowToTheLeftStop();
@@ -172,7 +173,7 @@ public class Crow : MonoBehaviour
             int num = rand.Next(1, 3);
             // After the second hit one turn is used up only to set hasFiredMegaWind, with no
             // attack started.
-            if (deathCounter == 2 && !hasFiredMegaWind) hasFiredMegaWind = true; else if (num == 1 && previousAttack != Attack.FlySecond)
+            if (deathCounter == 2 && !hasFiredMegaWind) { hasFiredMegaWind = true; DelayNextAttack(0, true); } else if (num == 1 && previousAttack != Attack.FlySecond)
             {
                 if (!(player.transform.position.x <= pointOfOrigin.position.x))
                 {
@@ -192,6 +193,7 @@ public class Crow : MonoBehaviour
                 if (!(player.transform.position.x <= pointOfOrigin.position.x)) BirdAttack("birdBlowRight1", 2f, true); else BirdAttack("birdBlowLeft1", 2f, false);
                 if (previousAttack == Attack.WindFirst) previousAttack = Attack.WindSecond; else previousAttack = Attack.WindFirst;
             }
+            else DelayNextAttack(0, true);
         }
     }
 
@@ -225,6 +227,7 @@ public class Crow : MonoBehaviour
         player = Player.player;
         if ((bool)player)
         {
+            StopAllCoroutines();
             animation.CrossFade("birdFetchDebris1", 2f);
             StartCoroutine(WaitAndThen(
                 animation["birdFetchDebris1"].length,

@@ -427,6 +427,8 @@ public class EnemyTests
 			Assert.Equal(hit, Field<int>(crow, "deathCounter"));
 			Assert.True(o.animation.IsPlaying(hit < 3 ? "birdFetchDebris1" : "birdDie1"));
 			if (hit < 3) Assert.True(Until(() => Field<bool>(crow, "canGetHit"), 2));
+			if (hit == 2)                                                   // the turn after the second hit, then it attacks again
+				Assert.True(Until(() => o.animation.IsPlaying("birdMoveRight1") || o.animation.IsPlaying("birdBlowRight1"), 12));
 		}
 		o.SendMessage("RemoveBird");
 		Engine.Frame();
