@@ -22,8 +22,8 @@ public class CrownObject : MonoBehaviour {
 		Player player = collider.GetComponent<Player>();
 		
 		// Picked only when the player faces the crown from the correct side relative to the other
-		// crown; the last crown to fire becomes the static crown.
-		if(player && (player._turnedLeft() == (this.transform.position.x > otherCrownObject.transform.position.x))) {
+		// crown; the first crown to fire becomes the static crown.
+		if(!crown && player && (player._turnedLeft() == (this.transform.position.x > otherCrownObject.transform.position.x))) {
 			crown = this;
 			// The picked object is two levels up, so the crown must sit two levels under the
 			// object to carry.
