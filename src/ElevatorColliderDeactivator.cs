@@ -23,6 +23,8 @@ public class ElevatorColliderDeactivator : BasicGenericTriggerArea<Tag>
 
         public GameObject target;
 
+        public Coroutine routine;
+
         public Job(GameObject t, ElevatorColliderDeactivator d)
         {
             start = Time.time;
@@ -31,7 +33,7 @@ public class ElevatorColliderDeactivator : BasicGenericTriggerArea<Tag>
         }
 
         /// <summary>
-        /// Keeps the remaining time across a disable, since Unity stops coroutines when the
+        /// Keeps the remaining time across a disable, since the job coroutines are stopped when the
         /// behaviour is disabled.
         /// </summary>
         public void StoreSpentTime()
@@ -57,6 +59,8 @@ public class ElevatorColliderDeactivator : BasicGenericTriggerArea<Tag>
         base.OnDisable();
         foreach (var item in jobs)
         {
+            if (item.routine != null)
+                StopCoroutine(item.routine);
             item.StoreSpentTime();
         }
     }
@@ -74,7 +78,7 @@ public class ElevatorColliderDeactivator : BasicGenericTriggerArea<Tag>
 
     private void StartJob(Job job)
     {
-        StartCoroutine(DeactivateForAWhile(job));
+        job.routine = StartCoroutine(DeactivateForAWhile(job));
     }
 
     IEnumerator DeactivateForAWhile(Job job)
