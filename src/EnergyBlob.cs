@@ -19,6 +19,7 @@ public class EnergyBlob : MonoBehaviour
 	{
 		meshFilter = gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
 		
+		UpdatePoints();
 		Mesh mesh = SetUpMesh();
 		meshFilter.mesh = mesh;
 	}
