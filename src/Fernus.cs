@@ -773,6 +773,7 @@ public class Fernus : LethalListener {
 		for (; ; ) {
 			// Waits for any earlier projection to be removed before casting a new one.
 			if (fieldProjections.Count != 0) {
+				yield return null;
 				continue;
 			}
 			try {
