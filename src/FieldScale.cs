@@ -177,7 +177,7 @@ public class FieldScale : MonoBehaviour {
 			for(int i = 0; i < swirlsMats.Length; i++) {
 				float v = transform.localScale.x * swirlsMultiFactor.x;
 				Vector2 offset = swirlsMats[i].mainTextureScale;
-				swirlsMats[i].mainTextureScale = offset = new Vector2(offset.x, v);
+				swirlsMats[i].mainTextureScale = offset = new Vector2(v, offset.y);
 			}
 		}
 			break;
@@ -185,7 +185,7 @@ public class FieldScale : MonoBehaviour {
 			for(int i = 0; i < swirlsMats.Length; i++) {
 				float v = 1f / transform.localScale.x * swirlsMultiFactor.x;
 				Vector2 offset = swirlsMats[i].mainTextureScale;
-				swirlsMats[i].mainTextureScale = offset = new Vector2(offset.x, v);
+				swirlsMats[i].mainTextureScale = offset = new Vector2(v, offset.y);
 			}
 		}
 			break;
@@ -213,7 +213,7 @@ public class FieldScale : MonoBehaviour {
 		switch (swirlsYTiling) {
 		case FieldTiling.Proportional: {
 			for(int i = 0; i < swirlsMats.Length; i++) {
-				float v = swirlsMats[i].mainTextureScale.y * transform.localScale.y * swirlsMultiFactor.y;
+				float v = transform.localScale.y * swirlsMultiFactor.y;
 				Vector2 offset = swirlsMats[i].mainTextureScale;
 				swirlsMats[i].mainTextureScale = offset = new Vector2(offset.x, v);
 			}
