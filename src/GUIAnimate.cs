@@ -30,10 +30,11 @@ public class GUIAnimate : MonoBehaviour
     }
     public virtual void OnEnable()
     {
+        _timeAtLastFrame = Time.realtimeSinceStartup;
     }
     /// <summary>
-    /// Delta comes from realtimeSinceStartup, so the first frame's delta is the whole time since
-    /// startup.
+    /// Delta comes from realtimeSinceStartup, so the first frame's delta counts from when the
+    /// component was enabled.
     /// </summary>
     public virtual void Update()
     {
@@ -84,8 +85,11 @@ public class GUIAnimate : MonoBehaviour
     {
         GUIAnimate self = this;
         if (isPlaying)
+        {
             if (_currMode == AnimationMode.Standard) self.OnAnimationComplete();
             else if (_currMode == AnimationMode.Reverse) self.OnAnimationReverseComplete();
+            _currState.enabled = false;
+        }
         _currMode = AnimationMode.Standard;
         _currState = animation[animName];
         // An unknown clip name leaves nothing playing, but isPlaying stays false only if it was
@@ -128,8 +132,11 @@ public class GUIAnimate : MonoBehaviour
     {
         GUIAnimate self = this;
         if (isPlaying)
+        {
             if (_currMode == AnimationMode.Standard) self.OnAnimationComplete();
             else if (_currMode == AnimationMode.Reverse) self.OnAnimationReverseComplete();
+            _currState.enabled = false;
+        }
         _currMode = AnimationMode.Reverse;
         _currState = animation[animName];
         if (_currState)
