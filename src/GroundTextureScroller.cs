@@ -16,7 +16,9 @@ public class GroundTextureScroller : MonoBehaviour
 		get { return  scrollSpeed; }
 		set { 
 			scrollSpeed = value;
-			DeriveSpeedVector();
+			foreach(GroundTextureScroller gts in this.gameObject.GetComponents<GroundTextureScroller>()) {
+				gts.DeriveSpeedVector();
+			}
 		}
 	}
 	
