@@ -64,9 +64,9 @@ public sealed class Has_vertsMacro : LexicalInfoPreservingGeneratorMacro
 		{
 			Assign("_verts", VectorArray(
 				NewVector2(NegativeHalf(), NegativeHalf()),
-				NewVector2(NegativeHalf(), NegativeHalf()),
-				NewVector2(NegativeHalf(), NegativeHalf()),
-				NewVector2(NegativeHalf(), NegativeHalf())))
+				NewVector2(NegativeHalf(), Half()),
+				NewVector2(Half(), Half()),
+				NewVector2(Half(), NegativeHalf())))
 		});
 
 		IfStatement boxCheck = new IfStatement(LexicalInfo.Empty);

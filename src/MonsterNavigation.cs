@@ -289,13 +289,13 @@ public class MonsterNavigator : MonoBehaviour {
                         new Vector2(cx + tx, cy - ty)
                     };
                 } else {
-                    // Without a BoxCollider, all four corners are the same point, so the box has
-                    // no area.
+                    // Without a BoxCollider, the corners are those of a unit square around the
+                    // centre.
                     _verts = new Vector2[] {
                         new Vector2(-0.5f, -0.5f),
-                        new Vector2(-0.5f, -0.5f),
-                        new Vector2(-0.5f, -0.5f),
-                        new Vector2(-0.5f, -0.5f)
+                        new Vector2(-0.5f, 0.5f),
+                        new Vector2(0.5f, 0.5f),
+                        new Vector2(0.5f, -0.5f)
                     };
                 }
             }

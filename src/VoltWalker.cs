@@ -32,9 +32,9 @@ public class VoltWalker : Monster, IBoxShaped, IVulnerable {
                     // currently this class is tied to having a box collider...
                     _verts = new Vector2[]{
                             new Vector2 (-0.5f,-0.5f),
-                            new Vector2 (-0.5f,-0.5f),
-                            new Vector2 (-0.5f,-0.5f),
-                            new Vector2 (-0.5f,-0.5f)
+                            new Vector2 (-0.5f,0.5f),
+                            new Vector2 (0.5f,0.5f),
+                            new Vector2 (0.5f,-0.5f)
                         };
                 }
             }
