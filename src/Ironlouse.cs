@@ -60,8 +60,9 @@ public class Ironlouse : Monster
     public override void Awake()
     {
         base.Awake();
-        // Unlike Grue, nothing here calls Retain, yet OnDestroy calls Release.
+        // As in Grue, Retain here is matched by Release in OnDestroy.
         localSoundConfig = SoundConfig.config.ironlouse;
+        localSoundConfig.Retain();
         audioSources = GetComponent<AudioSourcePool>();
         ChargeSoundEmitter chargeSoundEmitter = GetComponent<ChargeSoundEmitter>();
         // Registers the receive, maintain and lose charge sounds as one group, and group 0 is then
