@@ -726,7 +726,13 @@ public class King : KingBossElement
 				if ((this.currentState == State.ChargingMoving || this.currentState == State.ChargingEnding))
 				{
 					if (this.currentState == State.ChargingMoving)
+					{
 						KingBossFightManager.manager.ChargeAttackFinnish();
+						if (this.runningAttackLongSound)
+							this.runningAttackLongSound.Stop();
+						foreach (ParticleSystem particle in trailParticles)
+							particle.enableEmission = false;
+					}
 					this.mainCol.enabled = true;
 					this.killZone.enabled = true;
 					this.kingRunningBlinkBlocker.SetActive(false);
