@@ -40,6 +40,8 @@ public class KingCrownDimension : KingBossElement {
 
 	public override void ResetFight () {
 		StopAllCoroutines ();
+		col.enabled = false;
+		killZone.enabled = false;
 		locTrans.position = originPos;
 	}
 	
