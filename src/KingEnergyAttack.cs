@@ -121,9 +121,13 @@ public class KingEnergyAttack : MonoBehaviour
 
 	public virtual void DestroySelfAfterEnd()
 	{
-		// Assumes the loop sound already started; an end before the start animation finishes
-		// leaves loopingAudioSource null.
-		this.loopingAudioSource.Stop();
+		// An end before the start animation finishes cancels the pending loop and leaves
+		// loopingAudioSource null.
+		base.StopAllCoroutines();
+		if (this.loopingAudioSource != null)
+		{
+			this.loopingAudioSource.Stop();
+		}
 		SoundConfig.play(this.audioSources.GetIdle(), this.localSoundConfig.kingEnergyAttackDisperse, SoundPriority.NearbyObject(base.transform.position), this.sceneSounds);
 		this.sprite.Play("KingLargeEnergyEnd");
 		base.StartCoroutine(this.WaitForDestruction(this.sprite.GetAnimation("KingLargeEnergyEnd").length));
