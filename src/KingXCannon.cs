@@ -77,6 +77,7 @@ public class KingXCannon : KingBossElement
 			num2 = Mathf.Abs(x2 - x);
 			if (!(num2 >= 0.1f))
 			{
+				this.isActive = false;
 				this.beamCannon.StartStaff();
 				base.StartCoroutine(this.StaffTimer());
 			}
