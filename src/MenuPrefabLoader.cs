@@ -253,6 +253,7 @@ public class MenuPrefabLoader : MonoBehaviour
 		SavedGame.Load((SavedGameState s) =>
 		{
 		    activeMapObject = ((GameObject)Instantiate( mapPrefab, new Vector3( 0, 0, -500 ), Quaternion.identity ) );
+		    mapCamera = activeMapObject.GetComponentInChildren<Camera>();
     		activeMap = activeMapObject.GetComponentInChildren<TeslaTowerMap>();
             // The map is dynamic unless the saved scene index is one of overviewScenes.
             activeMap.dynamic = RuntimeServices.op_NotMember(s.sceneIndex, overviewScenes);
@@ -447,11 +448,16 @@ public class MenuPrefabLoader : MonoBehaviour
 		}
 		for ( int i = activePauseListeners.Count - 1; i >= 0; i-- )
 		{
-		    if ( activePauseListeners[i] == null )
+		    if ( IsGone( activePauseListeners[i] ) )
 			{
 				activePauseListeners.RemoveAt( i );
 			}
 		}
+	}
+	
+	private static bool IsGone (IPauseListener p)
+	{
+		return p == null || ( p is UnityEngine.Object && (UnityEngine.Object)p == null );
 	}
 	
 	public void RemovePauseListener (IPauseListener toRemove)
@@ -467,7 +473,7 @@ public class MenuPrefabLoader : MonoBehaviour
 		for ( IEnumerator<IPauseListener> listener = activePauseListeners.GetEnumerator(); listener.MoveNext(); )
 		{
 		    IPauseListener p = listener.Current;
-		    if ( p != null )
+		    if ( !IsGone( p ) )
 			{
 				p.OnPause();
 			}
@@ -479,7 +485,7 @@ public class MenuPrefabLoader : MonoBehaviour
 		for ( IEnumerator<IPauseListener> listener = activePauseListeners.GetEnumerator(); listener.MoveNext(); )
 		{
 		    IPauseListener p = listener.Current;
-		    if ( p != null )
+		    if ( !IsGone( p ) )
 			{
 				p.OnUnpause();
 			}
