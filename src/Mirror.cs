@@ -34,8 +34,8 @@ public class Mirror : SceneBehaviour {
 			if (!incomingStaffHand) {
 				
 				hasStaff = false;
-				Destroy(currentStaffBeam.gameObject);
-				Destroy(staffChargeHand.gameObject);
+				if (currentStaffBeam) Destroy(currentStaffBeam.gameObject);
+				if (staffChargeHand) Destroy(staffChargeHand.gameObject);
 				
 			} else {
 				
