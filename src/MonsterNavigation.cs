@@ -63,7 +63,7 @@ public class MonsterNavigationNode : MonoBehaviour {
     
     /// Set `neighbour` as a neighbour of direction `direction`.
     public void SetNeighbour(MonsterNavigationNode neighbour, MonsterNavigationDirection direction) {
-        // The old entry is kept in the list, so the neighbour may appear twice; only its follow
+        // The old entry is replaced by the new one, so the neighbour appears once; only its follow
         // and jump settings carry over to the new entry.
         var old = neighbours.Find(e => e.node == neighbour);
         var n = new MonsterNavigationNeighbour() { node = neighbour, name = neighbour.gameObject.name, direction = direction };
@@ -71,6 +71,7 @@ public class MonsterNavigationNode : MonoBehaviour {
             // Keep existing settings
             n.follow = old.follow;
             n.useJumpTriggers = old.useJumpTriggers;
+            neighbours.Remove(old);
         }
         neighbours.Add(n);
     }
