@@ -42,9 +42,10 @@ public class OlegProtectiveGate : SceneBehaviour, IPBListener {
     }
 
     /// <summary>
-    /// Plays the reset clips but leaves isOpen unchanged.
+    /// Plays the reset clips and clears isOpen.
     /// </summary>
     public void Reset() {
+        isOpen = false;
         topGate.Play("ProtGateTopReset");
         botGate.Play("ProtGateBotReset");
     }
