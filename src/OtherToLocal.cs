@@ -121,10 +121,9 @@ public class DimmableLight : UnityEngine.MonoBehaviour
 			this.light.enabled = true;
 		}
 		float currentDeltaTime = 0.05f;
-		// Step per 0.05 s tick, scaled to the min..max range but applied to the 0..1 fraction.
-		// With max 2, min 0 and dimTime 1, the step is 0.1, so a full fade takes 10 ticks rather
-		// than 20.
-		float deltaIntensity = (this.maxIntensity - this.minIntensity) * currentDeltaTime / this.dimTime;
+		// Step of the 0..1 fraction per 0.05 s tick. With dimTime 1, the step is 0.05, so a full
+		// fade takes 20 ticks.
+		float deltaIntensity = currentDeltaTime / this.dimTime;
 		int count = 1;
 		// Steps are measured from the starting fraction, so a fade reversed partway through
 		// resumes from the current level.
@@ -234,6 +233,8 @@ public class GlobalLight : UnityEngine.MonoBehaviour
 
 	private float targetTime;
 
+	private float fadeDuration;
+
 	private UnityEngine.Light localLight;
 
 	public GlobalLight()
@@ -296,7 +297,8 @@ public class GlobalLight : UnityEngine.MonoBehaviour
 		// call made mid-fade continues smoothly instead of jumping.
 		if (GlobalLight.instance != null)
 		{
-			GlobalLight.instance.targetTime = UnityEngine.Time.time + (!useFadeTime ? GlobalLight.instance.crossfadeTime : fadeTime);
+			GlobalLight.instance.fadeDuration = !useFadeTime ? GlobalLight.instance.crossfadeTime : fadeTime;
+			GlobalLight.instance.targetTime = UnityEngine.Time.time + GlobalLight.instance.fadeDuration;
 			GlobalLight.instance.previousColor = GlobalLight.instance.localLight.color;
 			GlobalLight.instance.previousIntensity = GlobalLight.instance.localLight.intensity;
 			GlobalLight.instance.targetIntensity = i;
@@ -335,11 +337,8 @@ public class GlobalLight : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			// Blend runs 0..1 over the last crossfadeTime seconds before targetTime. A call with
-			// an explicit fadeTime different from crossfadeTime starts mid-blend or is clamped at
-			// 0 until the window begins. For example, with crossfadeTime 1 and fadeTime 3, blend
-			// stays 0 for two seconds.
-			float blend = UnityEngine.Mathf.InverseLerp(this.targetTime - this.crossfadeTime, this.targetTime, UnityEngine.Time.time);
+			// Blend runs 0..1 over the requested fade duration ending at targetTime.
+			float blend = UnityEngine.Mathf.InverseLerp(this.targetTime - this.fadeDuration, this.targetTime, UnityEngine.Time.time);
 			this.localLight.color = UnityEngine.Color.Lerp(this.previousColor, this.targetColor, blend);
 			this.localLight.intensity = UnityEngine.Mathf.Lerp(this.previousIntensity, this.targetIntensity, blend);
 			UnityEngine.Color currentAmbient = UnityEngine.RenderSettings.ambientLight;
