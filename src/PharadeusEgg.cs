@@ -189,6 +189,9 @@ public class PharadeusEgg : MonoBehaviour {
 	
 	public IEnumerator ExplodeAfterSeconds (float delay) {
 		yield return new WaitForSeconds(delay);
+		if (exploding) {
+			yield break;
+		}
 		
 		if (activeAudioSource) {
 			activeAudioSource.Stop();
