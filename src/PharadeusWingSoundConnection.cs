@@ -10,6 +10,8 @@ public class PharadeusWingSoundConnection : MonoBehaviour {
 	/// Static, so all wing sound relays share it and only one wingbeat plays per 0.1 seconds.
 	/// </summary>
 	[NonSerializedAttribute]private static bool isPlaying = false;
+
+	private bool resetPending = false;
  
 	private FaradeusSounds localSoundConfig;
 	private SceneSounds sceneSounds;
@@ -27,6 +29,7 @@ public class PharadeusWingSoundConnection : MonoBehaviour {
 	public void WingSound () {
 		if (!isPlaying) {
 			isPlaying = true;
+			resetPending = true;
 			AudioSource wingbeat = audioSources.GetIdle();
 			SoundConfig.play(wingbeat, localSoundConfig.wingBeat, SoundPriority.Default, sceneSounds);
 			StartCoroutine(ResetSoundState(0.1f));
@@ -36,5 +39,13 @@ public class PharadeusWingSoundConnection : MonoBehaviour {
 	public IEnumerator ResetSoundState (float delay) {
 		yield return new WaitForSeconds(delay);
 		isPlaying = false;
+		resetPending = false;
+	}
+
+	private void OnDisable () {
+		if (resetPending) {
+			isPlaying = false;
+			resetPending = false;
+		}
 	}
 }
