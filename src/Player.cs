@@ -499,7 +499,7 @@ public class Player : MonoBehaviour, IVulnerable, IRainAware, IContactAware, IPl
 		if (shooting) {
 			// The staff sound is moved back to neutral before shooting stops.
 			chargeSoundEmitter.ManualChargeChange(shootCharge,Charge.Neutral);
-			chargeSoundEmitter.DeactivateGroup(forcedChargeSoundIndex);
+			chargeSoundEmitter.DeactivateGroup(staffChargeSoundIndex);
 		}
 		shooting = false;
 		if (staffBeam) Destroy (staffBeam.gameObject);
