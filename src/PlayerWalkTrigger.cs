@@ -23,8 +23,8 @@ public class PlayerWalkTrigger : MonoBehaviour {
 
     public void Start() {
         Player player = Player.player;
-        // Runs at Start whether or not grabPlayerOnAwake is set.
-        if (player) BlockPlayer(player);
+        // Runs at Start only when grabPlayerOnAwake is set.
+        if (grabPlayerOnAwake && player) BlockPlayer(player);
     }
 
     public void OnTriggerEnter(Collider other) {
