@@ -600,8 +600,11 @@ public class Predator : MonoBehaviour, IVulnerable, IMonsterNavigatorListener, I
 							// expected next, so the mirrored pose does not flash the turn clip's
 							// frame.
 							Animation next = NextProbableAnimation();
-							exSpriteAnimClip.FrameInfo frame = animations.GetAnimation(next.name).clip.frameInfos[0];
-							sprite.SetSprite(frame.atlas, frame.index, false);
+							if (next != null)
+							{
+								exSpriteAnimClip.FrameInfo frame = animations.GetAnimation(next.name).clip.frameInfos[0];
+								sprite.SetSprite(frame.atlas, frame.index, false);
+							}
 							Vector3 scale = transform.localScale;
 							scale.x = -transform.localScale.x;
 							transform.localScale = scale;
