@@ -47,7 +47,7 @@ public static class SoundPriority
 			}
 			if (!(num < 100f))
 			{
-				return 0;
+				return 98;
 			}
 			return 98;
 		}
