@@ -176,7 +176,7 @@ public class Spawner : SceneBehaviour
         targets.Push(o);
 
         // A liveSeconds of zero means spawned units are never timed out.
-        if (liveSeconds != 0)
+        if (liveSeconds != 0 && !useObjectPool)
             StartCoroutine("WaitAndDestroy",
                                         new WaitingTarget() 
                                         { seconds = liveSeconds, target = o }
@@ -225,7 +225,7 @@ public class Spawner : SceneBehaviour
 
         // With pooling on, the loop never ends by count; NewTarget returns early when the pool is
         // empty. unitsLeft can therefore go negative.
-        while(unitsLeft != 0 || useObjectPool)
+        while(unitsLeft > 0 || useObjectPool)
         {
             NewTarget();
             // The floor of 0.1 seconds keeps a zero or negative waitSeconds from spawning every

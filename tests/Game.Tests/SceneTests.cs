@@ -222,7 +222,7 @@ public class SceneTests
 		spawner.target = item.gameObject;
 		spawner.useObjectPool = true;
 		spawner.objectPool = new[] { item };
-		spawner.liveSeconds = 0;
+		spawner.liveSeconds = 1;                          // a pooled unit is not timed out
 		spawner.waitSeconds = 1;
 		go.SetActive(true);
 
