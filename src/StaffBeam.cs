@@ -191,7 +191,7 @@ public class StaffBeam : MonoBehaviour {
         
         IEnumerable<Vector3> Shifted() {
             for (int i = 0; i < 10; i++) {
-                yield return rightAngleRot * direction;
+                yield return rightAngleRot * direction * (i / 9f - 0.5f);
             }
         }
 
