@@ -279,11 +279,11 @@ public class TeslaGUIElement : MonoBehaviour
 		
 		public virtual float GetFlipInAnimLength ()
 		{
-			// The length is cut down to whole seconds: 0.8 s becomes 0.
-			var r = 0;
+			// The length is returned in seconds, fractions included.
+			var r = 0f;
 			
 			if(!noAnimations)
-				r=(int)regularAnims[FlipInAnimation].length;
+				r=regularAnims[FlipInAnimation].length;
 		
 			return r;
 		}
