@@ -608,9 +608,9 @@ public class TeslaGUIManager : MonoBehaviour
 	public void ApplyGraphicsSettings(TeslaGUIButton button)
 	{
 		Resolution[] resolutions = Screen.resolutions;
-		// currentResolution must be a valid index into Screen.resolutions here; a negative or
-		// too-large index from non-wrapping platforms throws.
-		Resolution r = resolutions[currentResolution];
+		// currentResolution is clamped into Screen.resolutions here, since non-wrapping platforms
+		// can run it below 0 or past the end.
+		Resolution r = resolutions[Mathf.Clamp(currentResolution, 0, resolutions.Length - 1)];
 		SettingsConfig.SaveGraphicsSettings(r.width, r.height, isFullScreen, currentLightLevel, vSync);
 		
 		allInputLocked = false;
@@ -1360,6 +1360,12 @@ public class TeslaGUIManager : MonoBehaviour
 		}
 		else if (bSet == MenuSet.OverWrite) {
 			foreach (TeslaGUIElement button in overWriteElements)
+			{
+				button.OnFlipOut(false);
+			}
+		}
+		else if (bSet == MenuSet.TimeChooseSet) {
+			foreach (TeslaGUIElement button in timeChooseElements)
 			{
 				button.OnFlipOut(false);
 			}
