@@ -119,7 +119,7 @@ public class TeslagradInput {
 			if( (
 				(int)keyCode < 350 || (int)keyCode > 429
 				) &&
-			   !(keyCode == KeyCode.Return && (int)keyCode == 323 && (int)keyCode == 271 )
+			   !(keyCode == KeyCode.Return || (int)keyCode == 323 || (int)keyCode == 271 )
 			){
 				yield return keyCode;
 			}
