@@ -62,6 +62,7 @@ public class WindField : MonoBehaviour
 			currentStrength = this.strength;
 			fadeInnNow = false;
 		}
+		fadeOutNow = false;
 		collider.enabled = true;
 	}
 	
