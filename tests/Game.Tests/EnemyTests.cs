@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Enemies and bosses (issue 10, jobs J29-J37), through the game's own classes on the objects a level would hold.
+// Enemies and bosses, through the game's own classes on the objects a level would hold.
 // Clip events (art that is not present) are sent by name, as the clip would send them.
 public class EnemyTests
 {

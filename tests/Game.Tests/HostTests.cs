@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The start (issue 8): the host's first scene, driven by key lines the way the host program drives it.
+// The start: the host's first scene, driven by key lines the way the host program drives it.
 public class HostTests
 {
 	readonly List<string> output = new List<string>();

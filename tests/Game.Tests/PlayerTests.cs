@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The player's abilities (issue 9): the Player prefab and the level as the host builds them, driven by the keys
+// The player's abilities: the Player prefab and the level as the host builds them, driven by the keys
 // of TeslagradInput's bindings, through the game's own classes.
 public class PlayerTests : IDisposable
 {

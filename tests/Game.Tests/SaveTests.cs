@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Save slots and the settings file, through the game's own calls (issue 3).
+// Save slots and the settings file, through the game's own calls.
 public class SaveTests
 {
 	readonly string dir;

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Scenes, trigger areas, magnetism, spawner pools and the camera rail, through the game's own calls (issue 6).
+// Scenes, trigger areas, magnetism, spawner pools and the camera rail, through the game's own calls.
 public class SceneTests
 {
 	public SceneTests()

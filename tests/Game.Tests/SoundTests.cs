@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Sound groups, ambience and music, through the game's own calls (issue 5).
+// Sound groups, ambience and music, through the game's own calls.
 public class SoundTests
 {
 	readonly List<string> log = new List<string>();

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The world's MonoBehaviour families (map, mechanisms, weather, orbs, timer, endings, areas, threads), each
-// built as a level scene would hold it and run through the game's own classes (issue 10).
+// built as a level scene would hold it and run through the game's own classes.
 public class WorldTests
 {
 	public WorldTests()
