@@ -17,18 +17,16 @@ public class ActiveWhenParentRenders : MonoBehaviour
 
     public void Awake()
     {
-        ActiveWhenParentRenders activeWhenParentRenders = this;
         localParentGameObject = transform.parent.gameObject;
         localParentRenderer = localParentGameObject.GetComponent<Renderer>();
         // Seeded from the parent's current state so the first LateUpdate does not toggle children
         // that already match it.
-        activePreviousFrame = activeWhenParentRenders.ParentIsActive();
+        activePreviousFrame = ParentIsActive();
     }
 
     public void LateUpdate()
     {
-        ActiveWhenParentRenders activeWhenParentRenders = this;
-        bool flag = activeWhenParentRenders.ParentIsActive();
+        bool flag = ParentIsActive();
         // Only edges act: children switched by other code are left alone while the parent's state
         // holds.
         if (activePreviousFrame && !flag)

@@ -91,11 +91,10 @@ public class AmbienceTrigger : MonoBehaviour
     {
         get
         {
-            AmbienceTrigger self = this;
             // The database default applies only when asked for, a name is set and a matching set
             // exists; otherwise the zone's own volume is used.
-            return volumeSource == AmbienceTriggerVolumeType.DatabaseDefault && !string.IsNullOrEmpty(ambienceName) && self.ambienceSet != null
-                ? self.ambienceSet.defaultVolume
+            return volumeSource == AmbienceTriggerVolumeType.DatabaseDefault && !string.IsNullOrEmpty(ambienceName) && ambienceSet != null
+                ? ambienceSet.defaultVolume
                 : volume;
         }
     }
@@ -159,7 +158,6 @@ public class AmbienceTrigger : MonoBehaviour
     
     public void TrigStart(bool as_volume_changer)
     {
-        AmbienceTrigger self = this;
         AmbienceTriggerCommand triggerCommand = new AmbienceTriggerCommand();
         AmbienceControllerIndex controllerIndex;
         triggerCommand.controllerIndex = controllerIndex = controller;
@@ -177,7 +175,7 @@ public class AmbienceTrigger : MonoBehaviour
         AudioClip clip;
         triggerCommand.clip = clip = this.clip;
         float volume;
-        triggerCommand.volume = volume = self.activeVolume;
+        triggerCommand.volume = volume = activeVolume;
         AmbiencePriority priority;
         triggerCommand.priority = priority = this.priority;
         // Music zones mark the source with the music sound priority and all others with the
@@ -200,8 +198,7 @@ public class AmbienceTrigger : MonoBehaviour
     
     public void Trig()
     {
-        AmbienceTrigger self = this;
-        self.Trig(false);
+        Trig(false);
     }
     
     /// <summary>
@@ -210,42 +207,39 @@ public class AmbienceTrigger : MonoBehaviour
     /// </summary>
     public void Trig(bool as_volume_changer)
     {
-        AmbienceTrigger self = this;
-        if (self.activeVolume == 0)
+        if (activeVolume == 0)
         {
-            self.TrigStop(as_volume_changer);
+            TrigStop(as_volume_changer);
         }
         else
         {
-            self.TrigStart(as_volume_changer);
+            TrigStart(as_volume_changer);
         }
     }
     
     public void OnTriggerEnter(Collider other)
     {
-        AmbienceTrigger self = this;
         if (disabled)
             return;
         // Only colliders carrying a Player component trigger the zone, always as a full start or
         // stop.
         if ((bool)(UnityEngine.Object)other.GetComponent<Player>())
-            self.Trig(false);
+            Trig(false);
     }
     
     public void UpdateAudioClip()
     {
-        AmbienceTrigger self = this;
         try
         {
             // Silent zones skip the clip, since they only stop tracks.
-            if (self.activeVolume != 0)
+            if (activeVolume != 0)
             {
-                if (!(bool)(UnityEngine.Object)self.ambienceSet.clipLink)
-                    UnityEngine.Debug.Log(new System.Text.StringBuilder("Got empty cliplink for '").Append(self.ambienceSet.name).Append("'").ToString(), this);
+                if (!(bool)(UnityEngine.Object)ambienceSet.clipLink)
+                    UnityEngine.Debug.Log(new System.Text.StringBuilder("Got empty cliplink for '").Append(ambienceSet.name).Append("'").ToString(), this);
                 else
-                    if (!(bool)(UnityEngine.Object)self.ambienceSet.clipLink.clip)
-                    UnityEngine.Debug.Log(new System.Text.StringBuilder("Got empty clip for '").Append(self.ambienceSet.name).Append("'").ToString(), this);
-                clip = self.ambienceSet.clipLink.clip;
+                    if (!(bool)(UnityEngine.Object)ambienceSet.clipLink.clip)
+                    UnityEngine.Debug.Log(new System.Text.StringBuilder("Got empty clip for '").Append(ambienceSet.name).Append("'").ToString(), this);
+                clip = ambienceSet.clipLink.clip;
             }
         }
         catch (Exception exception)

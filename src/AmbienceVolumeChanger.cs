@@ -107,12 +107,11 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	{
 		get
 		{
-			AmbienceVolumeChanger ambienceVolumeChanger = this;
 			return (startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromTrigger && (bool)startTrigger)
 				? startTrigger.activeVolume
-				: ((startSideVolumeType != AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase || ambienceVolumeChanger.startAmbienceSet == null)
+				: ((startSideVolumeType != AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase || startAmbienceSet == null)
 					? startVolume
-					: ambienceVolumeChanger.startAmbienceSet.defaultVolume);
+					: startAmbienceSet.defaultVolume);
 		}
 	}
 
@@ -120,12 +119,11 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	{
 		get
 		{
-			AmbienceVolumeChanger ambienceVolumeChanger = this;
 			return (endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromTrigger && (bool)endTrigger)
 				? endTrigger.activeVolume
-				: ((endSideVolumeType != AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase || ambienceVolumeChanger.endAmbienceSet == null)
+				: ((endSideVolumeType != AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase || endAmbienceSet == null)
 					? endVolume
-					: ambienceVolumeChanger.endAmbienceSet.defaultVolume);
+					: endAmbienceSet.defaultVolume);
 		}
 	}
 
@@ -175,14 +173,13 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 
 	public virtual void OnDrawGizmos()
 	{
-		AmbienceVolumeChanger ambienceVolumeChanger = this;
 		// The corners are only rebuilt when the transform or the box changes, so the gizmo does
 		// not recompute each editor repaint.
-		if (corners == null || appliedMat4x4 != ambienceVolumeChanger.localTransform.localToWorldMatrix || boxSize != ambienceVolumeChanger.boxCollider.size || boxPosition != ambienceVolumeChanger.boxCollider.center)
+		if (corners == null || appliedMat4x4 != localTransform.localToWorldMatrix || boxSize != boxCollider.size || boxPosition != boxCollider.center)
 		{
-			appliedMat4x4 = ambienceVolumeChanger.localTransform.localToWorldMatrix;
-			boxSize = ambienceVolumeChanger.boxCollider.size;
-			boxPosition = ambienceVolumeChanger.boxCollider.center;
+			appliedMat4x4 = localTransform.localToWorldMatrix;
+			boxSize = boxCollider.size;
+			boxPosition = boxCollider.center;
 			corners = MathOfPlanes.GetVertsFromBox(this);
 			foreach (object[] item in Builtins.enumerate(corners))
 			{
@@ -191,8 +188,8 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 			}
 		}
 		Vector3 position = transform.position;
-		float num = ambienceVolumeChanger.activeStartVolume;
-		float num2 = ambienceVolumeChanger.activeEndVolume;
+		float num = activeStartVolume;
+		float num2 = activeEndVolume;
 		// The icon shifts left for a non-zero start side and right for a non-zero end side, so it
 		// lands at the centre when both are set.
 		if (num != 0f)
@@ -206,7 +203,7 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 		if (num != 0f && num2 != 0f)
 		{
 			Gizmos.color = Color.green;
-			Gizmos.DrawLine(base.transform.TransformPoint(ambienceVolumeChanger.boxCollider.center - 0.5f * new Vector3(ambienceVolumeChanger.boxCollider.size.x, 0f)), base.transform.TransformPoint(ambienceVolumeChanger.boxCollider.center + 0.5f * new Vector3(ambienceVolumeChanger.boxCollider.size.x, 0f)));
+			Gizmos.DrawLine(base.transform.TransformPoint(boxCollider.center - 0.5f * new Vector3(boxCollider.size.x, 0f)), base.transform.TransformPoint(boxCollider.center + 0.5f * new Vector3(boxCollider.size.x, 0f)));
 		}
 		Gizmos.DrawIcon(position, "Volume.png", true);
 		Gizmos.color = Color.white;
@@ -220,22 +217,20 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 
 	public virtual void Start()
 	{
-		AmbienceVolumeChanger ambienceVolumeChanger = this;
-		StartCoroutine(ambienceVolumeChanger.VolumeChangeLoop());
+		StartCoroutine(VolumeChangeLoop());
 	}
 
 	public virtual void UpdateVolume()
 	{
-		AmbienceVolumeChanger ambienceVolumeChanger = this;
 		// The blend is worked out in the box's local space, so it follows the object's rotation
 		// and scale.
 		Vector3 vector = transform.InverseTransformPoint(currentPosition);
 		Func<float, float> func = SoundTool.DecibelToLinear;
 		Func<float, float> func2 = SoundTool.LinearToDecibel;
-		float num = ambienceVolumeChanger.activeStartVolume;
-		float num2 = ambienceVolumeChanger.activeEndVolume;
-		Vector3 vector2 = ambienceVolumeChanger.boxCollider.center - 0.5f * ambienceVolumeChanger.boxCollider.size;
-		Vector3 vector3 = ambienceVolumeChanger.boxCollider.center + 0.5f * ambienceVolumeChanger.boxCollider.size;
+		float num = activeStartVolume;
+		float num2 = activeEndVolume;
+		Vector3 vector2 = boxCollider.center - 0.5f * boxCollider.size;
+		Vector3 vector3 = boxCollider.center + 0.5f * boxCollider.size;
 		// The weights are clamped fractions of the width along the blend axis, so they sum to 1
 		// inside the box. For example, with start -20, end 0, Logarithmic,
 		// a size of 1 and a player 0.25 from the left face, the value is 0*0.25 + -20*0.75 = -15.
@@ -282,14 +277,13 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 
 	public override void OnEscape(Player player)
 	{
-		AmbienceVolumeChanger ambienceVolumeChanger = this;
 		if ((bool)player)
 		{
-			ambienceVolumeChanger.NewVolume(player);
+			NewVolume(player);
 		}
 		// Volume is sent at once on exit, before the trigger check, so lastVolumeValue holds the
 		// exit value.
-		ambienceVolumeChanger.UpdateVolume();
+		UpdateVolume();
 		dirtyVolume = false;
 		// A trigger is only stopped when the player leaves at a zero volume, or when there is no
 		// player, and only when just one side has a sounding trigger.
@@ -308,10 +302,9 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 
 	public virtual void OnTriggerStay(Collider other)
 	{
-		AmbienceVolumeChanger ambienceVolumeChanger = this;
 		if ((bool)other.GetComponent<Player>())
 		{
-			ambienceVolumeChanger.NewVolume(other);
+			NewVolume(other);
 		}
 	}
 
@@ -321,7 +314,6 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	/// </summary>
 	public override void OnEnter(Player player)
 	{
-		AmbienceVolumeChanger ambienceVolumeChanger = this;
 		if ((bool)startTrigger && startTrigger.volume != 0)
 		{
 			startTrigger.TrigStart(true);
@@ -330,23 +322,23 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 		{
 			endTrigger.TrigStart(true);
 		}
-		else if (ambienceVolumeChanger.activeStartVolume != 0f || ambienceVolumeChanger.activeEndVolume != 0f)
+		else if (activeStartVolume != 0f || activeEndVolume != 0f)
 		{
 			bool flag = startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
 			bool flag2 = endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
 			float volume = 0f;
 			bool flag3 = false;
-			if (ambienceVolumeChanger.activeStartVolume != 0f && flag)
+			if (activeStartVolume != 0f && flag)
 			{
-				volume = ambienceVolumeChanger.activeStartVolume;
+				volume = activeStartVolume;
 				// The GameObject is renamed to the ambience set name, and that name goes out as
 				// the command's name.
 				base.name = startVolumeName;
 				flag3 = true;
 			}
-			else if (ambienceVolumeChanger.activeEndVolume != 0f && flag2)
+			else if (activeEndVolume != 0f && flag2)
 			{
-				volume = ambienceVolumeChanger.activeEndVolume;
+				volume = activeEndVolume;
 				base.name = endVolumeName;
 				flag3 = true;
 			}
@@ -367,8 +359,8 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 			}
 		}
 		// Volume is set straight away on entry so it does not wait for the next loop tick.
-		ambienceVolumeChanger.NewVolume(player);
-		ambienceVolumeChanger.UpdateVolume();
+		NewVolume(player);
+		UpdateVolume();
 		dirtyVolume = false;
 	}
 
@@ -378,42 +370,41 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	/// </summary>
 	public virtual void UpdateAudioClip()
 	{
-		AmbienceVolumeChanger ambienceVolumeChanger = this;
 		try
 		{
 			bool flag2 = startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
 			bool flag3 = endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
-			if (ambienceVolumeChanger.activeStartVolume != 0f && flag2)
+			if (activeStartVolume != 0f && flag2)
 			{
-				if (!ambienceVolumeChanger.startAmbienceSet.clipLink)
+				if (!startAmbienceSet.clipLink)
 				{
-					Debug.Log(new StringBuilder("Got empty cliplink for '").Append(ambienceVolumeChanger.startAmbienceSet.name).Append("'")
+					Debug.Log(new StringBuilder("Got empty cliplink for '").Append(startAmbienceSet.name).Append("'")
 						.ToString(), this);
 				}
-				else if (!ambienceVolumeChanger.startAmbienceSet.clipLink.clip)
+				else if (!startAmbienceSet.clipLink.clip)
 				{
-					Debug.Log(new StringBuilder("Got empty clip for '").Append(ambienceVolumeChanger.startAmbienceSet.name).Append("'")
+					Debug.Log(new StringBuilder("Got empty clip for '").Append(startAmbienceSet.name).Append("'")
 						.ToString(), this);
 				}
 				// This still runs after an empty clipLink has been logged, so it throws into the
 				// catch.
-				clip = ambienceVolumeChanger.startAmbienceSet.clipLink.clip;
-				isMusic = ambienceVolumeChanger.startAmbienceSet.classification == AmbienceClassification.Music;
+				clip = startAmbienceSet.clipLink.clip;
+				isMusic = startAmbienceSet.classification == AmbienceClassification.Music;
 			}
-			else if (ambienceVolumeChanger.activeEndVolume != 0f && flag3)
+			else if (activeEndVolume != 0f && flag3)
 			{
-				if (!ambienceVolumeChanger.endAmbienceSet.clipLink)
+				if (!endAmbienceSet.clipLink)
 				{
-					Debug.Log(new StringBuilder("Got empty cliplink for '").Append(ambienceVolumeChanger.endAmbienceSet.name).Append("'")
+					Debug.Log(new StringBuilder("Got empty cliplink for '").Append(endAmbienceSet.name).Append("'")
 						.ToString(), this);
 				}
-				else if (!ambienceVolumeChanger.endAmbienceSet.clipLink.clip)
+				else if (!endAmbienceSet.clipLink.clip)
 				{
-					Debug.Log(new StringBuilder("Got empty clip for '").Append(ambienceVolumeChanger.endAmbienceSet.name).Append("'")
+					Debug.Log(new StringBuilder("Got empty clip for '").Append(endAmbienceSet.name).Append("'")
 						.ToString(), this);
 				}
-				clip = ambienceVolumeChanger.endAmbienceSet.clipLink.clip;
-				isMusic = ambienceVolumeChanger.endAmbienceSet.classification == AmbienceClassification.Music;
+				clip = endAmbienceSet.clipLink.clip;
+				isMusic = endAmbienceSet.classification == AmbienceClassification.Music;
 			}
 		}
 		catch (Exception ex)

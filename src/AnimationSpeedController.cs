@@ -27,22 +27,19 @@ public class AnimationSpeedController : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		AnimationSpeedController animationSpeedController = this;
 		// The clip has to be playing before its state's speed is driven every physics step.
 		GetComponent<Animation>().Play();
 		localAnimationState = GetComponent<Animation>()[GetComponent<Animation>().clip.name];
-		animationSpeedController.UpdateSpeed();
+		UpdateSpeed();
 	}
 
 	public virtual void FixedUpdate()
 	{
-		AnimationSpeedController animationSpeedController = this;
-		animationSpeedController.UpdateSpeed();
+		UpdateSpeed();
 	}
 
 	public virtual void UpdateSpeed()
 	{
-		AnimationSpeedController animationSpeedController = this;
-		localAnimationState.speed = animationSpeedController.currentSpeed;
+		localAnimationState.speed = currentSpeed;
 	}
 }

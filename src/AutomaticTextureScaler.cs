@@ -12,12 +12,11 @@ public class AutomaticTextureScaler : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		AutomaticTextureScaler automaticTextureScaler = this;
 		// The material is copied in edit mode so the tiling change does not alter a shared
 		// material asset.
 		if (!Application.isPlaying)
 		{
-			automaticTextureScaler.DuplicateMaterial();
+			DuplicateMaterial();
 		}
 	}
 

@@ -13,8 +13,7 @@ public partial class BasicRainyArea : BasicTriggerArea
 
 	public override void Awake()
 	{
-		BasicRainyArea basicRainyArea = this;
-		basicRainyArea.triggingTypes = (Type[])Boo.Lang.Builtins.array(typeof(Type), new TriggingTypeGenerator(this));
+		triggingTypes = (Type[])Boo.Lang.Builtins.array(typeof(Type), new TriggingTypeGenerator(this));
 	}
 
 	[Serializable]

@@ -34,11 +34,10 @@ public class CameraArea : MonoBehaviour
 
 	public void OnDrawGizmos()
 	{
-		CameraArea self = this;
 		// The cached centre and size are recomputed only when the transform's matrix changes.
-		if (!(appliedMat4x4 == self.localTransform.localToWorldMatrix))
+		if (!(appliedMat4x4 == localTransform.localToWorldMatrix))
 		{
-			appliedMat4x4 = self.localTransform.localToWorldMatrix;
+			appliedMat4x4 = localTransform.localToWorldMatrix;
 			Vector2[] box = MathOfPlanes.GetVertsFromBox(this);
 			center = base.transform.TransformPoint(((Vector3)((box[0] + box[2]) / 2f)));
 			// Only x and y are kept, so the cube has zero depth.

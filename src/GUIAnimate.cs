@@ -49,7 +49,6 @@ public class GUIAnimate : MonoBehaviour
     /// </summary>
     public virtual void AnimationUpdate()
     {
-        GUIAnimate self = this;
         if (_currMode == AnimationMode.Standard)
         {
             _accumTime += deltaTime;
@@ -61,7 +60,7 @@ public class GUIAnimate : MonoBehaviour
                 animation.Sample();
                 _currState.enabled = false;
                 isPlaying = false;
-                self.OnAnimationComplete();
+                OnAnimationComplete();
             }
         }
         else if (_currMode == AnimationMode.Reverse)
@@ -74,7 +73,7 @@ public class GUIAnimate : MonoBehaviour
                 animation.Sample();
                 _currState.enabled = false;
                 isPlaying = false;
-                self.OnAnimationReverseComplete();
+                OnAnimationReverseComplete();
             }
         }
     }
@@ -83,11 +82,10 @@ public class GUIAnimate : MonoBehaviour
     /// </summary>
     public virtual void PlayAnimationImportant(string animName)
     {
-        GUIAnimate self = this;
         if (isPlaying)
         {
-            if (_currMode == AnimationMode.Standard) self.OnAnimationComplete();
-            else if (_currMode == AnimationMode.Reverse) self.OnAnimationReverseComplete();
+            if (_currMode == AnimationMode.Standard) OnAnimationComplete();
+            else if (_currMode == AnimationMode.Reverse) OnAnimationReverseComplete();
             _currState.enabled = false;
         }
         _currMode = AnimationMode.Standard;
@@ -130,11 +128,10 @@ public class GUIAnimate : MonoBehaviour
     }
     public virtual void PlayBackwardsImportant(string animName)
     {
-        GUIAnimate self = this;
         if (isPlaying)
         {
-            if (_currMode == AnimationMode.Standard) self.OnAnimationComplete();
-            else if (_currMode == AnimationMode.Reverse) self.OnAnimationReverseComplete();
+            if (_currMode == AnimationMode.Standard) OnAnimationComplete();
+            else if (_currMode == AnimationMode.Reverse) OnAnimationReverseComplete();
             _currState.enabled = false;
         }
         _currMode = AnimationMode.Reverse;

@@ -21,18 +21,16 @@ public class IronlouseAnimationController : MonsterAnimationController, IAttract
 
     public override void Play(MonsterAnimation a)
     {
-        IronlouseAnimationController ironlouseAnimationController = this;
         // Remembered so a later charge change can replay the same animation with a new suffix.
         currentAnimation = a;
-        animations.Play(ironlouseAnimationController.SuffixedAnimationName(a));
+        animations.Play(SuffixedAnimationName(a));
     }
 
     public override void ForceWalk()
     {
-        IronlouseAnimationController ironlouseAnimationController = this;
         currentAnimation = MonsterAnimations.walk;
         // Shows the first frame of the charge-matching walk clip without starting playback.
-        exSpriteAnimClip.FrameInfo frameInfo = animations.GetAnimation(ironlouseAnimationController.SuffixedAnimationName(MonsterAnimations.walk)).clip.frameInfos[0];
+        exSpriteAnimClip.FrameInfo frameInfo = animations.GetAnimation(SuffixedAnimationName(MonsterAnimations.walk)).clip.frameInfos[0];
         sprite.SetSprite(frameInfo.atlas, frameInfo.index, false);
     }
 
@@ -55,8 +53,7 @@ public class IronlouseAnimationController : MonsterAnimationController, IAttract
 
     public void UpdateCurrentAnimation()
     {
-        IronlouseAnimationController ironlouseAnimationController = this;
-        string name = ironlouseAnimationController.SuffixedAnimationName(currentAnimation);
+        string name = SuffixedAnimationName(currentAnimation);
         exSpriteAnimState currentState = animations.GetCurrentAnimation();
         // Resumes at the old state's time so the switch keeps the animation phase; with nothing
         // playing, no animation is started.
@@ -65,14 +62,12 @@ public class IronlouseAnimationController : MonsterAnimationController, IAttract
 
     public void OnChargeChange(Charge _old, Charge _new)
     {
-        IronlouseAnimationController ironlouseAnimationController = this;
-        ironlouseAnimationController.UpdateCurrentAnimation();
+        UpdateCurrentAnimation();
     }
 
     public void OnChargeReset(Charge a)
     {
-        IronlouseAnimationController ironlouseAnimationController = this;
-        ironlouseAnimationController.UpdateCurrentAnimation();
+        UpdateCurrentAnimation();
     }
 
     /// <summary>

@@ -66,10 +66,9 @@ public class MagneticBuffer : MonoBehaviour
 
 	public void FixedUpdate()
 	{
-		MagneticBuffer self = this;
 		// Strength() reports the previous step's total, since the collector is emptied right
 		// after.
-		dynamicStrength = self.StretchWithinLimits(dynamicStrengthCollector);
+		dynamicStrength = StretchWithinLimits(dynamicStrengthCollector);
 		dynamicStrengthCollector = 0f;
 	}
 }

@@ -53,7 +53,6 @@ public class OrbPupil : SceneBehaviour
 
     public void Awake()
     {
-        OrbPupil orbPupil = this;
 
         this.audioSources = GetComponent<AudioSourcePool>();
         this.localSoundConfig = SoundConfig.config.orb;
@@ -67,7 +66,7 @@ public class OrbPupil : SceneBehaviour
         // The scene's pupil scale replaces the constructor default and is the size every shrink
         // returns to.
         this.standardPupilSize = pupilDisk.localScale.x;
-        orbPupil.ResetPupilPosition();
+        ResetPupilPosition();
         StartCoroutine(JitterPupil());
     }
 
@@ -78,19 +77,17 @@ public class OrbPupil : SceneBehaviour
 
     public void StartMovement()
     {
-        OrbPupil orbPupil = this;
 
-        orbPupil.ResetPupilPosition();
+        ResetPupilPosition();
         isAwake = true;
         isWakingUp = true;
     }
 
     public void Reset()
     {
-        OrbPupil orbPupil = this;
 
-        orbPupil.StopMostCoroutines();
-        orbPupil.ResetPupilPosition();
+        StopMostCoroutines();
+        ResetPupilPosition();
         this.pupilQuickReset = false;
         this.secondTarget = false;
         this.isAwake = false;
@@ -116,7 +113,6 @@ public class OrbPupil : SceneBehaviour
     /// </summary>
     public void Update()
     {
-        OrbPupil self = this;
 
         if (this.isAwake)
         {
@@ -176,7 +172,7 @@ public class OrbPupil : SceneBehaviour
 
                 if (this.lookAtPlayer == true)
                 {
-                    float angleNew = self.GetIrisPupilTarget();
+                    float angleNew = GetIrisPupilTarget();
                     float angleDiff = angleNew - transform.eulerAngles.z;
 
                     // Flipping a difference past 180 makes the eye turn the short way across the
@@ -198,14 +194,13 @@ public class OrbPupil : SceneBehaviour
 
     public void ResetPupilPosition()
     {
-        OrbPupil self = this;
 
         float norm = 0;
         diskAnchor.localPosition = new Vector3(norm, diskAnchor.localPosition.y, diskAnchor.localPosition.z);
 
         if ((UnityEngine.Object)Player.player)
         {
-            float angleNew = self.GetIrisPupilTarget();
+            float angleNew = GetIrisPupilTarget();
             transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, angleNew);
         }
     }
@@ -216,7 +211,6 @@ public class OrbPupil : SceneBehaviour
     /// </summary>
     public float GetIrisPupilTarget()
     {
-        OrbPupil self = this;
 
         float ang = 0;
 
@@ -232,7 +226,7 @@ public class OrbPupil : SceneBehaviour
                 target = Player.player.transform.position;
             }
 
-            float targetdist = self.TargetYDist(target);
+            float targetdist = TargetYDist(target);
 
             Vector2 vecAng = new Vector2(target.x - this.transform.position.x, target.y - this.transform.position.y);
             vecAng.Normalize();
@@ -280,23 +274,21 @@ public class OrbPupil : SceneBehaviour
 
     public void MakePupilLarger()
     {
-        OrbPupil self = this;
 
         this.pupilIsNormalSize = false;
         AudioSource source = this.irisAudioSource;
         source.loop = true;
         SoundConfig.play(source, this.localSoundConfig.irisRotate, SoundPriority.Default, this.sceneSounds);
-        StartCoroutine(self.IrisRotatorPupilEnlarger(0.9f));
+        StartCoroutine(IrisRotatorPupilEnlarger(0.9f));
     }
 
     public void MakePupilSmaller()
     {
-        OrbPupil self = this;
         
         AudioSource source = this.irisAudioSource;
         source.loop = true;
         SoundConfig.play(source, this.localSoundConfig.irisRotate, SoundPriority.Default, this.sceneSounds);
-        StartCoroutine(self.IrisRotatorPupilEnlarger(this.standardPupilSize));
+        StartCoroutine(IrisRotatorPupilEnlarger(this.standardPupilSize));
     }
 
     public void PauseJitter()
@@ -350,22 +342,21 @@ public class OrbPupil : SceneBehaviour
     /// </summary>
     public void FireVoltWalkers()
     {
-        OrbPupil self = this;
         directedTargetAnimation.Play("EyeTargetFireVV");
-        self.lookAtMagnitude *= 4;
+        lookAtMagnitude *= 4;
         int i = 0;
         while (i < 6)
         {
             // Copies the loop index so each delayed callback keeps its own value.
             int reps = i;
-            self.Delay((float)reps/6, new ActionCallable(delegate() {
+            Delay((float)reps/6, new ActionCallable(delegate() {
                 GameObject voltWalkers = (GameObject)Instantiate((UnityEngine.Object)this.voltWalkerPrefab, this.spawnTarget.position, this.voltWalkerPrefab.transform.rotation);
                 voltWalkers.transform.parent = transform.root;
             }));
             i++;
         }
         // Divides instead of restoring, so a speed change made during the second is kept, scaled.
-        self.Delay(1, new ActionCallable(delegate() { lookAtMagnitude /= 4; }));
+        Delay(1, new ActionCallable(delegate() { lookAtMagnitude /= 4; }));
     }
 
     /// <summary>
@@ -374,7 +365,6 @@ public class OrbPupil : SceneBehaviour
     /// </summary>
     public IEnumerator IrisRotatorPupilEnlarger(float targetPupilSize)
     {
-        OrbPupil self = this;
 
         yield return new WaitForSeconds(0.01f);
         float thisPupilAdd = 0.01f;
@@ -404,14 +394,13 @@ public class OrbPupil : SceneBehaviour
         {
             pupilDisk.localScale = new Vector3(pupilDisk.localScale.x + thisPupilAdd, pupilDisk.localScale.y, pupilDisk.localScale.z);
             pupilDisk.localScale = new Vector3(pupilDisk.localScale.x, pupilDisk.localScale.y + thisPupilAdd, pupilDisk.localScale.z);
-            StartCoroutine(self.IrisRotatorPupilEnlarger(targetPupilSize));
+            StartCoroutine(IrisRotatorPupilEnlarger(targetPupilSize));
         }
     }
 
     public void WasHit()
     {
-        OrbPupil self = this;
-        self.StopMostCoroutines();
+        StopMostCoroutines();
     }
 
     /// <summary>
@@ -420,19 +409,17 @@ public class OrbPupil : SceneBehaviour
     /// </summary>
     public void StopMostCoroutines()
     {
-        OrbPupil self = this;
 
         irisAudioSource.Stop();
         StopAllCoroutines();
         // Makes Update shrink the pupil back if it was dilated.
         this.pupilQuickReset = true;
-        if (gameObject.activeInHierarchy) this.StartCoroutine(self.JitterPupil());
+        if (gameObject.activeInHierarchy) this.StartCoroutine(JitterPupil());
     }
 
     public void Delay(float delay, ICallable f)
     {
-        OrbPupil self = this;
-        StartCoroutine(self.Waiter(delay, f));
+        StartCoroutine(Waiter(delay, f));
     }
 
     public IEnumerator Waiter(float delay, ICallable f)
@@ -447,8 +434,7 @@ public class OrbPupil : SceneBehaviour
     /// </summary>
     public override void OnSceneExit()
     {
-        OrbPupil self = this;
-        self.Reset();
+        Reset();
     }
 
     private class ActionCallable : ICallable

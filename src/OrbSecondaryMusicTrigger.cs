@@ -23,18 +23,16 @@ public class OrbSecondaryMusicTrigger : MonoBehaviour
 
     public void FadeInSecondaryMusic()
     {
-        OrbSecondaryMusicTrigger self = this;
 
         this.currentVolume = 0;
-        self.SetVolume(0);
+        SetVolume(0);
         this.fadeIn = true;
     }
 
     public void StopSecondaryMusic()
     {
-        OrbSecondaryMusicTrigger self = this;
-        self.Reset();
-        self.SetVolume(0);
+        Reset();
+        SetVolume(0);
     }
 
     public void SetVolume(float vol)
@@ -52,12 +50,11 @@ public class OrbSecondaryMusicTrigger : MonoBehaviour
     /// </summary>
     public void Update()
     {
-        OrbSecondaryMusicTrigger self = this;
 
         if (this.fadeIn == true)
         {
             this.currentVolume += Time.deltaTime * this.fadeInSpeed * 96f;
-            self.SetVolume(this.currentVolume);
+            SetVolume(this.currentVolume);
 
             // The last value sent can overshoot maxDecibel by up to one frame's step.
             if (currentVolume >= this.maxDecibel)

@@ -33,8 +33,7 @@ public class OrbSparkController : MonoBehaviour
     /// </summary>
     public void SparkOn(int number)
     {
-        OrbSparkController self = this;
-        StartCoroutine(self.RandomSpark(checked(number - 1)));
+        StartCoroutine(RandomSpark(checked(number - 1)));
     }
 
     /// <summary>

@@ -128,7 +128,6 @@ public class Robot : SceneBehaviour, IPBListener
 	/// </summary>
 	public void onMidTumbleTrigger() 
 	{
-		Robot self = this;
 		VoltWalker vw = voltWalkerLanding.voltWalker;
 	
 		// Ejecter's local up expressed in world space, scaled by 100; a positive x means the throw
@@ -162,7 +161,7 @@ public class Robot : SceneBehaviour, IPBListener
 		if(vw)
 			vw.rigidbody.AddForce(10f * v);
 		// Restores solid head colliders after two seconds.
-		self.StartCoroutine(self.ShootVoltWalker());
+		StartCoroutine(ShootVoltWalker());
 		moved = true;
 		isActive = false;
 	}

@@ -157,7 +157,6 @@ public partial class Scene : MonoBehaviour
     [ContextMenu("Refresh")]
     public void Refresh()
     {
-        Scene id = this;
 
         if (autoRefresh)
             autoRefresh.scene = this;
@@ -196,8 +195,8 @@ public partial class Scene : MonoBehaviour
 		Boo.Lang.List nr = new Boo.Lang.List();
 		foreach (int i in ctq)
 			nr.Add(objectsNotToReset[i]);
-		objectsToReset = id.StdList<GameObject>(c);
-		objectsNotToReset = id.StdList<GameObject>(nr);
+		objectsToReset = StdList<GameObject>(c);
+		objectsNotToReset = StdList<GameObject>(nr);
 
 		/* Remove Not to Reset */
         foreach (GameObject o in objectsNotToReset)
@@ -245,8 +244,8 @@ public partial class Scene : MonoBehaviour
 		Boo.Lang.List resets = new Boo.Lang.List();
 		foreach (GameObject o in objectsToReset)
 			if (o)
-				resets.Add(id.GetInfo(o));
-		resetInfos = id.StdList<ResetInfo>(resets);
+				resets.Add(GetInfo(o));
+		resetInfos = StdList<ResetInfo>(resets);
 		
         sceneBehaviours.Clear();
         foreach (var o in GetComponentsInChildren<SceneBehaviour>())
@@ -275,15 +274,15 @@ public partial class Scene : MonoBehaviour
 					list.Push((DimmableLight)o);
 		foreach (DimmableLight o in list)
 			lightsObjects.Remove(o);
-		lights = id.StdList<DimmableLight>(lightsObjects);
+		lights = StdList<DimmableLight>(lightsObjects);
 		
         foreach (BasicAttractor o in GetComponentsInChildren<BasicAttractor>())
             o.Refresh();
-        id.CheckForSceneErrors();
-        id.UpdateOrbControllers();
-        id.UpdateSceneSounds();
-        id.UpdatePickups();
-        id.ReportShaders();
+        CheckForSceneErrors();
+        UpdateOrbControllers();
+        UpdateSceneSounds();
+        UpdatePickups();
+        ReportShaders();
     }
 
     public void UpdateOrbControllers()
@@ -327,7 +326,6 @@ public partial class Scene : MonoBehaviour
 
     public void CheckForSceneErrors()
     {
-        Scene o = this;
 
         // Set trigger-type objects to use Etheral layer
         foreach (Type c in new Type[] {
@@ -349,7 +347,7 @@ public partial class Scene : MonoBehaviour
 			typeof(PredatorEdgeTrigger)
         })
             foreach (MonoBehaviour v in GetComponentsInChildren(c))
-                o.SetEtheralLayer (v);
+                SetEtheralLayer (v);
 
         // Make sure autotiles are indexed
         foreach (AutotileAnimation auto in GetComponentsInChildren<AutotileAnimation>())
@@ -358,7 +356,7 @@ public partial class Scene : MonoBehaviour
         // Set spawner-changer to use Etheral layer
         foreach (KillZone k in GetComponentsInChildren<KillZone>())
             if (k.gameObject.name == "SpawnerChanger")
-                o.SetEtheralLayer (k);
+                SetEtheralLayer (k);
     }
 
     public void ReportShaders()
@@ -507,7 +505,6 @@ public partial class Scene : MonoBehaviour
 
     public void TurnOff(bool playerPresent)
     {
-        Scene id = this;
 		// Stops any earlier turn-off coroutine so only one stopAndMoveObjects runs at a time.
 		StopAllCoroutines();
 		
@@ -516,7 +513,7 @@ public partial class Scene : MonoBehaviour
 		
 		// When no scene would remain active and the player is not present, the Player object is
 		// destroyed.
-		if (!this.metaScene && !id.RemoveDistantScenes(playerPresent))
+		if (!this.metaScene && !RemoveDistantScenes(playerPresent))
 		{
 			Player toDestroy = (Player) FindObjectOfType(typeof(Player));
 			Destroy(toDestroy.gameObject);
@@ -561,7 +558,6 @@ public partial class Scene : MonoBehaviour
     public static string preorderedScene = String.Empty;
     public void OnEnable()
     {
-        Scene id = this;
         // A scene arriving through SceneLoader is kept only if it was preordered, or it neighbours
         // a turned-on scene in either direction, or it is listed by a scene that supports loading
         // while disabled; otherwise it destroys itself.
@@ -592,16 +588,15 @@ public partial class Scene : MonoBehaviour
         
 		// Prefabs are loaded before this scene joins allScenes, so it does not count itself as
 		// already providing them.
-		id.LoadPrefabs();
+		LoadPrefabs();
 		
         allScenes.Add(this);
     }
 
     public void PreDisable()
     {
-        Scene id = this;
         allScenes.Remove(this);
-        id.UnloadPrefabs();
+        UnloadPrefabs();
     }
 
     public void OnDestroy()
@@ -721,17 +716,16 @@ public partial class Scene : MonoBehaviour
 
     public void Start()
     {        
-        Scene id = this;
 
         // Refreshing at load happens only in debug builds with the test setting enabled.
         if (Debug.isDebugBuild && TestCenterConfig.config.refreshScenesOnLoad)
         {
 			Debug.Log("Scene '" + this.gameObject.name + "' Refreshing");
-			id.Refresh();
+			Refresh();
 		}
-		id.Initialize();
+		Initialize();
 
-		StartCoroutine(id.FixSprites());
+		StartCoroutine(FixSprites());
     }
 
 	#region 3D culling related functions

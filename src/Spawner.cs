@@ -299,7 +299,6 @@ public class Spawner : SceneBehaviour
 
     public void SpawnerStart()
     {
-        Spawner outer = this;
         stopped=false;
         makeInitialWait = true;
         lastSpawn=0;
@@ -307,7 +306,7 @@ public class Spawner : SceneBehaviour
         // Children still alive from an earlier run count against the quota. With units 3 and 1
         // living child, 2 are spawned.
         unitsLeft = units;
-        unitsLeft-=SpawnerChild.Count(outer.token);
+        unitsLeft-=SpawnerChild.Count(token);
  
         if (gameObject.activeSelf)
             StartCoroutine("StartLoop");
@@ -315,9 +314,8 @@ public class Spawner : SceneBehaviour
 
     public override void OnSceneExit()
     {
-        Spawner outer = this;
         if (ignoreSceneState) return;
-        outer.SpawnerStop();
+        SpawnerStop();
     }
     
     /// <summary>

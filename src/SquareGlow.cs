@@ -38,9 +38,8 @@ public class SquareGlow : Glow
 
 	public Vector2 SufficientlyLargerSize(int fullSize)
 	{
-		SquareGlow self = this;
 		Vector3 local = transform.parent.localScale;
-		return (!self.Wide(local)) ? new Vector2(fullSize, self.SufficientlyLargerResolution(local.y, local.x, fullSize)) : new Vector2(self.SufficientlyLargerResolution(local.x, local.y, fullSize), fullSize);
+		return (!Wide(local)) ? new Vector2(fullSize, SufficientlyLargerResolution(local.y, local.x, fullSize)) : new Vector2(SufficientlyLargerResolution(local.x, local.y, fullSize), fullSize);
 	}
 
 	/// <summary>
@@ -55,8 +54,7 @@ public class SquareGlow : Glow
 
 	public float SufficientlyLargerResolution(float large, float small, int fullSize)
 	{
-		SquareGlow self = this;
-		float s = (float)fullSize * self.SufficientlyLargerAspect(large, small);
+		float s = (float)fullSize * SufficientlyLargerAspect(large, small);
 		int q = 2;
 		// Rounded up to an even pixel count, e.g. 72.4 becomes 74.
 		return (float)(q * Mathf.Ceil(s / (float)q));
@@ -69,39 +67,37 @@ public class SquareGlow : Glow
 
 	public Vector2 TextureResolution()
 	{
-		SquareGlow self = this;
 		Vector3 local = transform.parent.localScale;
 		Vector2 output = new Vector2((float)resolution, (float)resolution);
 		if (local.x == local.y)
 		{
 			return output;
 		}
-		if (self.Wide(local))
+		if (Wide(local))
 		{
-			output.x = self.SufficientlyLargerResolution(local.x, local.y, resolution);
+			output.x = SufficientlyLargerResolution(local.x, local.y, resolution);
 		}
 		else
 		{
-			output.y = self.SufficientlyLargerResolution(local.y, local.x, resolution);
+			output.y = SufficientlyLargerResolution(local.y, local.x, resolution);
 		}
 		return output;
 	}
 
 	public void AdaptToNewShape()
 	{
-		SquareGlow self = this;
 		Transform parent = base.transform.parent;
 		Vector3 local = parent.localScale;
 		Vector3 scale = Vector3.one;
 		if (local.x != local.y)
 		{
-			if (self.Wide(local))
+			if (Wide(local))
 			{
-				scale.x = local.y / local.x * self.SufficientlyLargerAspect(local.x, local.y);
+				scale.x = local.y / local.x * SufficientlyLargerAspect(local.x, local.y);
 			}
 			else
 			{
-				scale.y = local.x / local.y * self.SufficientlyLargerAspect(local.y, local.x);
+				scale.y = local.x / local.y * SufficientlyLargerAspect(local.y, local.x);
 			}
 		}
 		// Rotation is applied so the stretch follows the glow's own orientation; 16 matches a core
@@ -111,7 +107,6 @@ public class SquareGlow : Glow
 
 	public Texture2D GenerateTexture()
 	{
-		SquareGlow self = this;
 		Transform parent = base.transform.parent;
 		Vector3 local = parent.localScale;
 		// Four supersamples per pixel on each axis.
@@ -123,17 +118,17 @@ public class SquareGlow : Glow
 		double margin = relativeMargin * resolution;
 		if (local.x != local.y)
 		{
-			if (self.Wide(local))
+			if (Wide(local))
 			{
-				size.x = self.SufficientlyLargerResolution(local.x, local.y, resolution);
+				size.x = SufficientlyLargerResolution(local.x, local.y, resolution);
 				supersampledSize.x = size.x * samples;
-				scale.x = local.y / local.x * self.SufficientlyLargerAspect(local.x, local.y);
+				scale.x = local.y / local.x * SufficientlyLargerAspect(local.x, local.y);
 			}
 			else
 			{
-				size.y = self.SufficientlyLargerResolution(local.y, local.x, resolution);
+				size.y = SufficientlyLargerResolution(local.y, local.x, resolution);
 				supersampledSize.y = size.y * samples;
-				scale.y = local.x / local.y * self.SufficientlyLargerAspect(local.y, local.x);
+				scale.y = local.x / local.y * SufficientlyLargerAspect(local.y, local.x);
 			}
 		}
 		base.transform.localScale = 16f * (base.transform.localRotation * scale);
@@ -160,7 +155,7 @@ public class SquareGlow : Glow
 		Func<int, int, float> sample = delegate(int x, int y)
 		{
 			Vector2 anchor = new Vector2((float)x, (float)y) * (float)samples + new Vector2(0.5f, 0.5f);
-			return self.Average(anchor, samples, center, coreDimensions) / strongest;
+			return Average(anchor, samples, center, coreDimensions) / strongest;
 		};
 
 		// The core rectangle is fully opaque and needs no sampling.

@@ -41,7 +41,6 @@ public class TeslaGUISelectionBox : TeslaGUIButton
 	
 	public override float OnFlipIn()
 	{
-		TeslaGUISelectionBox sel = this;
 
         float num;
         // With animations off, no sound or mesh change happens and the caller waits zero seconds.
@@ -51,7 +50,7 @@ public class TeslaGUISelectionBox : TeslaGUIButton
             this.ourAnims.PlayAnimation(FlipInAnimation);
             // The box mesh shows while both selector meshes are hidden; they appear later through
             // SelectorsInn.
-            sel.SetMeshTo(true);
+            SetMeshTo(true);
             this.leftButton.SetMeshTo(false);
             this.rightButton.SetMeshTo(false);
             // The caller waits for the length of the flip-in clip.
