@@ -81,7 +81,7 @@ public class AmbienceTrigger : MonoBehaviour
         get
         {
             // Unity's bool conversion also treats a destroyed transform as missing.
-            if (!(bool)(UnityEngine.Object)_localTransform)
+            if (!_localTransform)
                 _localTransform = transform;
             return _localTransform;
         }
@@ -223,7 +223,7 @@ public class AmbienceTrigger : MonoBehaviour
             return;
         // Only colliders carrying a Player component trigger the zone, always as a full start or
         // stop.
-        if ((bool)(UnityEngine.Object)other.GetComponent<Player>())
+        if (other.GetComponent<Player>())
             Trig(false);
     }
     
@@ -234,10 +234,10 @@ public class AmbienceTrigger : MonoBehaviour
             // Silent zones skip the clip, since they only stop tracks.
             if (activeVolume != 0)
             {
-                if (!(bool)(UnityEngine.Object)ambienceSet.clipLink)
+                if (!ambienceSet.clipLink)
                     UnityEngine.Debug.Log(new System.Text.StringBuilder("Got empty cliplink for '").Append(ambienceSet.name).Append("'").ToString(), this);
                 else
-                    if (!(bool)(UnityEngine.Object)ambienceSet.clipLink.clip)
+                    if (!ambienceSet.clipLink.clip)
                     UnityEngine.Debug.Log(new System.Text.StringBuilder("Got empty clip for '").Append(ambienceSet.name).Append("'").ToString(), this);
                 clip = ambienceSet.clipLink.clip;
             }

@@ -64,7 +64,7 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	{
 		get
 		{
-			if (!(bool)_boxCollider)
+			if (!_boxCollider)
 			{
 				_boxCollider = GetComponent<BoxCollider>();
 			}
@@ -79,7 +79,7 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	{
 		get
 		{
-			if (!(bool)_localTransform)
+			if (!_localTransform)
 			{
 				_localTransform = transform;
 			}
@@ -107,7 +107,7 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	{
 		get
 		{
-			return (startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromTrigger && (bool)startTrigger)
+			return (startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromTrigger && startTrigger)
 				? startTrigger.activeVolume
 				: ((startSideVolumeType != AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase || startAmbienceSet == null)
 					? startVolume
@@ -119,7 +119,7 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	{
 		get
 		{
-			return (endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromTrigger && (bool)endTrigger)
+			return (endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromTrigger && endTrigger)
 				? endTrigger.activeVolume
 				: ((endSideVolumeType != AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase || endAmbienceSet == null)
 					? endVolume
@@ -277,7 +277,7 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 
 	public override void OnEscape(Player player)
 	{
-		if ((bool)player)
+		if (player)
 		{
 			NewVolume(player);
 		}
@@ -289,11 +289,11 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 		// player, and only when just one side has a sounding trigger.
 		if (!player || lastVolumeValue == 0f)
 		{
-			if ((bool)startTrigger && startTrigger.volume != 0 && (!endTrigger || endTrigger.volume == 0) && ((bool)endTrigger || endVolume == 0f))
+			if (startTrigger && startTrigger.volume != 0 && (!endTrigger || endTrigger.volume == 0) && (endTrigger || endVolume == 0f))
 			{
 				startTrigger.TrigStop(true);
 			}
-			else if ((bool)endTrigger && endTrigger.volume != 0 && (!startTrigger || startTrigger.volume == 0) && ((bool)startTrigger || startVolume == 0f))
+			else if (endTrigger && endTrigger.volume != 0 && (!startTrigger || startTrigger.volume == 0) && (startTrigger || startVolume == 0f))
 			{
 				endTrigger.TrigStop(true);
 			}
@@ -302,7 +302,7 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 
 	public virtual void OnTriggerStay(Collider other)
 	{
-		if ((bool)other.GetComponent<Player>())
+		if (other.GetComponent<Player>())
 		{
 			NewVolume(other);
 		}
@@ -314,11 +314,11 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	/// </summary>
 	public override void OnEnter(Player player)
 	{
-		if ((bool)startTrigger && startTrigger.volume != 0)
+		if (startTrigger && startTrigger.volume != 0)
 		{
 			startTrigger.TrigStart(true);
 		}
-		else if ((bool)endTrigger && endTrigger.volume != 0)
+		else if (endTrigger && endTrigger.volume != 0)
 		{
 			endTrigger.TrigStart(true);
 		}

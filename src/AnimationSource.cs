@@ -26,7 +26,7 @@ public class AnimationSource : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)ac)
+		if (ac)
 		{
 			ac.RemoveSource(this);
 		}

@@ -38,7 +38,7 @@ public partial class Attractor
                 while (listeners.MoveNext())
                 {
                     IAttractorListener l = listeners.Current;
-                    if (l != null && (!(l is UnityEngine.Object) || (bool)(UnityEngine.Object)l))
+                    if (l != null && (!(l is UnityEngine.Object) || (UnityEngine.Object)l))
                         return Yield(2, l);
                 }
                 YieldDefault(1);

@@ -161,7 +161,7 @@ public class AttractorNeighbourRegister
             if (attractorNeighbour.attractor == neighbour)
             {
                 // Clearing here removes the entry outright, dropping both flags at once.
-                if (doBoth && (bool)attractorNeighbour.attractor)
+                if (doBoth && attractorNeighbour.attractor)
                 {
                     attractorNeighbour.attracted = true;
                     attractorNeighbour.glowing = true;
@@ -208,7 +208,7 @@ public class AttractorNeighbourRegister
         while (num < neighbours.Count)
         {
             AttractorNeighbour attractorNeighbour = neighbours[num];
-            if ((bool)attractorNeighbour.attractor && attractorNeighbour.gameObjectCache.activeSelf)
+            if (attractorNeighbour.attractor && attractorNeighbour.gameObjectCache.activeSelf)
             {
                 list.Add(attractorNeighbour);
                 num = checked(num + 1);

@@ -22,7 +22,7 @@ public partial class AttractorResetter : MonoBehaviour
 
 	public virtual IEnumerator OnTriggerEnter(Collider collider)
 	{
-		if (dirty && (bool)((Component)collider).GetComponent<Player>())
+		if (dirty && ((Component)collider).GetComponent<Player>())
 		{
 			int num = 0;
 			AttractorPosition[] array = attractorPositions;

@@ -39,7 +39,7 @@ public partial class Autowalk
 				Transform[] children = beltChildren.children;
 				while (index < children.Length)
 				{
-					if ((bool)children[index].rigidbody)
+					if (children[index].rigidbody)
 					{
 						return Yield(2, children[index]);
 					}
@@ -85,7 +85,7 @@ public partial class Autowalk
 				while (index < children.Length)
 				{
 					Rigidbody rigidbody = children[index].rigidbody;
-					if ((bool)rigidbody)
+					if (rigidbody)
 					{
 						return Yield(2, rigidbody);
 					}

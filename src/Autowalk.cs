@@ -54,7 +54,7 @@ public partial class Autowalk : MonoBehaviour
 		if (!tileAnimation)
 		{
 			tileAnimation = GetComponent<AutotileAnimation>();
-			if ((bool)tileAnimation)
+			if (tileAnimation)
 			{
 				tileAnimation.useFramerateOverride = true;
 			}
@@ -93,7 +93,7 @@ public partial class Autowalk : MonoBehaviour
 			transform.localPosition = localPosition;
 			rigidbody.MovePosition(localTransform.TransformPoint(new Vector3(num3, 0f, 0f)));
 		}
-		if ((bool)tileAnimation)
+		if (tileAnimation)
 		{
 			// The 0.01 floor keeps the frame duration finite when the speed is 0.
 			tileAnimation._frameDuration = 1f / Mathf.Max(0.01f, framesPerSecondPerSpeed * Mathf.Abs(speed * localTransform.lossyScale.x / ((Component)tileAnimation).transform.lossyScale.x));

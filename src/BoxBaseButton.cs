@@ -37,7 +37,7 @@ public class BoxBaseButton : MonoBehaviour
 		Player player = collider.GetComponent<Player>();
 		// resting keeps a player from setting off the base again until BoxBase calls reset after
 		// its wait.
-		if ((bool)player && !resting)
+		if (player && !resting)
 		{
 			resting = true;
 			animations.Play("push");

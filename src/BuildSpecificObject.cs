@@ -28,12 +28,12 @@ public class BuildSpecificObject : MonoBehaviour
 	{
 		Transform transform = c.transform;
 		BuildSpecificObject buildSpecificObject = transform.GetComponent<BuildSpecificObject>();
-		bool isTerminal = (bool)buildSpecificObject && buildSpecificObject.terminal;
-		while (!isTerminal && (bool)transform.parent)
+		bool isTerminal = buildSpecificObject && buildSpecificObject.terminal;
+		while (!isTerminal && transform.parent)
 		{
 			transform = transform.parent;
 			buildSpecificObject = transform.GetComponent<BuildSpecificObject>();
-			isTerminal = (bool)buildSpecificObject && buildSpecificObject.terminal;
+			isTerminal = buildSpecificObject && buildSpecificObject.terminal;
 		}
 		return isTerminal;
 	}

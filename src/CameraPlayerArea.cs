@@ -22,7 +22,7 @@ public class CameraPlayerArea : BasicPlayerArea
   public override void Awake()
   {
     // Falls back to the parent's CameraRail.
-    if (!(bool) rail)
+    if (!rail)
       rail = (CameraRail) this.transform.parent.GetComponent<CameraRail>();
   }
 

@@ -42,7 +42,7 @@ public class Checkpoint : MonoBehaviour
 	public void OnTriggerEnter(Collider collider)
 	{
 		Player component = collider.GetComponent<Player>();
-		if ((bool)component)
+		if (component)
 		{
 			CheckCheckpoint(component);
 		}
@@ -59,7 +59,7 @@ public class Checkpoint : MonoBehaviour
 	/// </summary>
 	public void CheckCheckpoint(Player p)
 	{
-		if ((bool)p)
+		if (p)
 		{
 			if (contained)
 			{
@@ -80,12 +80,12 @@ public class Checkpoint : MonoBehaviour
 			Transform transform = base.transform;
 			// The Scene component is looked up on the topmost transform, not on the nearest
 			// parent.
-			while ((bool)transform.parent)
+			while (transform.parent)
 			{
 				transform = transform.parent;
 			}
 			Scene component = transform.GetComponent<Scene>();
-			if ((bool)component)
+			if (component)
 			{
 				scene = component.gameObject.name;
 				// The index stored is the position of this checkpoint in Scene.checkpoints;
@@ -166,7 +166,7 @@ public class Checkpoint : MonoBehaviour
 		MonsterNavigationNode.Reset();
 		GameEventResponder.PlayerReset();
 		Player player;
-		if ((bool)box)
+		if (box)
 		{
 			BoxCollider component = target.GetComponent<BoxCollider>();
 			// Puts the player's feet on the bottom of the checkpoint box: move down half the

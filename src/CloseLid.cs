@@ -18,7 +18,7 @@ public class CloseLid : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
-        if (triggerEnabled && (bool)other.gameObject.GetComponent<Player>())
+        if (triggerEnabled && other.gameObject.GetComponent<Player>())
         {
             triggerEnabled = false;
             lid.animation.Play("lidClose1");

@@ -56,7 +56,7 @@ public class ColorFader : MonoBehaviour
         colorFadeCounter = 0f;
         fading = false;
         // mat is only set in Awake, so Reset before Awake skips the colour restore.
-        if ((bool)mat) if (tintColorMode) mat.SetColor("_TintColor", originalColor); else mat.color = originalColor;
+        if (mat) if (tintColorMode) mat.SetColor("_TintColor", originalColor); else mat.color = originalColor;
     }
 
     public void Update()

@@ -225,7 +225,7 @@ public class Crow : MonoBehaviour
     {
         attacking = true;
         player = Player.player;
-        if ((bool)player)
+        if (player)
         {
             StopAllCoroutines();
             animation.CrossFade("birdFetchDebris1", 2f);

@@ -21,19 +21,19 @@ public class CrowBehind : MonoBehaviour
     {
         ChargeHand chargeHand = collider.GetComponent<ChargeHand>();
         // Enter, stay and exit all count as hits; the Crow's canGetHit stops the repeats.
-        if ((bool)chargeHand) Hit();
+        if (chargeHand) Hit();
     }
 
     public void OnTriggerStay(Collider collider)
     {
         ChargeHand chargeHand = collider.GetComponent<ChargeHand>();
-        if ((bool)chargeHand) Hit();
+        if (chargeHand) Hit();
     }
 
     public void OnTriggerExit(Collider collider)
     {
         ChargeHand chargeHand = collider.GetComponent<ChargeHand>();
-        if ((bool)chargeHand) Hit();
+        if (chargeHand) Hit();
     }
 
     public void Hit()

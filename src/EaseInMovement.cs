@@ -66,7 +66,7 @@ public class EaseInMovement : MonoBehaviour
 	public void Update()
 	{
 		// Only input is skipped while a menu is open; easing continues.
-		if (MenuPrefabLoader.loader == null || !(bool)MenuPrefabLoader.loader.activeMenu)
+		if (MenuPrefabLoader.loader == null || !MenuPrefabLoader.loader.activeMenu)
 		{
 			bool key = TeslagradInput.GetKey(increaseIndexMovementKey);
 			bool key2 = TeslagradInput.GetKey(decreaseIndexMovementKey);

@@ -32,7 +32,7 @@ public class EnterCrowFight : MonoBehaviour
 
     public IEnumerator OnTriggerStay(Collider other)
     {
-        if (triggerEnabled && (bool)other.gameObject.GetComponent<Player>())
+        if (triggerEnabled && other.gameObject.GetComponent<Player>())
         {
             // Resets the boss and sends Reset to each listed object whenever the player returns to
             // the trigger.

@@ -26,7 +26,7 @@ public class FakeKingSounds : MonoBehaviour
 	public void ResetSounds()
 	{
 		// Unity's bool conversion is false if unset or destroyed.
-		if ((bool)blockSoundSource)
+		if (blockSoundSource)
 		{
 			blockSoundSource.Stop();
 		}
@@ -42,7 +42,7 @@ public class FakeKingSounds : MonoBehaviour
 
 	public void StopBlockStaffSound()
 	{
-		if ((bool)blockSoundSource)
+		if (blockSoundSource)
 		{
 			blockSoundSource.Stop();
 		}

@@ -58,7 +58,7 @@ public class KillZone : Lethal
 		GameObject emitter = new GameObject("emitterSource", typeof(AudioSource));
 		emitterSoundTransform = emitter.transform;
 		emitterSoundTransform.parent = localTransform;
-		if ((bool)Player.player)
+		if (Player.player)
 		{
 			UpdateEmitterPosition();
 		}
@@ -114,7 +114,7 @@ public class KillZone : Lethal
 	public Vector3 NearbyPlayerPosition()
 	{
 		Vector3 result;
-		if ((bool)Player.player)
+		if (Player.player)
 		{
 			Vector3 playerPosition = localTransform.InverseTransformPoint(Player.position);
 			float closestX = Mathf.Min(localAreaVertices[2].x, playerPosition.x);
@@ -154,7 +154,7 @@ public class KillZone : Lethal
 
 	public void Update()
 	{
-		if (usesAudioSources && (bool)Player.player)
+		if (usesAudioSources && Player.player)
 		{
 			UpdateEmitterPosition();
 			bool wasNearby = playerNearby;
@@ -177,7 +177,7 @@ public class KillZone : Lethal
 
 	public void OnDisable()
 	{
-		if ((bool)emitterSoundSource)
+		if (emitterSoundSource)
 		{
 			emitterSoundSource.enabled = false;
 		}
@@ -185,7 +185,7 @@ public class KillZone : Lethal
 
 	public void OnEnable()
 	{
-		if ((bool)emitterSoundSource)
+		if (emitterSoundSource)
 		{
 			emitterSoundSource.enabled = true;
 		}

@@ -116,7 +116,7 @@ public class KingAntiEscapeBubble : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		if ((bool)Player.player && this.canMove)
+		if (Player.player && this.canMove)
 		{
 			if (this.updateSpring && Player.player.CanGetEaten())
 			{
@@ -158,11 +158,11 @@ public class KingAntiEscapeBubble : MonoBehaviour
 			bool flag2 = this.containmentCollider.bounds.Contains(Player.player.transform.position);
 			// Catching happens once per entry: collidersOn blocks repeats until the player leaves
 			// the containment bounds.
-			if (!this.collidersOn && (bool)Player.player && flag2 != false)
+			if (!this.collidersOn && Player.player && flag2 != false)
 			{
 				this.updateSpring = true;
 				this.collidersOn = true;
-				if (!(bool)this.playerRigid)
+				if (!this.playerRigid)
 				{
 					this.playerRigid = Player.player.rigidbody;
 				}

@@ -71,7 +71,7 @@ public class KingBossFightManager : SceneBehaviour
 		Player player = col.GetComponent<Player>();
 		// Only a Player collider starts the fight, and only once until ResetFight clears
 		// fightStarted.
-		if ((bool)player && !this.fightStarted)
+		if (player && !this.fightStarted)
 		{
 			this.fightStarted = true;
 			// Editor-only shortcut: skips StartFight and kills any King among the elements at
@@ -83,7 +83,7 @@ public class KingBossFightManager : SceneBehaviour
 				while (i < bossFightElements.Length)
 				{
 					King king = bossFightElements[i].GetComponent<King>();
-					if ((bool)king)
+					if (king)
 					{
 						king.QuickDeath();
 					}

@@ -26,15 +26,15 @@ public class KingBoxDetector : KingBossElement
 	public virtual void OnTriggerEnter(Collider col)
 	{
 		StaffChargeHand component = col.GetComponent<StaffChargeHand>();
-		if ((bool)component)
+		if (component)
 		{
 			this.currentStaff = component;
 			this.hasStaff = true;
-			if ((bool)this.king)
+			if (this.king)
 			{
 				this.king.HitByStaff(this.isBackBox, component.transform.position, component.charge);
 			}
-			if ((bool)this.fakeKing)
+			if (this.fakeKing)
 			{
 				this.fakeKing.HitByStaff(this.isBackBox, component.transform.position, component.charge);
 			}
@@ -48,25 +48,25 @@ public class KingBoxDetector : KingBossElement
 		if (!this.isBackBox)
 		{
 			// A destroyed staff reads as false, which ends deflection once.
-			if (this.hasStaff && !(bool)this.currentStaff)
+			if (this.hasStaff && !this.currentStaff)
 			{
 				this.hasStaff = false;
-				if ((bool)this.king)
+				if (this.king)
 				{
 					this.king.StopDeflecting();
 				}
-				if ((bool)this.fakeKing)
+				if (this.fakeKing)
 				{
 					this.fakeKing.StopDeflecting();
 				}
 			}
-			else if (this.hasStaff && (bool)this.currentStaff)
+			else if (this.hasStaff && this.currentStaff)
 			{
-				if ((bool)this.king)
+				if (this.king)
 				{
 					this.king.UpdateStaffPosition(this.currentStaff.transform.position);
 				}
-				if ((bool)this.fakeKing)
+				if (this.fakeKing)
 				{
 					this.fakeKing.UpdateStaffPosition(this.currentStaff.transform.position);
 				}

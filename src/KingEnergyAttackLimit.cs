@@ -10,7 +10,7 @@ public class KingEnergyAttackLimit : MonoBehaviour
 	public virtual void OnTriggerEnter(Collider col)
 	{
 		KingEnergyAttack component = col.GetComponent<KingEnergyAttack>();
-		if ((bool)component)
+		if (component)
 		{
 			component.DestroySelfAfterEnd();
 		}

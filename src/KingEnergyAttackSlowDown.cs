@@ -10,7 +10,7 @@ public class KingEnergyAttackSlowDown : MonoBehaviour
 	public virtual void OnTriggerEnter(Collider col)
 	{
 		KingEnergyAttack component = col.GetComponent<KingEnergyAttack>();
-		if ((bool)component)
+		if (component)
 		{
 			component.SlowDown();
 		}

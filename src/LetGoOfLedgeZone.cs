@@ -12,7 +12,7 @@ public class LetGoOfLedgeZone : MonoBehaviour
 	public void OnTriggerEnter(Collider other)
 	{
 		Player p = (Player)((Component)other).gameObject.GetComponent<Player>();
-		if ((bool)p && p.IsLedgeHanging())
+		if (p && p.IsLedgeHanging())
 		{
 			p.letGoOfLedge();
 		}

@@ -35,13 +35,13 @@ public partial class Lethal : MonoBehaviour
 	{
 		get
 		{
-			if (!(bool)_audioSources)
+			if (!_audioSources)
 			{
 				_audioSources = (AudioSourcePool)((Component)this).GetComponent<AudioSourcePool>();
 			}
 			// Adds a pool on first use when none is on the object, so the getter never returns
 			// null.
-			if (!(bool)_audioSources)
+			if (!_audioSources)
 			{
 				((Component)this).gameObject.AddComponent<AudioSourcePool>();
 				_audioSources = (AudioSourcePool)((Component)this).GetComponent<AudioSourcePool>();

@@ -84,7 +84,7 @@ public class LightningManager : MonoBehaviour
 
 	public void FireLightning()
 	{
-		if (playSound && (bool)((Component)this).audio)
+		if (playSound && ((Component)this).audio)
 		{
 			((Component)this).audio.Play();
 		}
@@ -105,7 +105,7 @@ public class LightningManager : MonoBehaviour
 			// A plain segment is used when randNum falls below 36 minus the fork frequency; with 5
 			// that is 31 of 36 rolls. Forks are also barred straight after a fork, when forking is
 			// off, or when there is no previous segment.
-			if (RuntimeServices.op_Member(randNum, Builtins.range(checked(36 - startingForkFrequency))) || lastWasFork || !canFork || !(bool)previousBlock)
+			if (RuntimeServices.op_Member(randNum, Builtins.range(checked(36 - startingForkFrequency))) || lastWasFork || !canFork || !previousBlock)
 			{
 				int randIndex6 = rand.Next(0, regularLightning.Length);
 				Lightning[] pieces = regularLightning;
@@ -114,7 +114,7 @@ public class LightningManager : MonoBehaviour
 				Lightning[] pieces2 = regularLightning;
 				Quaternion rotation = ((Component)pieces2[RuntimeServices.NormalizeArrayIndex(pieces2, randIndex6)]).transform.rotation;
 				newBlock = (Lightning)UnityEngine.Object.Instantiate(piece, position, rotation);
-				if ((bool)previousBlock)
+				if (previousBlock)
 				{
 					((Component)newBlock).transform.rotation = ((Component)previousBlock).transform.rotation;
 				}

@@ -26,12 +26,12 @@ public class MagnetBall : MonoBehaviour
     public void OnTriggerEnter(Collider collider)
     {
         Attractor attractor = collider.GetComponent<Attractor>();
-        if ((bool)attractor)
+        if (attractor)
         {
             Player player = collider.GetComponent<Player>();
             // A player gets a timed forced charge only when a duration is set; zero falls back to
             // a permanent SetCharge.
-            if ((bool)player && playerChargeDuration != 0) player.SetForceCharge(deliverCharge, playerChargeDuration); else attractor.SetCharge(deliverCharge);
+            if (player && playerChargeDuration != 0) player.SetForceCharge(deliverCharge, playerChargeDuration); else attractor.SetCharge(deliverCharge);
             // Non-attractor colliders are passed through without destroying the ball.
             UnityEngine.Object.Destroy(gameObject);
         }

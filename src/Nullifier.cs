@@ -17,7 +17,7 @@ public class Nullifier : MonoBehaviour
 	public void OnTriggerEnter(Collider other)
 	{
 		Attractor attractor = (Attractor)((Component)other).GetComponent<Attractor>();
-		if ((bool)attractor)
+		if (attractor)
 		{
 			attractor.SetCharge(chargeToSet);
 		}

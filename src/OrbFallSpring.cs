@@ -27,7 +27,7 @@ public class OrbFallSpring : MonoBehaviour
     /// </summary>
     public void Update()
     {
-        if (online && (UnityEngine.Object)Player.player)
+        if (online && Player.player)
         {
             // With the default distance of 10, a player at y = 25 puts the orb at y = 15.
             float yPos = Player.player.transform.position.y - distanceOrbPlayer;

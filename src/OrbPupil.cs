@@ -198,7 +198,7 @@ public class OrbPupil : SceneBehaviour
         float norm = 0;
         diskAnchor.localPosition = new Vector3(norm, diskAnchor.localPosition.y, diskAnchor.localPosition.z);
 
-        if ((UnityEngine.Object)Player.player)
+        if (Player.player)
         {
             float angleNew = GetIrisPupilTarget();
             transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, angleNew);
@@ -214,7 +214,7 @@ public class OrbPupil : SceneBehaviour
 
         float ang = 0;
 
-        if ((UnityEngine.Object)Player.player)
+        if (Player.player)
         {
             Vector3 target = new Vector3();
             if (this.lookAtTargetInstead)

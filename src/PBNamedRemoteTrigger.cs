@@ -22,7 +22,7 @@ public class PBNamedRemoteTrigger : MonoBehaviour, IPBListener
                 // The lookup by name is retried on every access until a target is found, so a
                 // target that appears later still gets wired up.
                 var gameObject = GameObject.Find(target);
-                if ((bool)(Object)gameObject)
+                if (gameObject)
                 {
                     var index = 0;
                     var components = gameObject.GetComponents<MonoBehaviour>();

@@ -10,7 +10,7 @@ public class PBOnBeamTriggerEnter : PBTrigger
     public void OnTriggerEnter(Collider collider)
     {
         var pbOnBeamTriggerEnter = this;
-        if ((bool)(Object)((Component)collider).GetComponent<StaffChargeHand>())
+        if (((Component)collider).GetComponent<StaffChargeHand>())
             pbOnBeamTriggerEnter.PushButton();
     }
 }

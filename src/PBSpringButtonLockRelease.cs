@@ -8,7 +8,7 @@ public class PBSpringButtonLockRelease : MonoBehaviour, IPBListener
     public void Awake()
     {
         // An inspector-assigned button takes precedence; otherwise one on the same object is used.
-        if (!(bool)(Object)this.springButton)
+        if (!this.springButton)
             this.springButton = ((Component)this).GetComponent<SpringButton>();
     }
 

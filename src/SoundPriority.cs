@@ -34,7 +34,7 @@ public static class SoundPriority
 	public static int NearbyObject(Vector3 p)
 	{
 		// With no player, each method returns its far-distance value.
-		if ((bool)Player.player)
+		if (Player.player)
 		{
 			float num = (Player.player.transform.position - p).sqrMagnitude;
 			if (num < 9f)
@@ -56,7 +56,7 @@ public static class SoundPriority
 
 	public static int Cog(Vector3 p)
 	{
-		if ((bool)Player.player)
+		if (Player.player)
 		{
 			float num = (Player.player.transform.position - p).sqrMagnitude;
 			return (!(num < 25f)) ? 133 : 132;
@@ -66,7 +66,7 @@ public static class SoundPriority
 
 	public static int Impact(Vector3 p)
 	{
-		if ((bool)Player.player)
+		if (Player.player)
 		{
 			float num = (Player.player.transform.position - p).sqrMagnitude;
 			if (num < 1f)
@@ -88,7 +88,7 @@ public static class SoundPriority
 
 	public static int Loop(Vector3 p)
 	{
-		if ((bool)Player.player)
+		if (Player.player)
 		{
 			float num = (Player.player.transform.position - p).sqrMagnitude;
 			if (num < 1f)

@@ -33,7 +33,7 @@ public class SpeedrunCounter : MonoBehaviour
 	{
 		get
 		{
-			if (!(bool)_instance)
+			if (!_instance)
 			{
 				GameObject val = new GameObject("[SpeedrunCounter]", typeof(SpeedrunCounter));
 				_instance = val.GetComponent<SpeedrunCounter>();

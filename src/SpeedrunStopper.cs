@@ -9,7 +9,7 @@ public class SpeedrunStopper : MonoBehaviour
 {
 	public void OnTriggerEnter(Collider collider)
 	{
-		if ((bool)collider.GetComponent<Player>())
+		if (collider.GetComponent<Player>())
 		{
 			SpeedrunCounter.EndSpeedrun();
 		}
