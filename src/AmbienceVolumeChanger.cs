@@ -188,19 +188,19 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 			}
 		}
 		Vector3 position = transform.position;
-		float num = activeStartVolume;
-		float num2 = activeEndVolume;
+		float startSideVolume = activeStartVolume;
+		float endSideVolume = activeEndVolume;
 		// The icon shifts left for a non-zero start side and right for a non-zero end side, so it
 		// lands at the centre when both are set.
-		if (num != 0f)
+		if (startSideVolume != 0f)
 		{
 			position = new Vector3(position.x - 1.5f, position.y, position.z);
 		}
-		if (num2 != 0f)
+		if (endSideVolume != 0f)
 		{
 			position = new Vector3(position.x + 1.5f, position.y, position.z);
 		}
-		if (num != 0f && num2 != 0f)
+		if (startSideVolume != 0f && endSideVolume != 0f)
 		{
 			Gizmos.color = Color.green;
 			Gizmos.DrawLine(base.transform.TransformPoint(boxCollider.center - 0.5f * new Vector3(boxCollider.size.x, 0f)), base.transform.TransformPoint(boxCollider.center + 0.5f * new Vector3(boxCollider.size.x, 0f)));
@@ -224,24 +224,24 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	{
 		// The blend is worked out in the box's local space, so it follows the object's rotation
 		// and scale.
-		Vector3 vector = transform.InverseTransformPoint(currentPosition);
-		Func<float, float> func = SoundTool.DecibelToLinear;
-		Func<float, float> func2 = SoundTool.LinearToDecibel;
-		float num = activeStartVolume;
-		float num2 = activeEndVolume;
-		Vector3 vector2 = boxCollider.center - 0.5f * boxCollider.size;
-		Vector3 vector3 = boxCollider.center + 0.5f * boxCollider.size;
+		Vector3 localPosition = transform.InverseTransformPoint(currentPosition);
+		Func<float, float> decibelToLinear = SoundTool.DecibelToLinear;
+		Func<float, float> linearToDecibel = SoundTool.LinearToDecibel;
+		float startSideVolume = activeStartVolume;
+		float endSideVolume = activeEndVolume;
+		Vector3 boxMin = boxCollider.center - 0.5f * boxCollider.size;
+		Vector3 boxMax = boxCollider.center + 0.5f * boxCollider.size;
 		// The weights are clamped fractions of the width along the blend axis, so they sum to 1
 		// inside the box. For example, with start -20, end 0, Logarithmic,
 		// a size of 1 and a player 0.25 from the left face, the value is 0*0.25 + -20*0.75 = -15.
 		// Any other setting mixes in linear gain and converts back to decibels.
-		float num3 = ((interpolation != AmbienceVolumeChangerInterpolation.Logarithmic) ? ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? func2(func(num2) * Mathf.InverseLerp(vector2.y, vector3.y, vector.y) + func(num) * Mathf.InverseLerp(vector3.y, vector2.y, vector.y)) : func2(func(num2) * Mathf.InverseLerp(vector2.x, vector3.x, vector.x) + func(num) * Mathf.InverseLerp(vector3.x, vector2.x, vector.x))) : ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? (num2 * Mathf.InverseLerp(vector2.y, vector3.y, vector.y) + num * Mathf.InverseLerp(vector3.y, vector2.y, vector.y)) : (num2 * Mathf.InverseLerp(vector2.x, vector3.x, vector.x) + num * Mathf.InverseLerp(vector3.x, vector2.x, vector.x))));
+		float blendedVolume = ((interpolation != AmbienceVolumeChangerInterpolation.Logarithmic) ? ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? linearToDecibel(decibelToLinear(endSideVolume) * Mathf.InverseLerp(boxMin.y, boxMax.y, localPosition.y) + decibelToLinear(startSideVolume) * Mathf.InverseLerp(boxMax.y, boxMin.y, localPosition.y)) : linearToDecibel(decibelToLinear(endSideVolume) * Mathf.InverseLerp(boxMin.x, boxMax.x, localPosition.x) + decibelToLinear(startSideVolume) * Mathf.InverseLerp(boxMax.x, boxMin.x, localPosition.x))) : ((direction != AmbienceVolumeChangerDirection.LeftToRight) ? (endSideVolume * Mathf.InverseLerp(boxMin.y, boxMax.y, localPosition.y) + startSideVolume * Mathf.InverseLerp(boxMax.y, boxMin.y, localPosition.y)) : (endSideVolume * Mathf.InverseLerp(boxMin.x, boxMax.x, localPosition.x) + startSideVolume * Mathf.InverseLerp(boxMax.x, boxMin.x, localPosition.x))));
 		AmbienceVolumeCommand ambienceVolumeCommand = new AmbienceVolumeCommand();
 		ambienceVolumeCommand.controllerIndex = controller;
-		ambienceVolumeCommand.value = num3;
+		ambienceVolumeCommand.value = blendedVolume;
 		ambienceVolumeCommand.channel = channel;
 		AmbienceController.Command(ambienceVolumeCommand);
-		lastVolumeValue = num3;
+		lastVolumeValue = blendedVolume;
 	}
 
 	/// <summary>
@@ -324,25 +324,25 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 		}
 		else if (activeStartVolume != 0f || activeEndVolume != 0f)
 		{
-			bool flag = startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
-			bool flag2 = endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
+			bool startFromDatabase = startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
+			bool endFromDatabase = endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
 			float volume = 0f;
-			bool flag3 = false;
-			if (activeStartVolume != 0f && flag)
+			bool hasDatabaseSide = false;
+			if (activeStartVolume != 0f && startFromDatabase)
 			{
 				volume = activeStartVolume;
 				// The GameObject is renamed to the ambience set name, and that name goes out as
 				// the command's name.
 				base.name = startVolumeName;
-				flag3 = true;
+				hasDatabaseSide = true;
 			}
-			else if (activeEndVolume != 0f && flag2)
+			else if (activeEndVolume != 0f && endFromDatabase)
 			{
 				volume = activeEndVolume;
 				base.name = endVolumeName;
-				flag3 = true;
+				hasDatabaseSide = true;
 			}
-			if (flag3)
+			if (hasDatabaseSide)
 			{
 				AmbienceTriggerCommand ambienceTriggerCommand = new AmbienceTriggerCommand();
 				ambienceTriggerCommand.controllerIndex = controller;
@@ -372,9 +372,9 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 	{
 		try
 		{
-			bool flag2 = startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
-			bool flag3 = endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
-			if (activeStartVolume != 0f && flag2)
+			bool startFromDatabase = startSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
+			bool endFromDatabase = endSideVolumeType == AmbienceVolumeChangerVolumeType.FetchVolumeFromDatabase;
+			if (activeStartVolume != 0f && startFromDatabase)
 			{
 				if (!startAmbienceSet.clipLink)
 				{
@@ -391,7 +391,7 @@ public class AmbienceVolumeChanger : BasicGenericTriggerArea<Player>
 				clip = startAmbienceSet.clipLink.clip;
 				isMusic = startAmbienceSet.classification == AmbienceClassification.Music;
 			}
-			else if (activeEndVolume != 0f && flag3)
+			else if (activeEndVolume != 0f && endFromDatabase)
 			{
 				if (!endAmbienceSet.clipLink)
 				{

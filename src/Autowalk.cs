@@ -68,30 +68,30 @@ public partial class Autowalk : MonoBehaviour
 	{
 		// The step is tied to fixedDeltaTime times 150 and divided by the x scale, so world speed
 		// does not depend on the belt's width.
-		float num = Time.fixedDeltaTime * 150f;
-		float num2 = num * speed / localTransform.localScale.x;
+		float frameStep = Time.fixedDeltaTime * 150f;
+		float localStep = frameStep * speed / localTransform.localScale.x;
 		for (int i = 0; i < 2; i++)
 		{
 			Transform transform = beltTransforms[RuntimeServices.NormalizeArrayIndex(beltTransforms, i)];
 			Rigidbody rigidbody = beltRigidbodies[RuntimeServices.NormalizeArrayIndex(beltRigidbodies, i)];
-			float num3 = transform.localPosition.x;
-			num3 += num2;
+			float pieceX = transform.localPosition.x;
+			pieceX += localStep;
 			// Wraps the position into about -0.5 to 0.5 so the two pieces take turns across the
 			// belt.
-			num3 = ((speed < 0f) ? (num3 + Mathf.Floor(Mathf.Abs(num3 - 0.5f))) : (num3 - Mathf.Floor(num3 + 0.5f)));
+			pieceX = ((speed < 0f) ? (pieceX + Mathf.Floor(Mathf.Abs(pieceX - 0.5f))) : (pieceX - Mathf.Floor(pieceX + 0.5f)));
 			// Width shrinks toward each end. For example, at 0.25 the width is min(0.75, 0.25)*2 =
 			// 0.5.
-			float num4 = Mathf.Min(0.5f + num3, 0.5f - num3) * 2f;
+			float pieceWidth = Mathf.Min(0.5f + pieceX, 0.5f - pieceX) * 2f;
 			Vector3 localScale = transform.localScale;
-			localScale.x = num4;
+			localScale.x = pieceWidth;
 			transform.localScale = localScale;
 			// The transform is left one step behind and MovePosition moves the body forward, so
 			// the body's motion carries riders along.
-			float num5 = num3 - num2;
+			float laggedX = pieceX - localStep;
 			Vector3 localPosition = transform.localPosition;
-			localPosition.x = num5;
+			localPosition.x = laggedX;
 			transform.localPosition = localPosition;
-			rigidbody.MovePosition(localTransform.TransformPoint(new Vector3(num3, 0f, 0f)));
+			rigidbody.MovePosition(localTransform.TransformPoint(new Vector3(pieceX, 0f, 0f)));
 		}
 		if (tileAnimation)
 		{

@@ -16,13 +16,13 @@ public class TeslaGUISelectionBox : TeslaGUIButton
 	/// </summary>
 	public float SelectorsOut()
 	{
-		float num = this.leftButton.OnFlipOut(false);
-		float num2 = this.rightButton.OnFlipOut(false);
-		float num3 = num;
+		float leftDuration = this.leftButton.OnFlipOut(false);
+		float rightDuration = this.rightButton.OnFlipOut(false);
+		float longerDuration = leftDuration;
 
-		if (!(num2 <= num)) num3 = num2;
+		if (!(rightDuration <= leftDuration)) longerDuration = rightDuration;
 
-		return num3;
+		return longerDuration;
 	}
 	
 	/// <summary>
@@ -30,19 +30,19 @@ public class TeslaGUISelectionBox : TeslaGUIButton
 	/// </summary>
 	public float SelectorsInn()
 	{
-		float num = this.leftButton.OnFlipIn();
-		float num2 = this.rightButton.OnFlipIn();
-		float num3 = num;
+		float leftDuration = this.leftButton.OnFlipIn();
+		float rightDuration = this.rightButton.OnFlipIn();
+		float longerDuration = leftDuration;
 
-		if (!(num2 <= num)) num3 = num2;
+		if (!(rightDuration <= leftDuration)) longerDuration = rightDuration;
 
-		return num3;
+		return longerDuration;
 	}
 	
 	public override float OnFlipIn()
 	{
 
-        float num;
+        float flipInLength;
         // With animations off, no sound or mesh change happens and the caller waits zero seconds.
         if (!noAnimations)
         {
@@ -54,13 +54,13 @@ public class TeslaGUISelectionBox : TeslaGUIButton
             this.leftButton.SetMeshTo(false);
             this.rightButton.SetMeshTo(false);
             // The caller waits for the length of the flip-in clip.
-            num = this.regularAnims[FlipInAnimation].length;
+            flipInLength = this.regularAnims[FlipInAnimation].length;
         }
         else
         {
-            num = 0;
+            flipInLength = 0;
         }
 
-        return num;
+        return flipInLength;
 	}
 }
