@@ -61,12 +61,12 @@ public class AttractorNeighbourRegister
 
     public void SetGlowing(MonoBehaviour neighbour, bool doGlow)
     {
-        int num = 0;
+        int index = 0;
         while (true)
         {
             // No match was found. Only enabling adds an entry, so disabling an unknown object does
             // nothing.
-            if (num >= neighbours.Count)
+            if (index >= neighbours.Count)
             {
                 if (doGlow)
                 {
@@ -74,10 +74,10 @@ public class AttractorNeighbourRegister
                 }
                 return;
             }
-            AttractorNeighbour attractorNeighbour = neighbours[num];
+            AttractorNeighbour attractorNeighbour = neighbours[index];
             if (attractorNeighbour.attractor != neighbour)
             {
-                num = checked(num + 1);
+                index = checked(index + 1);
                 continue;
             }
             // The attractor is tested first so that activeSelf is never read on a destroyed
@@ -89,7 +89,7 @@ public class AttractorNeighbourRegister
                 // removes it.
                 if (!doGlow && !attractorNeighbour.attracted)
                 {
-                    neighbours.RemoveAt(num);
+                    neighbours.RemoveAt(index);
                 }
                 else
                 {
@@ -98,7 +98,7 @@ public class AttractorNeighbourRegister
             }
             else
             {
-                neighbours.RemoveAt(num);
+                neighbours.RemoveAt(index);
             }
             break;
         }
@@ -106,10 +106,10 @@ public class AttractorNeighbourRegister
 
     public void SetAttracted(MonoBehaviour neighbour, bool doAttract)
     {
-        int num = 0;
+        int index = 0;
         while (true)
         {
-            if (num >= neighbours.Count)
+            if (index >= neighbours.Count)
             {
                 if (doAttract)
                 {
@@ -117,10 +117,10 @@ public class AttractorNeighbourRegister
                 }
                 return;
             }
-            AttractorNeighbour attractorNeighbour = neighbours[num];
+            AttractorNeighbour attractorNeighbour = neighbours[index];
             if (attractorNeighbour.attractor != neighbour)
             {
-                num = checked(num + 1);
+                index = checked(index + 1);
                 continue;
             }
             if (attractorNeighbour.attractor && attractorNeighbour.gameObjectCache.activeSelf)
@@ -129,7 +129,7 @@ public class AttractorNeighbourRegister
                 // removes it.
                 if (!doAttract && !attractorNeighbour.glowing)
                 {
-                    neighbours.RemoveAt(num);
+                    neighbours.RemoveAt(index);
                 }
                 else
                 {
@@ -138,7 +138,7 @@ public class AttractorNeighbourRegister
             }
             else
             {
-                neighbours.RemoveAt(num);
+                neighbours.RemoveAt(index);
             }
             break;
         }
@@ -146,10 +146,10 @@ public class AttractorNeighbourRegister
 
     public void SetBoth(MonoBehaviour neighbour, bool doBoth)
     {
-        int num = 0;
+        int index = 0;
         while (true)
         {
-            if (num >= neighbours.Count)
+            if (index >= neighbours.Count)
             {
                 if (doBoth)
                 {
@@ -157,7 +157,7 @@ public class AttractorNeighbourRegister
                 }
                 return;
             }
-            AttractorNeighbour attractorNeighbour = neighbours[num];
+            AttractorNeighbour attractorNeighbour = neighbours[index];
             if (attractorNeighbour.attractor == neighbour)
             {
                 // Clearing here removes the entry outright, dropping both flags at once.
@@ -168,11 +168,11 @@ public class AttractorNeighbourRegister
                 }
                 else
                 {
-                    neighbours.RemoveAt(num);
+                    neighbours.RemoveAt(index);
                 }
                 break;
             }
-            num = checked(num + 1);
+            index = checked(index + 1);
         }
     }
 
@@ -183,17 +183,17 @@ public class AttractorNeighbourRegister
 
     public AttractorNeighbour Search(MonoBehaviour neighbour)
     {
-        int num = 0;
+        int index = 0;
         while (true)
         {
-            if (num < neighbours.Count)
+            if (index < neighbours.Count)
             {
-                AttractorNeighbour attractorNeighbour = neighbours[num];
+                AttractorNeighbour attractorNeighbour = neighbours[index];
                 if (attractorNeighbour.attractor == neighbour)
                 {
                     return attractorNeighbour;
                 }
-                num = checked(num + 1);
+                index = checked(index + 1);
                 continue;
             }
             // Returns null when the object is not registered.
@@ -203,22 +203,22 @@ public class AttractorNeighbourRegister
 
     public List<AttractorNeighbour> ValidNeighbours()
     {
-        List<AttractorNeighbour> list = new List<AttractorNeighbour>(neighbours.Count);
-        int num = 0;
-        while (num < neighbours.Count)
+        List<AttractorNeighbour> validNeighbours = new List<AttractorNeighbour>(neighbours.Count);
+        int index = 0;
+        while (index < neighbours.Count)
         {
-            AttractorNeighbour attractorNeighbour = neighbours[num];
+            AttractorNeighbour attractorNeighbour = neighbours[index];
             if (attractorNeighbour.attractor && attractorNeighbour.gameObjectCache.activeSelf)
             {
-                list.Add(attractorNeighbour);
-                num = checked(num + 1);
+                validNeighbours.Add(attractorNeighbour);
+                index = checked(index + 1);
                 continue;
             }
             // The index is not advanced because the next entry shifts into this slot. Calling this
             // also prunes the register.
-            neighbours.RemoveAt(num);
+            neighbours.RemoveAt(index);
         }
-        return list;
+        return validNeighbours;
     }
 
     public void Clear()

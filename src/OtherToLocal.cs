@@ -332,8 +332,8 @@ public class GlobalLight : UnityEngine.MonoBehaviour
 		{
 			this.localLight.color = this.targetColor;
 			this.localLight.intensity = this.targetIntensity;
-			UnityEngine.Color color = !this.blackAmbientLight ? AmbientLighting.standardAmbientColor : UnityEngine.Color.black;
-			UnityEngine.RenderSettings.ambientLight = color;
+			UnityEngine.Color ambientColor = !this.blackAmbientLight ? AmbientLighting.standardAmbientColor : UnityEngine.Color.black;
+			UnityEngine.RenderSettings.ambientLight = ambientColor;
 		}
 		else
 		{
@@ -439,9 +439,9 @@ public class Fade : UnityEngine.MonoBehaviour
 		{
 			if (this.mode == FadeMode.MainColor)
 			{
-				UnityEngine.Color color = this.renderer.material.color;
-				color.a = 0f;
-				this.renderer.material.color = color;
+				UnityEngine.Color materialColor = this.renderer.material.color;
+				materialColor.a = 0f;
+				this.renderer.material.color = materialColor;
 			}
 			else
 			{
@@ -482,9 +482,9 @@ public class Fade : UnityEngine.MonoBehaviour
 			this.currentAlpha -= this.fadeSpeed * UnityEngine.Time.deltaTime;
 			if (this.mode == FadeMode.MainColor)
 			{
-				UnityEngine.Color color = this.renderer.material.color;
-				color.a = this.currentAlpha;
-				this.renderer.material.color = color;
+				UnityEngine.Color materialColor = this.renderer.material.color;
+				materialColor.a = this.currentAlpha;
+				this.renderer.material.color = materialColor;
 			}
 			else
 			{
@@ -506,9 +506,9 @@ public class Fade : UnityEngine.MonoBehaviour
 				this.currentAlpha += this.fadeSpeed * UnityEngine.Time.deltaTime;
 				if (this.mode == FadeMode.MainColor)
 				{
-					UnityEngine.Color color = this.renderer.material.color;
-					color.a = this.currentAlpha;
-					this.renderer.material.color = color;
+					UnityEngine.Color materialColor = this.renderer.material.color;
+					materialColor.a = this.currentAlpha;
+					this.renderer.material.color = materialColor;
 				}
 				else
 				{

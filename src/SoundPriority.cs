@@ -36,16 +36,16 @@ public static class SoundPriority
 		// With no player, each method returns its far-distance value.
 		if (Player.player)
 		{
-			float num = (Player.player.transform.position - p).sqrMagnitude;
-			if (num < 9f)
+			float sqrDistance = (Player.player.transform.position - p).sqrMagnitude;
+			if (sqrDistance < 9f)
 			{
 				return 96;
 			}
-			if (num < 25f)
+			if (sqrDistance < 25f)
 			{
 				return 97;
 			}
-			if (!(num < 100f))
+			if (!(sqrDistance < 100f))
 			{
 				return 98;
 			}
@@ -58,8 +58,8 @@ public static class SoundPriority
 	{
 		if (Player.player)
 		{
-			float num = (Player.player.transform.position - p).sqrMagnitude;
-			return (!(num < 25f)) ? 133 : 132;
+			float sqrDistance = (Player.player.transform.position - p).sqrMagnitude;
+			return (!(sqrDistance < 25f)) ? 133 : 132;
 		}
 		return 133;
 	}
@@ -68,16 +68,16 @@ public static class SoundPriority
 	{
 		if (Player.player)
 		{
-			float num = (Player.player.transform.position - p).sqrMagnitude;
-			if (num < 1f)
+			float sqrDistance = (Player.player.transform.position - p).sqrMagnitude;
+			if (sqrDistance < 1f)
 			{
 				return 136;
 			}
-			if (num < 4f)
+			if (sqrDistance < 4f)
 			{
 				return 137;
 			}
-			if (!(num < 25f))
+			if (!(sqrDistance < 25f))
 			{
 				return 139;
 			}
@@ -90,24 +90,24 @@ public static class SoundPriority
 	{
 		if (Player.player)
 		{
-			float num = (Player.player.transform.position - p).sqrMagnitude;
-			if (num < 1f)
+			float sqrDistance = (Player.player.transform.position - p).sqrMagnitude;
+			if (sqrDistance < 1f)
 			{
 				return 138;
 			}
-			if (num < 4f)
+			if (sqrDistance < 4f)
 			{
 				return 139;
 			}
-			if (num < 25f)
+			if (sqrDistance < 25f)
 			{
 				return 140;
 			}
-			if (num < 100f)
+			if (sqrDistance < 100f)
 			{
 				return 141;
 			}
-			if (!(num < 400f))
+			if (!(sqrDistance < 400f))
 			{
 				return 143;
 			}
