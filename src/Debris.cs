@@ -40,18 +40,18 @@ public class Debris : MonoBehaviour
 	{
 		if (fadeOut)
 		{
-			GameObject[] array = partsOfThisDebris;
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] parts = partsOfThisDebris;
+			for (int i = 0; i < parts.Length; i++)
 			{
-				float num = array[i].renderer.material.color.a - fadeSpeed * Time.deltaTime;
-				Color color = array[i].renderer.material.color;
-				color.a = num;
-				array[i].renderer.material.color = color;
+				float partAlpha = parts[i].renderer.material.color.a - fadeSpeed * Time.deltaTime;
+				Color partColor = parts[i].renderer.material.color;
+				partColor.a = partAlpha;
+				parts[i].renderer.material.color = partColor;
 			}
-			float num2 = base.renderer.material.color.a - fadeSpeed * Time.deltaTime;
-			Color color3 = base.renderer.material.color;
-			color3.a = num2;
-			base.renderer.material.color = color3;
+			float ownAlpha = base.renderer.material.color.a - fadeSpeed * Time.deltaTime;
+			Color ownColor = base.renderer.material.color;
+			ownColor.a = ownAlpha;
+			base.renderer.material.color = ownColor;
 			if (!(base.renderer.material.color.a > 0.01f))
 			{
 				UnityEngine.Object.Destroy(base.gameObject);

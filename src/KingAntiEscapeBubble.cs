@@ -127,38 +127,38 @@ public class KingAntiEscapeBubble : MonoBehaviour
 			// Speed grows by 1.3 per second since Awake, plus 10 while returning, times the life
 			// multiplier; e.g. after 5 s at multiplier 1.2 with base 10: (10 + 6.5) * 1.2 = 19.8.
 			this.speed = (this.startSpeed + ((Time.time - this.startTime) * 1.30000f) + this.addedSpeed) * this.multiplier;
-			Vector3 vector = default(Vector3);
-			bool flag = false;
-			// flag is true only when the player is on the side the bubble faces: at or left of the
+			Vector3 nextPosition = default(Vector3);
+			bool playerOnFacingSide = false;
+			// playerOnFacingSide is true only when the player is on the side the bubble faces: at or left of the
 			// king for positive x scale, at or right for negative.
 			if (!(base.transform.localScale.x <= 0))
 			{
 				if (!(Player.player.transform.position.x > (this.king as Component).transform.position.x))
 				{
-					flag = true;
+					playerOnFacingSide = true;
 				}
 			}
 			if (!(base.transform.localScale.x >= 0))
 			{
 				if (!(Player.player.transform.position.x < (this.king as Component).transform.position.x))
 				{
-					flag = true;
+					playerOnFacingSide = true;
 				}
 			}
 			// A player behind the king is not chased; the bubble heads back to its origin instead.
-			if (this.chasePlayer && flag != false)
+			if (this.chasePlayer && playerOnFacingSide != false)
 			{
-				vector = Vector3.MoveTowards(this.localRigi.position, Player.player.transform.position, this.speed * Time.deltaTime);
+				nextPosition = Vector3.MoveTowards(this.localRigi.position, Player.player.transform.position, this.speed * Time.deltaTime);
 			}
 			else
 			{
-				vector = Vector3.MoveTowards(this.localRigi.position, this.origin.position, this.speed * Time.deltaTime);
+				nextPosition = Vector3.MoveTowards(this.localRigi.position, this.origin.position, this.speed * Time.deltaTime);
 			}
-			this.localRigi.MovePosition(vector);
-			bool flag2 = this.containmentCollider.bounds.Contains(Player.player.transform.position);
+			this.localRigi.MovePosition(nextPosition);
+			bool playerContained = this.containmentCollider.bounds.Contains(Player.player.transform.position);
 			// Catching happens once per entry: collidersOn blocks repeats until the player leaves
 			// the containment bounds.
-			if (!this.collidersOn && Player.player && flag2 != false)
+			if (!this.collidersOn && Player.player && playerContained != false)
 			{
 				this.updateSpring = true;
 				this.collidersOn = true;
@@ -170,13 +170,13 @@ public class KingAntiEscapeBubble : MonoBehaviour
 				this.king.PlayerCaughtInBubbleSound();
 				this.Return();
 			}
-			else if (this.collidersOn && !flag2)
+			else if (this.collidersOn && !playerContained)
 			{
 				// If the player escapes on the king's facing side, the king's attack is aborted
 				// when the bubble is at the king, and the chase restarts.
 				if (this.atKing)
 				{
-					if (flag)
+					if (playerOnFacingSide)
 					{
 						this.KingAbortAttack();
 					}

@@ -132,10 +132,10 @@ public class KingFakeSecSys : SceneBehaviour
             // Maps the deflect angle to a frame index. The angle runs from -35 up toward 0, so -35
             // gives 35/30/0.111 = 10.5, which truncates to 10, then 10-10 = 0. An angle of -3
             // gives 0.9, truncated to 0, so frame 9 (after the clamp).
-            int num = checked((int)(this.currentDeflectAngle * -1f / 30f / 0.11111111f));
+            int deflectSteps = checked((int)(this.currentDeflectAngle * -1f / 30f / 0.11111111f));
             // The clamp keeps the frame within 0..9 once the angle passes -0.3 and the computed
             // step count drops to 0.
-            int curDeflect = Mathf.Clamp(10 - num, 0, 9);
+            int curDeflect = Mathf.Clamp(10 - deflectSteps, 0, 9);
             this.sprite.Play("DeflectHoldPush");
             // The animation is paused so the frame chosen by angle stays on screen; playing it
             // would let it advance on its own.
@@ -245,15 +245,15 @@ public class KingFakeSecSys : SceneBehaviour
     public void DeflectStaffAttack(Vector3 staffImpactPosition, Charge charge)
     {
         this.currentImpactPosition = staffImpactPosition;
-        float num = 0.2f;
+        float blastOffsetX = 0.2f;
         // A negative x scale means the character is facing the other way, so the blast offset is
         // mirrored.
         if (!(this.transform.localScale.x >= 0))
         {
-            num = -0.2f;
+            blastOffsetX = -0.2f;
         }
         this.impactBlast.transform.position = 
-            new Vector3(staffImpactPosition.x - num, staffImpactPosition.y + 0.1f, staffImpactPosition.z - 0.15f);
+            new Vector3(staffImpactPosition.x - blastOffsetX, staffImpactPosition.y + 0.1f, staffImpactPosition.z - 0.15f);
         this.currentStaffCharge = charge;
         // The start animation, blast and sound only fire on the first hit. Later hits just update
         // the impact position and the charge.
@@ -349,16 +349,16 @@ public class KingFakeSecSys : SceneBehaviour
         // The y rotation flips the beam direction to match the character's facing.
         if (!(this.transform.localScale.x >= 0))
         {
-            float num = 180;
+            float flippedYaw = 180;
             Vector3 flipped = this.staffOriginPoint.eulerAngles;
-            flipped.y = num;
+            flipped.y = flippedYaw;
             this.staffOriginPoint.eulerAngles = flipped;
         }
         else
         {
-            int num2 = 0;
+            int unflippedYaw = 0;
             Vector3 unflipped = this.staffOriginPoint.eulerAngles;
-            unflipped.y = num2;
+            unflipped.y = unflippedYaw;
             this.staffOriginPoint.eulerAngles = unflipped;
         }
         this.staffOriginPoint.position = this.currentImpactPosition;
