@@ -73,10 +73,10 @@ public class CloudThunderController : SceneBehaviour
     {
         // Uniform wait in [minWaitTime, maxWaitTime); with the defaults 2 and 6, a value of 0.5
         // gives 4 seconds.
-        float num = UnityEngine.Random.value * (maxWaitTime - minWaitTime) + minWaitTime;
+        float waitTime = UnityEngine.Random.value * (maxWaitTime - minWaitTime) + minWaitTime;
         
         Delay(
-            num,
+            waitTime,
             new CallableAction(() => {
                 BuildThunder();
                 // Each tick schedules the next, so the loop runs until Reset stops the coroutines.
@@ -95,12 +95,12 @@ public class CloudThunderController : SceneBehaviour
         float chance;
         SoundConfig.play(audioSources.GetIdle(), localSoundConfig.thunderPitchVary, SoundPriority.Default, sceneSounds);
         // whiteSpots must not be empty, or Random.Range gives 0 and the index is out of range.
-        int num = UnityEngine.Random.Range(0, whiteSpots.Length);
-        whiteSpots[num].enabled = true;
+        int spotIndex = UnityEngine.Random.Range(0, whiteSpots.Length);
+        whiteSpots[spotIndex].enabled = true;
         Delay(
             whiteSpotHoldTime,
             new CallableAction(() => {
-                whiteSpots[num].enabled = false;
+                whiteSpots[spotIndex].enabled = false;
             })
         );
         chance = UnityEngine.Random.value;
@@ -110,16 +110,16 @@ public class CloudThunderController : SceneBehaviour
             Delay(
                 whiteSpotHoldTime,
                 new CallableAction(() => {
-                    int num1 = num + 1;
+                    int neighbourIndex = spotIndex + 1;
                     // Wraps to the first spot so the last spot's neighbour stays in range.
-                    if (num1 >= whiteSpots.Length) {
-                        num1 = 0;
+                    if (neighbourIndex >= whiteSpots.Length) {
+                        neighbourIndex = 0;
                     }
-                    whiteSpots[num1].enabled = true;
+                    whiteSpots[neighbourIndex].enabled = true;
                     Delay(
                         whiteSpotHoldTime,
                         new CallableAction(() => {
-                            whiteSpots[num1].enabled = false;
+                            whiteSpots[neighbourIndex].enabled = false;
                         })
                     );
                 })

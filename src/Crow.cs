@@ -170,10 +170,10 @@ public class Crow : MonoBehaviour
             isIdle = false;
             attacking = true;
             // Next(1, 3) gives 1 or 2: fly or wind.
-            int num = rand.Next(1, 3);
+            int attackChoice = rand.Next(1, 3);
             // After the second hit one turn is used up only to set hasFiredMegaWind, with no
             // attack started.
-            if (deathCounter == 2 && !hasFiredMegaWind) { hasFiredMegaWind = true; DelayNextAttack(0, true); } else if (num == 1 && previousAttack != Attack.FlySecond)
+            if (deathCounter == 2 && !hasFiredMegaWind) { hasFiredMegaWind = true; DelayNextAttack(0, true); } else if (attackChoice == 1 && previousAttack != Attack.FlySecond)
             {
                 if (!(player.transform.position.x <= pointOfOrigin.position.x))
                 {
@@ -188,7 +188,7 @@ public class Crow : MonoBehaviour
                 // Tracks repetitions so the same attack type runs at most twice in a row.
                 if (previousAttack == Attack.FlyFirst) previousAttack = Attack.FlySecond; else previousAttack = Attack.FlyFirst;
             }
-            else if (num == 2 && previousAttack != Attack.WindSecond)
+            else if (attackChoice == 2 && previousAttack != Attack.WindSecond)
             {
                 if (!(player.transform.position.x <= pointOfOrigin.position.x)) BirdAttack("birdBlowRight1", 2f, true); else BirdAttack("birdBlowLeft1", 2f, false);
                 if (previousAttack == Attack.WindFirst) previousAttack = Attack.WindSecond; else previousAttack = Attack.WindFirst;
@@ -376,12 +376,12 @@ public class Crow : MonoBehaviour
 
     public void SpawnAndAttachRandomDebris()
     {
-        int num = debrisArray.Length;
+        int debrisCount = debrisArray.Length;
         // debrisArray must not be empty, or Next(0, 0) gives 0 and the index is out of range.
-        int num1 = rand.Next(0, num);
+        int debrisIndex = rand.Next(0, debrisCount);
         // The debris prefab has a rigidbody; gravity is off and it is parented so it moves with
         // the bird.
-        GameObject debris = (GameObject)UnityEngine.Object.Instantiate(debrisArray[num1], new Vector3(0f, -2f, 0f), new Quaternion(0f, 0f, 0f, 0f));
+        GameObject debris = (GameObject)UnityEngine.Object.Instantiate(debrisArray[debrisIndex], new Vector3(0f, -2f, 0f), new Quaternion(0f, 0f, 0f, 0f));
         debris.rigidbody.useGravity = false;
         debris.transform.parent = transform;
         attachedDebris = debris;

@@ -16,13 +16,13 @@ public class PBSepiaFader : MonoBehaviour, IPBListener
     public virtual void OnPushButton()
     {
         var cam = CameraController.controller.cam;
-        var component1 = ((Component)cam).GetComponent<SepiaToneEffect>();
-        ((Behaviour)component1).enabled = true;
-        var component2 = ((Component)cam).GetComponent<SepiaFade>();
-        ((Behaviour)component2).enabled = true;
+        var sepiaEffect = ((Component)cam).GetComponent<SepiaToneEffect>();
+        ((Behaviour)sepiaEffect).enabled = true;
+        var sepiaFade = ((Component)cam).GetComponent<SepiaFade>();
+        ((Behaviour)sepiaFade).enabled = true;
         if (fadeInn)
-            component2.FadeInn();
+            sepiaFade.FadeInn();
         else
-            component2.FadeOut();
+            sepiaFade.FadeOut();
     }
 }

@@ -71,8 +71,8 @@ public class PlatformManager : KingBossElement {
 					var pos = platforms[i].rigidbody.position;
 					// Moving through the rigidbody with MovePosition keeps physics contacts with
 					// riders intact.
-					var vector = pos + platformMoveSpeed * Time.fixedDeltaTime;
-					platforms[i].rigidbody.MovePosition (vector);
+					var nextPosition = pos + platformMoveSpeed * Time.fixedDeltaTime;
+					platforms[i].rigidbody.MovePosition (nextPosition);
 		
 					// The wrap test uses the local x, so platformStartX and platformEndX are in
 					// the parent's space.
@@ -91,8 +91,8 @@ public class PlatformManager : KingBossElement {
 					var pos = platforms[i].rigidbody.position;
 					// Speed is subtracted for the left direction, so platformEndX must lie below
 					// platformStartX.
-					var vector = pos - platformMoveSpeed * Time.fixedDeltaTime;
-					platforms[i].rigidbody.MovePosition (vector);
+					var nextPosition = pos - platformMoveSpeed * Time.fixedDeltaTime;
+					platforms[i].rigidbody.MovePosition (nextPosition);
 		
 					if (platforms[i].transform.localPosition.x < platformEndX) {
 						var localPos = platforms[i].transform.localPosition;
