@@ -1138,9 +1138,9 @@ public class TeslaGUIManager : MonoBehaviour
 		// index 15 on. For example, "Joystick2Button5" becomes "Joy2 B5". Names for any joystick
 		// ("JoystickButton5") take the suffix from index 14.
 		if (KeyCode.Joystick1Button0 <= code && code <= KeyCode.Joystick4Button19) {
-			var num = name[8];
+			var joystickNumber = name[8];
 			var remainder = name.Substring(15);
-			return "Joy" + num + " B" + remainder;
+			return "Joy" + joystickNumber + " B" + remainder;
 		}
 		else if (name.StartsWith("Joystick")) {
 			var remainder = name.Substring(14);
@@ -2220,7 +2220,7 @@ public class TeslaGUIManager : MonoBehaviour
 		
 		// Looks i steps away in the chosen direction and accepts only an unblocked element. Up
 		// decreases yIndex and Left decreases xIndex.
-		CompilerGenerated.akp lambda = delegate(int i) {
+		CompilerGenerated.akp tryStep = delegate(int i) {
 			TeslaGUIElement t = null;
 			
 			if (dir == SelectDirection.Up) t = GetElementWithIndex(oldX, oldY - i);
@@ -2239,7 +2239,7 @@ public class TeslaGUIManager : MonoBehaviour
 
 		// A direct neighbour one step away takes priority. Next come the old button's index
 		// exceptions for this direction, then a scan of steps 2..15 in a straight line.
-		if (lambda(1)) return hit;
+		if (tryStep(1)) return hit;
 
 		if (oldButton)
 			foreach (TeslaGUIIndexExceptions e in oldButton.indexExceptions)
@@ -2253,7 +2253,7 @@ public class TeslaGUIManager : MonoBehaviour
 			}
 		
 		for (var i = 2; i < 16; i++) {
-			if (lambda(i)) return hit;
+			if (tryStep(i)) return hit;
 		}
 			
 		return null;
