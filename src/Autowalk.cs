@@ -38,12 +38,12 @@ public partial class Autowalk : MonoBehaviour
 		}
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject gameObject = new GameObject("BeltPiece", typeof(Rigidbody), typeof(BoxCollider));
-			gameObject.rigidbody.isKinematic = true;
-			gameObject.rigidbody.useGravity = false;
-			gameObject.transform.parent = transform;
-			gameObject.transform.localPosition = new Vector3((float)(i - 1) * 0.5f, 0f, 0f);
-			gameObject.transform.localScale = new Vector3(i, 1f, 1f);
+			GameObject beltPiece = new GameObject("BeltPiece", typeof(Rigidbody), typeof(BoxCollider));
+			beltPiece.rigidbody.isKinematic = true;
+			beltPiece.rigidbody.useGravity = false;
+			beltPiece.transform.parent = transform;
+			beltPiece.transform.localPosition = new Vector3((float)(i - 1) * 0.5f, 0f, 0f);
+			beltPiece.transform.localScale = new Vector3(i, 1f, 1f);
 		}
 	}
 
@@ -72,9 +72,9 @@ public partial class Autowalk : MonoBehaviour
 		float localStep = frameStep * speed / localTransform.localScale.x;
 		for (int i = 0; i < 2; i++)
 		{
-			Transform transform = beltTransforms[RuntimeServices.NormalizeArrayIndex(beltTransforms, i)];
-			Rigidbody rigidbody = beltRigidbodies[RuntimeServices.NormalizeArrayIndex(beltRigidbodies, i)];
-			float pieceX = transform.localPosition.x;
+			Transform pieceTransform = beltTransforms[RuntimeServices.NormalizeArrayIndex(beltTransforms, i)];
+			Rigidbody pieceBody = beltRigidbodies[RuntimeServices.NormalizeArrayIndex(beltRigidbodies, i)];
+			float pieceX = pieceTransform.localPosition.x;
 			pieceX += localStep;
 			// Wraps the position into about -0.5 to 0.5 so the two pieces take turns across the
 			// belt.
@@ -82,16 +82,16 @@ public partial class Autowalk : MonoBehaviour
 			// Width shrinks toward each end. For example, at 0.25 the width is min(0.75, 0.25)*2 =
 			// 0.5.
 			float pieceWidth = Mathf.Min(0.5f + pieceX, 0.5f - pieceX) * 2f;
-			Vector3 localScale = transform.localScale;
+			Vector3 localScale = pieceTransform.localScale;
 			localScale.x = pieceWidth;
-			transform.localScale = localScale;
+			pieceTransform.localScale = localScale;
 			// The transform is left one step behind and MovePosition moves the body forward, so
 			// the body's motion carries riders along.
 			float laggedX = pieceX - localStep;
-			Vector3 localPosition = transform.localPosition;
+			Vector3 localPosition = pieceTransform.localPosition;
 			localPosition.x = laggedX;
-			transform.localPosition = localPosition;
-			rigidbody.MovePosition(localTransform.TransformPoint(new Vector3(pieceX, 0f, 0f)));
+			pieceTransform.localPosition = localPosition;
+			pieceBody.MovePosition(localTransform.TransformPoint(new Vector3(pieceX, 0f, 0f)));
 		}
 		if (tileAnimation)
 		{
