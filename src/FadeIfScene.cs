@@ -44,9 +44,9 @@ public class FadeIfScene : SceneBehaviour
             while (material.color.a > 0)
             {
                 var alpha = material.color.a - 0.05f;
-                var color = material.color;
-                color.a = alpha;
-                material.color = color;
+                var fadedColor = material.color;
+                fadedColor.a = alpha;
+                material.color = fadedColor;
                 yield return new WaitForSeconds(0.05f);
             }
             yield break;
@@ -74,9 +74,9 @@ public class FadeIfScene : SceneBehaviour
     {
         StopAllCoroutines();
         var alpha = 1f;
-        var color = renderer.material.color;
-        color.a = alpha;
-        renderer.material.color = color;
+        var opaqueColor = renderer.material.color;
+        opaqueColor.a = alpha;
+        renderer.material.color = opaqueColor;
     }
 
     public override void OnSceneEnter()

@@ -27,12 +27,12 @@ public class Lightning : MonoBehaviour
 	{
 		while (true)
 		{
-			Color color = ourRenderer.material.color;
-			color.a -= 0.06f;
-			Renderer renderer = ourRenderer;
-			Color color2 = ourRenderer.material.color;
-			color2.a = color.a;
-			renderer.material.color = color2;
+			Color fadedColor = ourRenderer.material.color;
+			fadedColor.a -= 0.06f;
+			Renderer boltRenderer = ourRenderer;
+			Color newColor = ourRenderer.material.color;
+			newColor.a = fadedColor.a;
+			boltRenderer.material.color = newColor;
 			yield return new WaitForSeconds(0.03f);
 		}
 	}

@@ -32,15 +32,15 @@ public partial class MaterialFader : MonoBehaviour
 		{
 			oldAlpha = alpha;
 			int n = 0;
-			Material[] array = materials;
-			for (int c = array.Length; n < c; n = checked(n + 1))
+			Material[] allMaterials = materials;
+			for (int c = allMaterials.Length; n < c; n = checked(n + 1))
 			{
-				Color color = array[n].color;
-				color.a = alpha;
-				Material material = array[n];
-				Color color2 = array[n].color;
-				color2.a = color.a;
-				material.color = color2;
+				Color fadedColor = allMaterials[n].color;
+				fadedColor.a = alpha;
+				Material material = allMaterials[n];
+				Color newColor = allMaterials[n].color;
+				newColor.a = fadedColor.a;
+				material.color = newColor;
 			}
 		}
 	}

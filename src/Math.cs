@@ -12,14 +12,14 @@ using System.Runtime.InteropServices;
 			}
 			Math.FloatIntUnion floatIntUnion = new Math.FloatIntUnion();
 			floatIntUnion.tmp = 0;
-			float num = 0.5f * z;
+			float halfZ = 0.5f * z;
 			floatIntUnion.f = z;
 			// Reading the float bits as an int and subtracting half of them from the constant
 			// gives a first guess of 1/sqrt(z).
 			floatIntUnion.tmp = checked(1597463174 - (floatIntUnion.tmp >> 1));
 			// One Newton step refines the guess; multiplying by z at the end gives sqrt(z), so 4
 			// gives about 2.
-			floatIntUnion.f *= 1.5f - num * floatIntUnion.f * floatIntUnion.f;
+			floatIntUnion.f *= 1.5f - halfZ * floatIntUnion.f * floatIntUnion.f;
 			return floatIntUnion.f * z;
 		}
 
@@ -31,12 +31,12 @@ using System.Runtime.InteropServices;
 			}
 			Math.FloatIntUnion floatIntUnion = new Math.FloatIntUnion();
 			floatIntUnion.tmp = 0;
-			float num = 0.5f * z;
+			float halfZ = 0.5f * z;
 			floatIntUnion.f = z;
 			floatIntUnion.tmp = checked(1597463174 - (floatIntUnion.tmp >> 1));
-			floatIntUnion.f *= 1.5f - num * floatIntUnion.f * floatIntUnion.f;
+			floatIntUnion.f *= 1.5f - halfZ * floatIntUnion.f * floatIntUnion.f;
 			// A second Newton step gives a closer result than Frsqrte.
-			floatIntUnion.f *= 1.5f - num * floatIntUnion.f * floatIntUnion.f;
+			floatIntUnion.f *= 1.5f - halfZ * floatIntUnion.f * floatIntUnion.f;
 			return floatIntUnion.f * z;
 		}
 		
