@@ -33,11 +33,11 @@ public class AnimationConnection : MonoBehaviour
 
 	public virtual void RemoveSource(AnimationSource s)
 	{
-		int num = allAnimationSources.IndexOf(s);
+		int sourceIndex = allAnimationSources.IndexOf(s);
 		// The slot is zeroed before removal so the sum stops counting it.
-		if (num < currentValues.Length)
+		if (sourceIndex < currentValues.Length)
 		{
-			currentValues[RuntimeServices.NormalizeArrayIndex(currentValues, num)] = 0f;
+			currentValues[RuntimeServices.NormalizeArrayIndex(currentValues, sourceIndex)] = 0f;
 		}
 		allAnimationSources.Remove(s);
 	}
@@ -56,14 +56,14 @@ public class AnimationConnection : MonoBehaviour
 			currentValues = (float[])RuntimeServices.AddArrays(typeof(float), currentValues, new float[checked(i + 1 - currentValues.Length)]);
 		}
 		currentValues[RuntimeServices.NormalizeArrayIndex(currentValues, i)] = val;
-		int num = 0;
+		int sum = 0;
 		for (int j = 0; j < currentValues.Length; j = checked(j + 1))
 		{
 			// The running sum is cut to an int at each step, so fractional source values are lost.
-			num = checked((int)((float)num + currentValues[j]));
+			sum = checked((int)((float)sum + currentValues[j]));
 		}
 		// Double modulo keeps the frame in 0 to frames-1 for negative sums too. For example, with
 		// 12 frames and a product of -5, the frame is 7.
-		spriteAnimation.SetFrame("Piston Room Cog", checked((int)((multiplier * (float)num % (float)frames + (float)frames) % (float)frames)));
+		spriteAnimation.SetFrame("Piston Room Cog", checked((int)((multiplier * (float)sum % (float)frames + (float)frames) % (float)frames)));
 	}
 }

@@ -26,13 +26,13 @@ public class BuildSpecificObject : MonoBehaviour
 	/// </summary>
 	public static bool IsTerminalInHierarchy(Component c)
 	{
-		Transform transform = c.transform;
-		BuildSpecificObject buildSpecificObject = transform.GetComponent<BuildSpecificObject>();
+		Transform currentTransform = c.transform;
+		BuildSpecificObject buildSpecificObject = currentTransform.GetComponent<BuildSpecificObject>();
 		bool isTerminal = buildSpecificObject && buildSpecificObject.terminal;
-		while (!isTerminal && transform.parent)
+		while (!isTerminal && currentTransform.parent)
 		{
-			transform = transform.parent;
-			buildSpecificObject = transform.GetComponent<BuildSpecificObject>();
+			currentTransform = currentTransform.parent;
+			buildSpecificObject = currentTransform.GetComponent<BuildSpecificObject>();
 			isTerminal = buildSpecificObject && buildSpecificObject.terminal;
 		}
 		return isTerminal;
@@ -63,41 +63,41 @@ public class BuildSpecificObject : MonoBehaviour
 		}
 		else if (contentModeFilter == 0)
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string contentModeNames = string.Empty;
+			string hardwareModeName = string.Empty;
 			if ((buildTypeFilter & BuildMode.Alpha) != 0)
 			{
 				contentModeFilter |= ContentMode.Alpha;
-				text = RuntimeServices.op_Addition(text, "Alpha, ");
+				contentModeNames = RuntimeServices.op_Addition(contentModeNames, "Alpha, ");
 			}
 			if ((buildTypeFilter & BuildMode.PC) != 0)
 			{
 				contentModeFilter |= ContentMode.FullVersion;
-				text = RuntimeServices.op_Addition(text, "FullVersion, ");
+				contentModeNames = RuntimeServices.op_Addition(contentModeNames, "FullVersion, ");
 			}
 			if ((buildTypeFilter & BuildMode.PCDemo) != 0)
 			{
 				contentModeFilter |= ContentMode.DemoForHome | ContentMode.DemoForExpo;
-				text = RuntimeServices.op_Addition(text, "DemoForHome, DemoForExpo, ");
+				contentModeNames = RuntimeServices.op_Addition(contentModeNames, "DemoForHome, DemoForExpo, ");
 			}
 			if ((buildTypeFilter & BuildMode.PressBuild) != 0)
 			{
 				contentModeFilter |= ContentMode.PressBuild;
-				text = RuntimeServices.op_Addition(text, "PressBuild");
+				contentModeNames = RuntimeServices.op_Addition(contentModeNames, "PressBuild");
 			}
 			hardwareModeFilter = BuildConfig.allHardwareModes;
-			text2 = "All Hardware";
+			hardwareModeName = "All Hardware";
 			// Uses equality, so WiiU narrows hardware only when it is the single flag set; any
 			// other mix keeps all hardware modes.
 			if (buildTypeFilter == BuildMode.WiiU)
 			{
 				hardwareModeFilter = HardwareMode.WiiU;
-				text2 = "WiiU";
+				hardwareModeName = "WiiU";
 			}
 			Debug.Log(new StringBuilder("Upgrading ").Append(base.gameObject.name).Append(" to (")
-				.Append(text)
+				.Append(contentModeNames)
 				.Append(") (")
-				.Append(text2)
+				.Append(hardwareModeName)
 				.Append(")")
 				.ToString(), this);
 		}

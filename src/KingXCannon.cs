@@ -37,45 +37,45 @@ public class KingXCannon : KingBossElement
 	{
 		if (this.isActive)
 		{
-			float num = this.moveSpeed * Time.deltaTime;
-			float x = Player.player.transform.position.x;
-			float x2 = this.locTrans.position.x;
-			float num2;
-			if (!(x <= x2))
+			float step = this.moveSpeed * Time.deltaTime;
+			float playerX = Player.player.transform.position.x;
+			float cannonX = this.locTrans.position.x;
+			float distance;
+			if (!(playerX <= cannonX))
 			{
 				// Snaps to the player's x when this frame's step would overshoot.
-				if (!(num >= x - x2))
+				if (!(step >= playerX - cannonX))
 				{
 					Vector3 position2 = this.locTrans.position;
-					position2.x = this.locTrans.position.x + num;
+					position2.x = this.locTrans.position.x + step;
 					this.locTrans.position = position2;
 				}
 				else
 				{
 					Vector3 position4 = this.locTrans.position;
-					position4.x = x;
+					position4.x = playerX;
 					this.locTrans.position = position4;
 				}
 			}
-			if (!(x >= x2))
+			if (!(playerX >= cannonX))
 			{
-				if (!(num >= x2 - x))
+				if (!(step >= cannonX - playerX))
 				{
 					Vector3 position6 = this.locTrans.position;
-					position6.x = this.locTrans.position.x - num;
+					position6.x = this.locTrans.position.x - step;
 					this.locTrans.position = position6;
 				}
 				else
 				{
 					Vector3 position8 = this.locTrans.position;
-					position8.x = x;
+					position8.x = playerX;
 					this.locTrans.position = position8;
 				}
 			}
-			// Distance uses x2 from before this frame's move, so firing depends on the previous
+			// Distance uses cannonX from before this frame's move, so firing depends on the previous
 			// position.
-			num2 = Mathf.Abs(x2 - x);
-			if (!(num2 >= 0.1f))
+			distance = Mathf.Abs(cannonX - playerX);
+			if (!(distance >= 0.1f))
 			{
 				this.isActive = false;
 				this.beamCannon.StartStaff();
