@@ -135,9 +135,9 @@ public partial class Attractor : SceneBehaviour
     /// </summary>
     public bool CleanListeners()
     {
-        int num = listeners.Count;
+        int countBefore = listeners.Count;
         listeners = new List<IAttractorListener>(new ListenerGenerator(this));
-        return num > listeners.Count;
+        return countBefore > listeners.Count;
     }
 
     /// <summary>
@@ -149,12 +149,12 @@ public partial class Attractor : SceneBehaviour
         localBody = GetComponent<Rigidbody>();
         if (localBody) return;
 
-        Transform transform = localTransform.parent;
+        Transform ancestor = localTransform.parent;
 
-        while (!localBody && transform)
+        while (!localBody && ancestor)
         {
-            localBody = transform.GetComponent<Rigidbody>();
-            transform = transform.parent;
+            localBody = ancestor.GetComponent<Rigidbody>();
+            ancestor = ancestor.parent;
         }
 
         if (localBody)
@@ -219,11 +219,11 @@ public partial class Attractor : SceneBehaviour
         // is looked up.
         if (!glow || !RuntimeServices.op_Member(glow, listeners))
         {
-            Glow componentInChildren;
-            if (glow) componentInChildren = glow;
-            else componentInChildren = GetComponentInChildren<Glow>();
+            Glow glowToAttach;
+            if (glow) glowToAttach = glow;
+            else glowToAttach = GetComponentInChildren<Glow>();
 
-            if (componentInChildren) SetGlow(componentInChildren);
+            if (glowToAttach) SetGlow(glowToAttach);
         }
     }
 
@@ -253,11 +253,11 @@ public partial class Attractor : SceneBehaviour
     {
         if (this.charge != c)
         {
-            Charge c2 = this.charge;
+            Charge previousCharge = this.charge;
             this.charge = c;
 
             foreach (IAttractorListener l in listeners)
-                l.OnChargeChange(c2, c);
+                l.OnChargeChange(previousCharge, c);
         }
     }
 
@@ -356,19 +356,19 @@ public partial class Attractor : SceneBehaviour
 
     public void ImpactJingle(Vector3 p, Charge c)
     {
-        Component component =
+        Component impactInstance =
             (ChargeImpact)Instantiate(GameConfig.config.chargeImpact, p, Quaternion.identity) as Component;
 
-        ChargeImpact chargeImpact = component.GetComponent<ChargeImpact>();
+        ChargeImpact chargeImpact = impactInstance.GetComponent<ChargeImpact>();
 
-        Color color = default(Color);
+        Color tintColor = default(Color);
         
         if (c == Charge.Positive)
-            color = ColorConfig.config.positiveColor;
+            tintColor = ColorConfig.config.positiveColor;
         else if (c == Charge.Negative)
-            color = ColorConfig.config.negativeColor;
+            tintColor = ColorConfig.config.negativeColor;
 
-        chargeImpact.renderer.material.SetColor("_TintColor", color);
+        chargeImpact.renderer.material.SetColor("_TintColor", tintColor);
     }
 
     /// <summary>

@@ -24,18 +24,18 @@ public partial class AttractorResetter : MonoBehaviour
 	{
 		if (dirty && ((Component)collider).GetComponent<Player>())
 		{
-			int num = 0;
-			AttractorPosition[] array = attractorPositions;
-			while (num < array.Length)
+			int resetIndex = 0;
+			AttractorPosition[] resetPositions = attractorPositions;
+			while (resetIndex < resetPositions.Length)
 			{
-				array[num].attractor.SetCharge(array[num].charge);
-				array[num].transform.position = array[num].position;
-				array[num].transform.rotation = array[num].rotation;
+				resetPositions[resetIndex].attractor.SetCharge(resetPositions[resetIndex].charge);
+				resetPositions[resetIndex].transform.position = resetPositions[resetIndex].position;
+				resetPositions[resetIndex].transform.rotation = resetPositions[resetIndex].rotation;
 				// Very high drag keeps the reset bodies still for the 5 physics steps below, and
 				// then the usual drag is restored.
-				array[num].rigidbody.drag = 1000f;
-				array[num].rigidbody.angularDrag = 1000f;
-				num++;
+				resetPositions[resetIndex].rigidbody.drag = 1000f;
+				resetPositions[resetIndex].rigidbody.angularDrag = 1000f;
+				resetIndex++;
 			}
 			int i = 0;
 			while (i < 5)
@@ -43,13 +43,13 @@ public partial class AttractorResetter : MonoBehaviour
 				i++;
 				yield return new WaitForFixedUpdate();
 			}
-			int num2 = 0;
-			AttractorPosition[] array2 = attractorPositions;
-			while (num2 < array2.Length)
+			int releaseIndex = 0;
+			AttractorPosition[] releasePositions = attractorPositions;
+			while (releaseIndex < releasePositions.Length)
 			{
-				array2[num2].rigidbody.drag = 0f;
-				array2[num2].rigidbody.angularDrag = 0.05f;
-				num2++;
+				releasePositions[releaseIndex].rigidbody.drag = 0f;
+				releasePositions[releaseIndex].rigidbody.angularDrag = 0.05f;
+				releaseIndex++;
 			}
 		}
 	}
