@@ -26,10 +26,10 @@ public class ActiveWhenParentRenders : MonoBehaviour
 
     public void LateUpdate()
     {
-        bool flag = ParentIsActive();
+        bool activeThisFrame = ParentIsActive();
         // Only edges act: children switched by other code are left alone while the parent's state
         // holds.
-        if (activePreviousFrame && !flag)
+        if (activePreviousFrame && !activeThisFrame)
         {
             System.Collections.IEnumerator enumerator = transform.GetEnumerator();
             while (enumerator.MoveNext())
@@ -40,18 +40,18 @@ public class ActiveWhenParentRenders : MonoBehaviour
                 child.gameObject.SetActive(false);
             }
         }
-        else if (!activePreviousFrame && flag)
+        else if (!activePreviousFrame && activeThisFrame)
         {
-            System.Collections.IEnumerator enumerator2 = transform.GetEnumerator();
-            while (enumerator2.MoveNext())
+            System.Collections.IEnumerator enumerator = transform.GetEnumerator();
+            while (enumerator.MoveNext())
             {
-                object current2 = enumerator2.Current;
-                if (!(current2 is Transform)) current2 = RuntimeServices.Coerce(current2, typeof(Transform));
-                Transform transform2 = (Transform)current2;
-                transform2.gameObject.SetActive(true);
+                object current = enumerator.Current;
+                if (!(current is Transform)) current = RuntimeServices.Coerce(current, typeof(Transform));
+                Transform child = (Transform)current;
+                child.gameObject.SetActive(true);
             }
         }
-        activePreviousFrame = flag;
+        activePreviousFrame = activeThisFrame;
     }
 
     public bool ParentIsActive()

@@ -42,11 +42,11 @@ using UnityEngine;
         foreach(var sceneName in scene.neighbouringNearbyScenes) {
             var remained = true;
             // Removing inside foreach is allowed only because the loop breaks at once afterwards.
-            foreach(var obj in Scene.scenesMarkedForDeletion) {
-                if(obj.name.Equals(sceneName)) {
-                    Scene.scenesMarkedForDeletion.Remove(obj);
+            foreach(var markedScene in Scene.scenesMarkedForDeletion) {
+                if(markedScene.name.Equals(sceneName)) {
+                    Scene.scenesMarkedForDeletion.Remove(markedScene);
                     remained = false;
-                    obj.SetActive(true);
+                    markedScene.SetActive(true);
                     break;
                 }
             }

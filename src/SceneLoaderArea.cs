@@ -10,10 +10,10 @@ using UnityEngine;
         GameObject toEnable = null;
         // Every matching object is reactivated, but only the last match is removed from the
         // deletion list.
-        foreach(var obj in Scene.scenesMarkedForDeletion) {
-            if(obj.name == scene) {
-                obj.SetActive(true);
-                toEnable = obj;
+        foreach(var markedScene in Scene.scenesMarkedForDeletion) {
+            if(markedScene.name == scene) {
+                markedScene.SetActive(true);
+                toEnable = markedScene;
             }
         }
 

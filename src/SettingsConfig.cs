@@ -713,13 +713,13 @@ public partial class SettingsConfig : ScriptableObject
 		else {
 			var seq = new SerializedSettingsConfigParent();
 			seq.MonoBehaviour = new SerializedSettingsConfig(_settingsConfig);
-			var obj = seq;
+			var toSerialize = seq;
 			var writer = new StringWriter();
 			var lines = new StringReader(SerializedSettingsConfig.prefix);
 			while(lines.Peek() > -1) writer.WriteLine(lines.ReadLine());
 			// Aliases are turned off so every value is written out in full.
 			var serializer = new YamlSerializer(YamlSerializerModes.DisableAliases);
-			serializer.Serialize(writer, obj);
+			serializer.Serialize(writer, toSerialize);
 			return writer.ToString();
 		}
 	}
