@@ -44,12 +44,12 @@ public class OLDLightningController : MonoBehaviour
 
     public void Update()
     {
-        int num;
+        int colorIndex;
         if (hasActiveBolts)
         {
             // lastStrike follows the fade so the random wait is timed from when the bolts vanish.
             lastStrike = Time.time;
-            num = 0;
+            colorIndex = 0;
             {
                 LineRenderer[] bolts = activeBolts;
                 int boltIndex = 0;
@@ -57,13 +57,13 @@ public class OLDLightningController : MonoBehaviour
                 {
                     // Alpha drops 0.5 per second, so a bolt fades from 1 to below 0.1 in about 1.8
                     // seconds.
-                    activeColors[num] = activeColors[num] - new Color(0f, 0f, 0f, 0.5f * Time.deltaTime);
-                    activeColors[num + 1] = activeColors[num + 1] - new Color(0f, 0f, 0f, 0.5f * Time.deltaTime);
-                    bolts[boltIndex].SetColors(activeColors[num], activeColors[num + 1]);
+                    activeColors[colorIndex] = activeColors[colorIndex] - new Color(0f, 0f, 0f, 0.5f * Time.deltaTime);
+                    activeColors[colorIndex + 1] = activeColors[colorIndex + 1] - new Color(0f, 0f, 0f, 0.5f * Time.deltaTime);
+                    bolts[boltIndex].SetColors(activeColors[colorIndex], activeColors[colorIndex + 1]);
                     // Scrolls the texture left one unit per second to make the bolt look like it
                     // is moving.
-                    activeMaterials[num / 2].mainTextureOffset = activeMaterials[num / 2].mainTextureOffset + new Vector2(-(1f * Time.deltaTime), 0f);
-                    num += 2;
+                    activeMaterials[colorIndex / 2].mainTextureOffset = activeMaterials[colorIndex / 2].mainTextureOffset + new Vector2(-(1f * Time.deltaTime), 0f);
+                    colorIndex += 2;
                 }
             }
             // Only the first bolt's alpha is checked; all bolts fade at the same rate.

@@ -16,9 +16,9 @@ public class OrbPopup : MonoBehaviour
 		{
 			if (!_popup)
 			{
-				var obj = (OrbPopup)Instantiate(GameConfig.config.orbPopup);
-				obj.name = "[OrbPopup]";
-				_popup = obj.GetComponent<OrbPopup>();
+				var newPopup = (OrbPopup)Instantiate(GameConfig.config.orbPopup);
+				newPopup.name = "[OrbPopup]";
+				_popup = newPopup.GetComponent<OrbPopup>();
 			}
 			return _popup;
 		}

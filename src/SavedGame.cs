@@ -57,9 +57,9 @@ public class SavedGame : ScriptableObject
 	static Reader reader {
 		get {
 			if (!_reader) {
-				GameObject o = new GameObject("SavedGameReader");
-				DontDestroyOnLoad(o);
-				_reader = o.AddComponent<Reader>();
+				GameObject readerObject = new GameObject("SavedGameReader");
+				DontDestroyOnLoad(readerObject);
+				_reader = readerObject.AddComponent<Reader>();
 			}
 			return _reader;
 		}

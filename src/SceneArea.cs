@@ -43,11 +43,11 @@ using UnityEngine;
             var remained = true;
             // Removing from the list inside foreach is allowed here only because of the break
             // right after it; dropping the break makes the enumerator throw on the next step.
-            foreach(var obj in Scene.scenesMarkedForDeletion) {
-                if(obj.name.Equals(sceneName)) {
-                    Scene.scenesMarkedForDeletion.Remove(obj);
+            foreach(var markedScene in Scene.scenesMarkedForDeletion) {
+                if(markedScene.name.Equals(sceneName)) {
+                    Scene.scenesMarkedForDeletion.Remove(markedScene);
                     remained = false;
-                    obj.SetActive(true);
+                    markedScene.SetActive(true);
                     break;
                 }
             }
