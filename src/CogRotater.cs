@@ -27,14 +27,14 @@ public partial class CogRotater : MonoBehaviour
 	public void Update()
 	{
 		float x = localTrans.position.x;
-		float num = x - oldXPos;
-		Cog[] array = cogs;
-		for (int i = 0; i < array.Length; i++)
+		float xMoved = x - oldXPos;
+		Cog[] allCogs = cogs;
+		for (int i = 0; i < allCogs.Length; i++)
 		{
-			float z = array[i].transform.eulerAngles.z + num * array[i].rotationSpeed;
-			Vector3 eulerAngles = array[i].transform.eulerAngles;
+			float z = allCogs[i].transform.eulerAngles.z + xMoved * allCogs[i].rotationSpeed;
+			Vector3 eulerAngles = allCogs[i].transform.eulerAngles;
 			eulerAngles.z = z;
-			array[i].transform.eulerAngles = eulerAngles;
+			allCogs[i].transform.eulerAngles = eulerAngles;
 		}
 		oldXPos = x;
 	}

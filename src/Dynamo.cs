@@ -26,8 +26,8 @@ public class Dynamo : MonoBehaviour
 		// Light brightness follows the change in z angle this frame, times 100, deltaTime and
 		// multiplier. For example 2 degrees at 0.02 s with multiplier 5 gives 20. When the angle
 		// wraps past 360 the difference is close to 360, which gives a brief bright spike.
-		float num = System.Math.Abs(base.transform.eulerAngles.z - lastZRot) * 100 * Time.deltaTime * multiplier;
-		lightToChange.intensity = num;
+		float intensity = System.Math.Abs(base.transform.eulerAngles.z - lastZRot) * 100 * Time.deltaTime * multiplier;
+		lightToChange.intensity = intensity;
 		lastZRot = base.transform.eulerAngles.z;
 	}
 }

@@ -108,15 +108,15 @@ public class KingEnergyAttack : MonoBehaviour
 
 	public virtual void Step()
 	{
-		float num = Time.deltaTime * this.moveSpeed;
-		this.MoveTowardsX(base.transform.position, this.stopTarget.position, num);
+		float stepDistance = Time.deltaTime * this.moveSpeed;
+		this.MoveTowardsX(base.transform.position, this.stopTarget.position, stepDistance);
 	}
 
 	public virtual void MoveTowardsX(Vector3 current, Vector3 target, float speed)
 	{
 		// y and z are kept, so the wave only slides horizontally.
-		Vector3 target2 = new Vector3(target.x, current.y, current.z);
-		base.transform.position = Vector3.MoveTowards(current, target2, speed);
+		Vector3 horizontalTarget = new Vector3(target.x, current.y, current.z);
+		base.transform.position = Vector3.MoveTowards(current, horizontalTarget, speed);
 	}
 
 	public virtual void DestroySelfAfterEnd()
