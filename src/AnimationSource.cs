@@ -38,7 +38,7 @@ public class AnimationSource : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		float num = (localTransform.position - startPos).magnitude;
-		ac.SetValue(localIndex, outputFactor * num);
+		float distance = (localTransform.position - startPos).magnitude;
+		ac.SetValue(localIndex, outputFactor * distance);
 	}
 }

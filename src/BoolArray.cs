@@ -48,14 +48,14 @@ public class BoolArray {
 	}
 	
 	public int NumTrue() {
-		int num = 0;
+		int count = 0;
 		for(int i = 0;i < _data.Length;i++) {
 			for(int b = 0;b < 8;b++) {
 				if((_data[i] & (1<<b)) != 0)
-					num++;
+					count++;
 			}
 		}
-		return num;
+		return count;
 	}
 	
 	/// <summary>

@@ -41,10 +41,10 @@ public class Checkpoint : MonoBehaviour
 
 	public void OnTriggerEnter(Collider collider)
 	{
-		Player component = collider.GetComponent<Player>();
-		if (component)
+		Player player = collider.GetComponent<Player>();
+		if (player)
 		{
-			CheckCheckpoint(component);
+			CheckCheckpoint(player);
 		}
 	}
 
@@ -77,26 +77,26 @@ public class Checkpoint : MonoBehaviour
 		if (Application.isPlaying)
 		{
 			box = GetComponent<BoxCollider>();
-			Transform transform = base.transform;
+			Transform root = base.transform;
 			// The Scene component is looked up on the topmost transform, not on the nearest
 			// parent.
-			while (transform.parent)
+			while (root.parent)
 			{
-				transform = transform.parent;
+				root = root.parent;
 			}
-			Scene component = transform.GetComponent<Scene>();
-			if (component)
+			Scene rootScene = root.GetComponent<Scene>();
+			if (rootScene)
 			{
-				scene = component.gameObject.name;
+				scene = rootScene.gameObject.name;
 				// The index stored is the position of this checkpoint in Scene.checkpoints;
 				// contained is set only when the root also has a non-empty name.
-				foreach (object[] item in Builtins.enumerate(component.checkpoints))
+				foreach (object[] item in Builtins.enumerate(rootScene.checkpoints))
 				{
-					object obj = item[0];
+					object checkpointIndex = item[0];
 					object checkpoint = item[1];
 					if (RuntimeServices.EqualityOperator(checkpoint, this))
 					{
-						index = RuntimeServices.UnboxInt32(obj);
+						index = RuntimeServices.UnboxInt32(checkpointIndex);
 						if (!string.IsNullOrEmpty(scene))
 						{
 							contained = true;
@@ -122,7 +122,7 @@ public class Checkpoint : MonoBehaviour
 		Gizmos.DrawIcon(base.transform.position, "Checkpoint.png", true);
 		// Corner points in local unit-square space: four small triangles, one in each corner, each
 		// made of three consecutive entries.
-		Vector3[] array = new Vector3[12]
+		Vector3[] corners = new Vector3[12]
 		{
 			new Vector3(-0.5f, 0.5f),
 			new Vector3(-0.25f, 0.5f),
@@ -137,23 +137,23 @@ public class Checkpoint : MonoBehaviour
 			new Vector3(-0.5f, -0.5f),
 			new Vector3(-0.5f, -0.25f)
 		};
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < corners.Length; i++)
 		{
-			array[i] = base.transform.TransformPoint(array[i]);
+			corners[i] = base.transform.TransformPoint(corners[i]);
 		}
 		Gizmos.color = Color.white;
-		Gizmos.DrawLine(array[0], array[1]);
-		Gizmos.DrawLine(array[1], array[2]);
-		Gizmos.DrawLine(array[2], array[0]);
-		Gizmos.DrawLine(array[3], array[4]);
-		Gizmos.DrawLine(array[4], array[5]);
-		Gizmos.DrawLine(array[5], array[3]);
-		Gizmos.DrawLine(array[6], array[7]);
-		Gizmos.DrawLine(array[7], array[8]);
-		Gizmos.DrawLine(array[8], array[6]);
-		Gizmos.DrawLine(array[9], array[10]);
-		Gizmos.DrawLine(array[10], array[11]);
-		Gizmos.DrawLine(array[11], array[9]);
+		Gizmos.DrawLine(corners[0], corners[1]);
+		Gizmos.DrawLine(corners[1], corners[2]);
+		Gizmos.DrawLine(corners[2], corners[0]);
+		Gizmos.DrawLine(corners[3], corners[4]);
+		Gizmos.DrawLine(corners[4], corners[5]);
+		Gizmos.DrawLine(corners[5], corners[3]);
+		Gizmos.DrawLine(corners[6], corners[7]);
+		Gizmos.DrawLine(corners[7], corners[8]);
+		Gizmos.DrawLine(corners[8], corners[6]);
+		Gizmos.DrawLine(corners[9], corners[10]);
+		Gizmos.DrawLine(corners[10], corners[11]);
+		Gizmos.DrawLine(corners[11], corners[9]);
 	}
 
 	/// <summary>
@@ -168,18 +168,18 @@ public class Checkpoint : MonoBehaviour
 		Player player;
 		if (box)
 		{
-			BoxCollider component = target.GetComponent<BoxCollider>();
+			BoxCollider playerBox = target.GetComponent<BoxCollider>();
 			// Puts the player's feet on the bottom of the checkpoint box: move down half the
 			// scaled box height, then up half the player's height. For example box height 2 at
 			// scale y 3 with player height 1 gives y = pos - 3 + 0.5.
-			Vector3 spawnPosition = base.transform.position - Vector3.Scale(base.transform.localScale, new Vector3(0, box.size.y * 0.5f, (float)0)) + new Vector3(0, component.size.y * 0.5f, (float)0);
+			Vector3 spawnPosition = base.transform.position - Vector3.Scale(base.transform.localScale, new Vector3(0, box.size.y * 0.5f, (float)0)) + new Vector3(0, playerBox.size.y * 0.5f, (float)0);
 			Component newObject = UnityEngine.Object.Instantiate(target, spawnPosition, Quaternion.identity) as Component;
 			player = newObject.GetComponent<Player>();
 		}
 		else
 		{
-			Component newObject2 = UnityEngine.Object.Instantiate(target, base.transform.position, Quaternion.identity) as Component;
-			player = newObject2.GetComponent<Player>();
+			Component newObject = UnityEngine.Object.Instantiate(target, base.transform.position, Quaternion.identity) as Component;
+			player = newObject.GetComponent<Player>();
 		}
 		// Kill zones are ignored only when running in the editor with the test invincible flag on.
 		player.ignoreKillZones = Application.isEditor && TestCenterConfig.config.invincible;
