@@ -126,11 +126,13 @@ public class MenuPrefabLoader : MonoBehaviour
             ShowBugReportGUI();
 		}
 		
-		// Escape closes the bug box without running resumeCallback, so any time scale or input
-		// lock set by the bug reporter stays as the reporter left it.
+		// Escape closes the bug box without running resumeCallback, so the input lock taken for it
+		// is released here.
 		if ( Input.GetKeyDown( KeyCode.Escape ) && bugReportIsActive )
 		{
             Screen.showCursor = oldShowMouseSetting;
+            if (TeslaGUIManager.manager)
+                TeslaGUIManager.manager.UnlockInput();
             bugReportIsActive = false;
             BugReporter.instance.StopShowingBugBox(false);
 		}

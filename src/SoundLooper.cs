@@ -187,6 +187,9 @@ public class SoundLooper : MonoBehaviour, IPBListener
                         clpid = audioRef.clipLinkPathId;
                         nextClip = (clpid == 0) ? null : sceneSounds.GetClip(clpid);
                     }
+                    // As with one sound, a clip that cannot be found ends the loop.
+                    if (!nextClip)
+                        break;
                     pitch = SoundConfig.pitchRandom(soundGroupMany);
                     volume = SoundConfig.volumeRandom(soundGroupMany);
                     delay = soundGroupMany.config.delay;
@@ -204,9 +207,9 @@ public class SoundLooper : MonoBehaviour, IPBListener
             // Swaps between source 0 and 1 on each clip.
             audioSourceIndex = 1 - audioSourceIndex;
             float rDelay = (randomDelay == 0) ? 0 : UnityEngine.Random.Range(0f, randomDelay);
-            // Clip length in seconds is samples over output rate times pitch, since playback rate
-            // is 1/pitch; 48000 samples at 48000 Hz and pitch 2 gives 2 s, plus the delays.
-            double duration = fixedDelay + rDelay + delay + (double)nextClip.samples / (double)AudioSettings.outputSampleRate * pitch;
+            // Clip length in seconds is samples over the clip's frequency times pitch, since playback
+            // rate is 1/pitch; 48000 samples at 48000 Hz and pitch 2 gives 2 s, plus the delays.
+            double duration = fixedDelay + rDelay + delay + (double)nextClip.samples / (double)nextClip.frequency * pitch;
             PlayScheduled(nextEventTime, source, nextClip, volume, pitch, delay, SoundPriority.Default);
             // The schedule moves forward on the DSP clock, so frame timing of the wait does not
             // add drift.

@@ -912,7 +912,16 @@ public sealed partial class SutherlandMacro : LexicalInfoPreservingGeneratorMacr
                                     {
                                         new Slice(LexicalInfo.Empty)
                                         {
-                                            Begin = new IntegerLiteralExpression(LexicalInfo.Empty) { Value = 3L, IsLong = false }
+                                            Begin = new BinaryExpression(LexicalInfo.Empty)
+                                            {
+                                                Operator = BinaryOperatorType.Subtraction,
+                                                Left = new MemberReferenceExpression(LexicalInfo.Empty)
+                                                {
+                                                    Name = "Length",
+                                                    Target = new ReferenceExpression(LexicalInfo.Empty) { Name = "local" }
+                                                },
+                                                Right = new IntegerLiteralExpression(LexicalInfo.Empty) { Value = 1L, IsLong = false }
+                                            }
                                         }
                                     })
                                 }

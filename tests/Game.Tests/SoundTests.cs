@@ -93,6 +93,35 @@ public class SoundTests
 	}
 
 	[Fact]
+	public void ALooperChainsTheClipsOfItsGroupEachForItsOwnLength()
+	{
+		var level = new GameObject("Level");
+		var sounds = level.AddComponent<SceneSounds>();
+		var slow = Resources.Load<AudioClip>("Sfx/Radio/1");
+		var quick = Resources.Load<AudioClip>("Sfx/Radio/2");
+		slow.frequency = 22050;                                                           // 2 s long
+		sounds.clips = new[] { slow, quick };
+		sounds.clipIDs = new[] { 1, 2 };
+		sounds.BuildDictionary();
+		SoundConfig.config.box.radio.sound_ref = new[] { new AudioClipLinkRef { clipLinkPath = "Sfx/Radio/1" }, new AudioClipLinkRef { clipLinkPath = "Sfx/Radio/2" }, new AudioClipLinkRef { clipLinkPath = "Sfx/Radio/0" } };
+		var radio = new GameObject("Radio", typeof(AudioSourcePool));
+		radio.SetActive(false);
+		radio.transform.parent = level.transform;
+		var looper = radio.AddComponent<SoundLooper>();
+		(looper.register, looper.soundName, looper.newSoundsEveryLoop) = ("box", "radio", true);
+		radio.SetActive(true);
+
+		Engine.Seconds(1.5f);
+		var sources = radio.GetComponents<AudioSource>();
+		Assert.Same(slow, sources[0].clip);
+		Assert.Null(sources[1].clip);                                                     // the next clip waits for the first to end
+		Engine.Seconds(1);
+		Assert.Same(quick, sources[1].clip);
+		Engine.Seconds(1.5f);                                                             // the third has id 0, no clip: the chain ends
+		Assert.DoesNotContain(log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+	}
+
+	[Fact]
 	public void TriggersStartReplaceStopAndChangeAmbienceOnTheirController()
 	{
 		var wind = Zone<AmbienceTrigger>(10);

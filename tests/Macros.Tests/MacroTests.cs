@@ -75,6 +75,7 @@ public class MacroTests
 		Assert.Equal(new[] { "SutherlandHodgmanEdgesToResult", "SutherlandHodgmanEdges" }, sutherland.Select(m => m.Name));
 		Assert.Equal("local as (Vector2), remote as (Vector2), ref output as List[of Vector2]", sutherland[1].Parameters.ToString());
 		Assert.Equal("SutherlandHodgmanEdgesToResult(local, remote)", sutherland[1].Body.Statements[0].ToString());
+		Assert.Contains("prev_local = local[local.Length - 1]", sutherland[0].Body.Statements.Select(s => s.ToString()));   // a polygon's closing edge comes first
 
 		Block verts = (Block)new Has_vertsMacro().Expand(Macro("has_verts"));
 		Property property = (Property)((TypeMemberStatement)verts.Statements[0]).TypeMember;
