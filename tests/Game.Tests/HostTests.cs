@@ -25,6 +25,15 @@ public class HostTests
 		host.Play("wait 1", "Space", "Return", "Return", "wait 3");
 	}
 
+	// The slot file is read on a pool thread: frames run until it has come in, for at most 10 s.
+	SavedGameState SavedSlot()
+	{
+		SavedGameState saved = null;
+		SavedGame.LoadPassively(1, s => saved = s);
+		for (int i = 0; i < 1000 && saved == null; i++) { host.Run(0.01f); System.Threading.Thread.Sleep(10); }
+		return saved;
+	}
+
 	static void AtCheckpoint()
 	{
 		Assert.Equal(0, Player.player.transform.position.x, 2);
@@ -53,9 +62,7 @@ public class HostTests
 		AtCheckpoint();
 		Assert.True(MenuPrefabLoader.loader.inGame);
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SavedGames/SavedGame1.asset")));
-		SavedGameState saved = null;
-		SavedGame.LoadPassively(1, s => saved = s);
-		host.Run(0.1f);
+		var saved = SavedSlot();
 		Assert.True(saved.existsOnDisk);
 		Assert.Equal(0, saved.sceneIndex);                   // 101Entrance, checkpoint 0
 		Assert.Equal(0, saved.checkpointIndex);
@@ -138,9 +145,7 @@ public class HostTests
 		host.Play("wait 1");
 		Assert.Equal("The End", GameObject.Find("TheEnd").GetComponent<TextMesh>().text);
 		host.Play("Space", "wait 2");                                  // any key
-		SavedGameState saved = null;
-		SavedGame.LoadPassively(1, s => saved = s);
-		host.Run(0.1f);
+		var saved = SavedSlot();
 		Assert.True(saved.gameComplete);
 		Assert.Equal("NewGame", HostScene.Selected.name);
 		Application.LoadLevel("EndDemo");                              // a demo build's end
@@ -223,9 +228,7 @@ public class HostTests
 		Assert.Equal("Time1", HostScene.Selected.name);
 		host.Play("DownArrow", "Return", "wait 3");
 		AtCheckpoint();
-		SavedGameState saved = null;
-		SavedGame.LoadPassively(1, s => saved = s);
-		host.Run(0.1f);
+		var saved = SavedSlot();
 		Assert.Equal(2, saved.timeMultiplier);
 		Assert.Equal(2, Time.timeScale);
 	}

@@ -173,6 +173,7 @@ public class WorldTests
 		again.SetActive(true);
 		var reloaded = build(new GameObject[0]);
 		Engine.Seconds(0.3f);
+		for (int i = 0; i < 200 && again.activeSelf; i++) { Engine.Frame(); System.Threading.Thread.Sleep(5); }   // the save is read on a pool thread
 		Assert.False(again.activeSelf);
 		Assert.Equal(new Vector3(0, 2, 0), reloaded.key.transform.localPosition);
 	}
